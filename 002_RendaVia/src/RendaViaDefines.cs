@@ -1,0 +1,84 @@
+namespace RendaVia
+{ 
+/// 
+/// ゲームのモード
+/// 
+public enum GAMEMODE
+	{
+	SL_MAIN
+,	SL_DATASELECT
+,	CH_SEIRYOKU
+,	CH_SEIRYOKU_KETTEI
+,	EV_MAIN
+,	ML_MAIN
+,	ML_SENTAKU
+,	ML_NOTMYTURN
+,	ML_NOTMYTURN_M
+,	ML_NAISEIKEKKA
+,	ML_NEWUNIT
+,	ED_LAST
+	}
+
+
+/// <summary>
+/// Underlying values run from zero in declaration order, so reordering renumbers every faction.
+/// </summary>
+public enum S_List : int
+	{
+	BRAMEN_KISIDAN
+,	RANFIL
+,	GEL_DOUMEI
+,	NOTU_KOU
+,	WAOL_SYUU
+,	DORAU
+,	TYUUOU_GIKAI
+,	KAZU
+,	HOWEI
+,	REGNIDO
+,	SURETO
+,	DOKURITU
+	}
+
+
+/// <summary>
+/// Declaration order is the run order: values count up from SYSTEM_TOP at zero, so inserting a
+/// member shifts every later task, and 2D rendering runs after 3D.
+/// </summary>
+public enum TaskPrio : int
+	{
+	SYSTEM_TOP
+,	SYSTEM_INITTASK
+,	SYSTEM_FPS_CALC
+,	SYSTEM_GETINPUT
+,	SYSTEM_MUSIC
+,	SYSTEM_RENDER3D
+,	SYSTEM_MOUSERIGHT_CONTROLLER
+,	SYSTEM_SCRIPT3D
+,	PRIO_EVENTMODELREND
+,	PRIO_CONTROLLER_3DMAIN
+,	PRIO_TEST3D
+,	PRIO_FIELD
+,	SYSTEM_RENDER2D
+,	PRIO_SAVEANDLOAD
+,	PRIO_MAIN
+,	PRIO_MAP
+,	PRIO_CONTROLLER_OPENING
+,	PRIO_EVENT
+,	PRIO_CONTROLLER_MAIN
+,	PRIO_CONTROLLER_EVENT
+,	PRIO_CONTROLLER_ENDING
+,	SYSTEM_SCRIPTINTERFACE
+,	SYSTEM_LOGO
+,	PRIO_OPENING_BUTTON
+,	PRIO_EVENTMAINBACK
+,	PRIO_TESTDRAW
+,	PRIO_TEXTBOX
+,	SYSTEM_MESSAGEBOX
+,	SYSTEM_FADEOUTIN
+,	SYSTEM_CURSOLDRAW
+,	SYSTEM_DEBUGMESSAGE
+,	PRIO_MODECONTROLLER
+,	SYSTEM_TAIL
+	}
+
+}

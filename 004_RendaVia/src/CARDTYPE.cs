@@ -1,0 +1,25 @@
+namespace RendaVia
+{
+	//ユニット
+	public enum CARDTYPE
+	{
+		HOHEI,
+		YUMITUKAI,
+		MAGICIAN,
+		KAITAKUMIN,
+
+		TONDENHEI,
+		SOUHEI,
+		JYUUSOUHEI,
+		KOUSAKUIN,
+
+		GENJYUTUSI,
+		SOGEKISYU,
+		KARYUUDO,
+		MAKENSI,
+
+		SAMURAI,
+		NINJYA,
+		NO,
+	};
+}
