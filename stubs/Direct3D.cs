@@ -179,6 +179,14 @@ namespace Microsoft.DirectX.Direct3D
             Transform = new Transforms();
             RenderState = new RenderStateManager();
             TextureState = new TextureStateManagerCollection();
+            // A full-screen device takes the display with its window, at the back buffer's size.
+            Form form = renderWindow as Form;
+            if (form != null && !presentParameters.Windowed)
+            {
+                form.Location = new System.Drawing.Point(0, 0);
+                form.ClientSize = new System.Drawing.Size(presentParameters.BackBufferWidth, presentParameters.BackBufferHeight);
+                form.Show();
+            }
         }
 
         public Transforms Transform { get; private set; }

@@ -17,6 +17,12 @@ namespace Jalvirix
         StreamReader SR = null;
         //一時文字路
         string tempstring = "";
+        //Graph命令で作ったグラフ
+        List<Tex2D> GraphList = null;
+        //Change命令でバッファに置かれたグラフ
+        SortedDictionary<int, Tex2D> GraphBuffer = null;
+        //現在のデータ番号
+        int CurrentNum = -1;
 
         //スクリプトを実行して文字列配列取得
         //一文づつ判別してそれにあった行為を行う
@@ -37,6 +43,16 @@ namespace Jalvirix
 
         public void End()
         {
+            //スクリプト用のテクスチャ等を開放
+            GV.Script_V.End();
+            GV.Script_V = new Script_Varuable();
+            if (GraphList != null)
+            {
+                for (int i = 0; i < GraphList.Count; i++)
+                    GraphList[i].End();
+                GraphList.Clear();
+                GraphBuffer.Clear();
+            }
         }
 
         //データ読み込みと代入 Writeする
@@ -60,7 +76,9 @@ namespace Jalvirix
             GV.Script_V.Tex = new List<TexData>();
 
             ScriptData = new List<EventScriptData>();
-
+            GraphList = new List<Tex2D>();
+            GraphBuffer = new SortedDictionary<int, Tex2D>();
+            CurrentNum = -1;
 
             //nullになるまでループさせる
             while (tempstring != null)
@@ -88,10 +106,10 @@ namespace Jalvirix
                         int texmagnifyx = int.Parse(data2[3]);
                         int texmagnifyy = int.Parse(data2[4]);
 
-                        // The Tex2D built here is not stored in any list. Only its constructor and
-                        // SetTexUV call take effect.
+                        // Graphs are numbered in header order; Change picks them by that number.
                         Tex2D t = new Tex2D(texnum, 1, 0, 0, texmagnifyx, texmagnifyy, true);
                         t.SetTexUV(0, texstartx, texstarty, texmagnifyx, texmagnifyy);
+                        GraphList.Add(t);
 
                         tempstring = SR.ReadLine();
 
@@ -150,10 +168,27 @@ namespace Jalvirix
 
         public void Draw()
         {
+            //置かれたグラフをバッファ番号順に描画
+            foreach (Tex2D t in GraphBuffer.Values)
+                t.Draw();
+            GV.P_FontAndText.DrawEventMessage();
         }
 
+        //次のデータへ
         public void Next()
         {
+            if (CurrentNum + 1 >= ScriptData.Count)
+                return;
+            CurrentNum++;
+            EventScriptData esd = ScriptData[CurrentNum];
+            if (esd.IsText)
+                GV.P_FontAndText.SetEventMessage(esd.Text);
+            else
+            {
+                Tex2D t = GraphList[esd.GraphData.GraphNum];
+                t.ChangePosition(esd.GraphData.GraphPoint.X, esd.GraphData.GraphPoint.Y);
+                GraphBuffer[esd.GraphData.GraphBufferNum] = t;
+            }
         }
 
         //一データの子クラス

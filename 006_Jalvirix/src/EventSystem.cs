@@ -121,10 +121,9 @@ namespace Jalvirix
             // Files in the folder are indexed by position. TexNum values from the control file
             // select from this array.
             EventGraphPath = System.IO.Directory.GetFiles(DataPath);
+            System.Array.Sort(EventGraphPath);
 
-            // The first page opens file 0 directly rather than going through TexNum[0]. The folder
-            // must hold at least one file.
-            EventGraph = new Tex2D(1, EventGraphPath[CurPageNum], 
+            EventGraph = new Tex2D(1, EventGraphPath[MainDataSet.TexNum[CurPageNum]], 
                 EveTexSize_X, EveTexSize_Y, 
                 EveTexPosi.X, EveTexPosi.Y, 
                 EveTexSize_X, EveTexSize_Y);

@@ -52,6 +52,8 @@ namespace Jalvirix
                 return;
             }
 
+            //小数を含むデータファイルはどの環境でも同じ書式で読み書きする
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             VARIABLE = new G_VARIABLE();//グローバル変数のインスタンス化
             Script_V = new Script_Varuable();//スクリプト用変数のインスタンス化
             P_System = new WINDOWSYSTEM();//システム関係を使うためのインスタンス化
@@ -456,19 +458,17 @@ namespace Jalvirix
         {
             // An existing target folder is deleted with all its contents before the copy, so older
             // files there never survive.
-            if (Directory.Exists(copytofolderpath + "\\" + foldername))
-                Directory.Delete(copytofolderpath + "\\" + foldername, true);
-            Directory.CreateDirectory(copytofolderpath + "\\" + foldername);//フォルダ先を先に作る
+            if (Directory.Exists(Path.Combine(copytofolderpath, foldername)))
+                Directory.Delete(Path.Combine(copytofolderpath, foldername), true);
+            Directory.CreateDirectory(Path.Combine(copytofolderpath, foldername));//フォルダ先を先に作る
 
             //ファイルをコピーする
             string[] filepath = Directory.GetFiles(copyfolder);
             for (int i = 0; i < filepath.Length; i++)
             {
-                // The file name is the text after the last backslash.
-                string[] splitpath = filepath[i].Split('\\');
                 // Only files at the top level are copied; File.Copy throws if the name already
                 // exists, which cannot happen after the folder is recreated.
-                File.Copy(filepath[i], copytofolderpath + "\\" + foldername + "\\" + splitpath[splitpath.Length - 1]);
+                File.Copy(filepath[i], Path.Combine(copytofolderpath, foldername, Path.GetFileName(filepath[i])));
             }
         }
 
@@ -486,18 +486,17 @@ namespace Jalvirix
             string[] filepath = Directory.GetFiles(copyfolder);
             for (int i = 0; i < filepath.Length; i++)
             {
-                string[] splitpath = filepath[i].Split('\\');
-                File.Copy(filepath[i], pastefolder + "\\" + splitpath[splitpath.Length - 1]);
+                File.Copy(filepath[i], Path.Combine(pastefolder, Path.GetFileName(filepath[i])));
             }
 
             //フォルダをコピーする
             string[] folderpath = Directory.GetDirectories(copyfolder);
             for (int i = 0; i < folderpath.Length; i++)
             {
-                string[] splitpath = folderpath[i].Split('\\');
+                string foldername = Path.GetFileName(folderpath[i]);
                 // Subfolders are copied only one level deep, since CopyFolder copies files and not
                 // folders.
-                CopyFolder(copyfolder + "\\" + splitpath[splitpath.Length - 1], pastefolder, splitpath[splitpath.Length - 1]);//フォルダを作って
+                CopyFolder(Path.Combine(copyfolder, foldername), pastefolder, foldername);//フォルダを作って
             }
         }
 

@@ -559,8 +559,9 @@ public class JalvirixFloat{
             CurrentFrameNum++;
             if(CurrentFrameNum>=NumFrameCount){
                 // Stops when NumRepaet is 0 (play once) or when the repeat counter reaches
-                // NumRepaet. A value of -1 never stops and loops forever without counting.
-                if(!(NumRepaet!=0 && (CurrentRepeatFrameNum!=NumRepaet || NumRepaet==0)))IsStop=true;
+                // NumRepaet, resting on the first value. A value of -1 never stops and loops
+                // forever without counting.
+                if(!(NumRepaet!=0 && (CurrentRepeatFrameNum!=NumRepaet || NumRepaet==0))){IsStop=true;CurrentFrameNum=0;CurrentTime=0;}
                 else{
                     if(NumRepaet!=-1){
                         CurrentRepeatFrameNum++;

@@ -79,8 +79,8 @@ namespace Jalvirix
         }
 
         /// <summary>
-        /// clickhandler is never attached. The nodes are fixed: two roots, and the first root's
-        /// child is renamed right after it is added.
+        /// clickhandler may be null. The nodes are fixed: two roots, and the first root's child is
+        /// renamed right after it is added.
         /// </summary>
         public void AddTreeView(out TreeView treeview,int left,int top,int width,int height,EventHandler clickhandler)
         {
@@ -90,6 +90,8 @@ namespace Jalvirix
             treeview.Width=width;
             treeview.Height=height;
             treeview.CheckBoxes = true;
+            if (clickhandler != null)
+                treeview.Click += new EventHandler(clickhandler.Invoke);
             base.Controls.Add(treeview);
 
             treeview.Nodes.Add("いいね");

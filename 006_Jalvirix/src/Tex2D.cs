@@ -415,10 +415,11 @@ namespace Jalvirix
 			{
 				// Converts the pixel rectangle into 0..1 UVs. For example, te_su 64 and wid 32 on
 				// a 256-wide image give su 0.25 and eu 0.375.
-				tex_su[vertnum] = (float)te_su / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetWidth();
-				tex_sv[vertnum] = (float)te_sv / (float)GV.VARIABLE.SystemTexture[GlobalTexNum].GetHeight();
-				tex_eu[vertnum] = ((float)te_su + (float)wid) / (GV.VARIABLE.SystemTexture[GlobalTexNum].GetWidth());
-				tex_ev[vertnum] = ((float)te_sv + (float)hei) / (GV.VARIABLE.SystemTexture[GlobalTexNum].GetHeight());
+				TexData tex = IsUseGlobalGraph ? GV.VARIABLE.SystemTexture[GlobalTexNum] : GV.Script_V.Tex[GlobalTexNum];
+				tex_su[vertnum] = (float)te_su / (float)tex.GetWidth();
+				tex_sv[vertnum] = (float)te_sv / (float)tex.GetHeight();
+				tex_eu[vertnum] = ((float)te_su + (float)wid) / (tex.GetWidth());
+				tex_ev[vertnum] = ((float)te_sv + (float)hei) / (tex.GetHeight());
 			}
 			else
 			{
@@ -603,7 +604,7 @@ namespace Jalvirix
 				if (IsUseGlobalGraph == false)
 					GV.Script_V.Tex[GlobalTexNum].Draw(this);
 				// A GlobalTexNum of -1 marks a sprite that owns its own TexData.
-				if (GlobalTexNum != -1)
+				else if (GlobalTexNum != -1)
 					GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
 				else
 					OrigTexture.Draw(this);
@@ -618,7 +619,7 @@ namespace Jalvirix
 				ParamSet();
 				if (IsUseGlobalGraph == false)
 					GV.Script_V.Tex[GlobalTexNum].Draw(this);
-				if (GlobalTexNum != -1)
+				else if (GlobalTexNum != -1)
 					GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
 				else
 					OrigTexture.Draw(this);
@@ -629,7 +630,7 @@ namespace Jalvirix
 				ParamSet();
 				if (IsUseGlobalGraph == false)
 					GV.Script_V.Tex[GlobalTexNum].Draw(this);
-				if (GlobalTexNum != -1)
+				else if (GlobalTexNum != -1)
 					GV.VARIABLE.SystemTexture[GlobalTexNum].Draw(this);
 				else
 					OrigTexture.Draw(this);
