@@ -197,7 +197,7 @@ namespace CEdit
         }
         /// <summary>
         /// Type 0 is erase, 1 is a move up from main_num, and 2 is a move down. A move swaps two
-        /// adjacent set indices, so links to either one are swapped.
+        /// adjacent set indices, so links to either one are swapped. Erase runs before the RemoveAt.
         /// </summary>
         public void LinkRepair_MainDataMoveOrErase(int main_num, int type)
         {
@@ -210,14 +210,16 @@ namespace CEdit
             switch (type)
             {
                 case 0:
-                   LinkDeleteMainData();
+                   LinkDeleteMainData(main_num);
                    break;
                 case 1:
                     // A move up exchanges main_num-1 and main_num. Example: moving set 3 up turns
                     // links to 2 into 3 and links to 3 into 2.
+                    if (main_num == 0) break;
                     LinkRepairMainData(main_num - 1, main_num);
                     break;
                 case 2:
+                    if (main_num == Main_Data.Count - 1) break;
                     LinkRepairMainData( main_num, main_num + 1);
                     break;
                 default :
@@ -248,12 +250,11 @@ namespace CEdit
         }
 
         /// <summary>
-        /// Only links equal to the current last set index are cleared to -1. Links to other indices
-        /// are left unchanged.
+        /// Links to the erased set index are cleared to -1, and links to higher indices move down
+        /// by one.
         /// </summary>
-        private void LinkDeleteMainData()
+        private void LinkDeleteMainData(int del_data)
         {
-            int del_data = Main_Data.Count - 1;
             for (int main = 0; main < Main_Data.Count; main++)
             {
                 for (int sub = 0; sub < Main_Data[main].SubDataSet.Count; sub++)
@@ -264,6 +265,7 @@ namespace CEdit
                         {
                             Main_Data[main].SubDataSet[sub].LinkNum = -1;
                         }
+                        else if (Main_Data[main].SubDataSet[sub].LinkNum > del_data) Main_Data[main].SubDataSet[sub].LinkNum--;
                     }
                 }
             }
@@ -285,12 +287,14 @@ namespace CEdit
             switch (type)
             {
                 case 0:
-                   LinkDelete_In(ref maindata);
+                   LinkDelete_In(ref maindata, sub_data);
                    break;
                 case 1:
+                    if (sub_data == 0) break;
                     LinkRepair_In(ref maindata, sub_data - 1, sub_data);
                     break;
                 case 2:
+                    if (sub_data == maindata.MDataSet.Count - 1) break;
                     LinkRepair_In(ref maindata, sub_data, sub_data + 1);
                     break;
                 default :
@@ -314,12 +318,14 @@ namespace CEdit
             switch (type)
             {
                 case 0:
-                     LinkDelete_Out(main_num);
+                     LinkDelete_Out(main_num, sub_data);
                     break;
                 case 1:
+                     if (sub_data == 0) break;
                      LinkRepair_Out(main_num,sub_data - 1, sub_data);
                     break;
                 case 2:
+                     if (sub_data == Main_Data[main_num].MDataSet.Count - 1) break;
                      LinkRepair_Out(main_num, sub_data, sub_data + 1);
                     break;
                 default :
@@ -366,7 +372,7 @@ namespace CEdit
             }
         }
 
-        private void LinkDelete_In ( ref MainData maindata )
+        private void LinkDelete_In ( ref MainData maindata, int del_data )
         {
            for( int i = 0 ; i< maindata.SubDataSet.Count; i++)
            {
@@ -375,19 +381,17 @@ namespace CEdit
                    for( int content = 0; content < maindata.MDataSet.Count; content++)
                    {
                       int num = int.Parse( (string)maindata.MDataSet[content].Data[i]);
-                      // Values equal to the current last entry index become "-1". The same "-1" is
-                      // the no-link value used by SubData.InitParam.
-                      if( num == maindata.MDataSet.Count - 1 ) maindata.MDataSet[content].Data[i] = "-1";
+                      // Values equal to the erased entry index become "-1", and higher ones move down. The
+                      // same "-1" is the no-link value used by SubData.InitParam.
+                      if( num == del_data ) maindata.MDataSet[content].Data[i] = "-1";
+                      else if( num > del_data ) maindata.MDataSet[content].Data[i] = (num - 1).ToString();
                    }
               }
            }
         }
 
-        private void LinkDelete_Out(int main_num)
+        private void LinkDelete_Out(int main_num, int del_data)
         {
-            // The last index is taken from the target set, not from the set holding the link
-            // field.
-            int del_data = Main_Data[main_num].MDataSet.Count - 1;
             for (int main = 0; main < Main_Data.Count; main++)
             {
                 for (int sub = 0; sub < Main_Data[main].SubDataSet.Count; sub++)
@@ -402,6 +406,7 @@ namespace CEdit
                     {
                         int num = int.Parse((string)Main_Data[main].MDataSet[content].Data[sub]);
                         if (num == del_data) Main_Data[main].MDataSet[content].Data[sub] = "-1";
+                        else if (num > del_data) Main_Data[main].MDataSet[content].Data[sub] = (num - 1).ToString();
                     }
                 }
             }
@@ -444,6 +449,8 @@ namespace CEdit
 
         public void Clear()
         {
+            Main_Data = new List<MainData>();
+            numDataControl = 0;
         }
 
         public void Load( string path )
@@ -669,7 +676,7 @@ namespace CEdit
                 if (isnumber)
                 {
                     int num = -1;
-                    Data.Add(num);
+                    Data.Add(num.ToString());
                 }
                 else
                 {
@@ -680,7 +687,7 @@ namespace CEdit
 
             public void SetData_int(int num, int setnumdata)
             {
-                Data[num] = setnumdata;
+                Data[num] = setnumdata.ToString();
             }
 
             public void SetData_string(int num, string setstringdata)

@@ -14,9 +14,11 @@ namespace CEdit
         public MainMenu MMenu = null;
         public CEditWindow(bool ismenu)
         {
+            if (ismenu) { MMenu = new MainMenu(); this.Menu = MMenu; }
         }
         public void AddMenuItems(int setposi, MenuItem item)
         {            
+            MMenu.MenuItems.Add(setposi, item);
         }
 
         /// <summary>
@@ -31,9 +33,6 @@ namespace CEdit
             gridview.Top = top;
             gridview.Left = left;
 
-            // AllCells sizes columns and rows to their content, so width only limits the outer
-            // control.
-            gridview.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
             gridview.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.AllCells;
             this.Controls.Add(gridview);
 
@@ -43,6 +42,9 @@ namespace CEdit
             gridview.ColumnCount = numcolumn;
             for (int i = 0; i < gridview.ColumnCount; i++)
                 gridview.Columns[i].HeaderText = headertext[i];
+            // AllCells sizes columns and rows to their content, so width only limits the outer
+            // control. It is set after the columns: Mono throws when a column is added in AllCells.
+            gridview.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
 
             return this.Controls.Count - 1;
         }
@@ -55,7 +57,10 @@ namespace CEdit
             {
                 Combo.Items.Add(items[i]);
             }
+            DataGridViewAutoSizeColumnsMode mode = grid.AutoSizeColumnsMode;
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             grid.Columns.Add(Combo);
+            grid.AutoSizeColumnsMode = mode;
 
             grid.Columns[grid.ColumnCount - 1].HeaderText = headertext;
             // RowCount-1 leaves out the new-row placeholder of an editable grid. When there are
@@ -80,7 +85,6 @@ namespace CEdit
             gridview.GridView.Top = top;
             gridview.GridView.Left = left;
 
-            gridview.GridView.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
             gridview.GridView.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.AllCells;
             this.Controls.Add(gridview.GridView);
 
@@ -90,6 +94,7 @@ namespace CEdit
             gridview.GridView.ColumnCount = numcolumn;
             for (int i = 0; i < gridview.GridView.ColumnCount; i++)
                 gridview.GridView.Columns[i].HeaderText = headertext[i];
+            gridview.GridView.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
 
             return this.Controls.Count - 1;
         }
@@ -97,7 +102,10 @@ namespace CEdit
         public void AddTextBoxToDataGridView(ref System.Windows.Forms.DataGridView grid, string headertext)
         {
             DataGridViewTextBoxColumn textboxes = new DataGridViewTextBoxColumn();
+            DataGridViewAutoSizeColumnsMode mode = grid.AutoSizeColumnsMode;
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             grid.Columns.Add(textboxes);
+            grid.AutoSizeColumnsMode = mode;
 
             grid.Columns[grid.ColumnCount - 1].HeaderText = headertext;
         }

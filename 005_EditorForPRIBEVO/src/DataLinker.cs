@@ -1,5 +1,6 @@
 using System.Text;
 using System.Windows.Forms;
+using RendaVia;
 
 namespace EditorForPRIBEVO
 {
