@@ -115,7 +115,6 @@ namespace Jalvirix
                 // above. If NumAnim is 0, AnimSet stays null, but the loop body never runs.
                 for (int ccnt = 0; ccnt < AniParam.NumAnim; ccnt++)
                     AnimSet[ccnt].AnimSpeed = float.Parse(sr.ReadLine());
-                cdata = sr.ReadLine();
             }
 
             // Any value other than 0 means the editable motion data follows. That data is read
@@ -222,7 +221,11 @@ namespace Jalvirix
 
         public void LoadEffectFile(string effectpath)
         {
-
+            if (EffectData == null)
+                EffectData = new List<ModelEffect>();
+            ModelEffect effect = new ModelEffect();
+            effect.LoadFile(effectpath);
+            EffectData.Add(effect);
         }
 
 

@@ -17,7 +17,7 @@ namespace Jalvirix
         public CharaForEdit(string path)
         {
             DataPath = path;
-            // This duplicates the base loader, but uses the path as given for effect textures too.
+            // This duplicates the base loader.
             SR = new StreamReader(path + "/main.dat", System.Text.Encoding.GetEncoding("shift_jis"));
             int LenArray = int.Parse(SR.ReadLine());
             int TransObject;
@@ -424,8 +424,6 @@ namespace Jalvirix
             for (int i = 0; i < AnimData.Length; i++)
             {
                 WF.WriteLine(AnimData[i].AnimName);
-                // Floats are written with the current culture's format, and float.Parse in the
-                // loader reads them with the same culture.
                 WF.WriteLine(AnimData[i].AnimSpeed);
                 WF.WriteLine(AnimData[i].NextAnimNum);
                 int numframe = AnimData[i].GetNumFrame();
@@ -455,10 +453,8 @@ namespace Jalvirix
             string[] flist = Directory.GetFiles(fromdatapath);
             for (int i = 0; i < flist.Length; i++)
             {
-                // Only the file name after the last backslash is kept. Subfolders are not copied,
-                // and existing files in the destination are overwritten.
-                string[] temp = flist[i].Split('\\');
-                System.IO.File.Copy(flist[i], todatapath + "\\" + temp[temp.Length - 1], true);
+                // Subfolders are not copied, and existing files in the destination are overwritten.
+                System.IO.File.Copy(flist[i], Path.Combine(todatapath, Path.GetFileName(flist[i])), true);
             }
         }
     }

@@ -347,9 +347,7 @@ namespace Jalvirix
                 }
                 else
                 {
-                    // Here the folder is prefixed with "data/chara/", unlike the normal branch and
-                    // unlike CharaForEdit.
-                    CharaTex[i] = new BillBoard("data/chara/" + path + "/" + i.ToString() + ".png", 1024, 64, 0, 0.26f, 0, 0.5f, 0.5f, false, true);
+                    CharaTex[i] = new BillBoard(path + "/" + i.ToString() + ".png", 1024, 64, 0, 0.26f, 0, 0.5f, 0.5f, false, true);
 
                     //エフェクトテクスチャ専用
                     //横に8/縦8

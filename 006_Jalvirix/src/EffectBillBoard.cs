@@ -440,7 +440,7 @@ namespace Jalvirix
             if (EffectData[CurrentEffectNum].EffectType == EffectFrame.EFFECT_TYPE.ATTACK_WEAPON && IsAttack == true)
             {
                 // Moves the anchor 1/60 of the unit direction on each draw.
-                PlusPosition(AttackVecPosition.X / 60, AttackVecPosition.Y / 60, AttackTargetPosition.Z /60);
+                PlusPosition(AttackVecPosition.X / 60, AttackVecPosition.Y / 60, AttackVecPosition.Z /60);
             }
             
             CurrentPosition = GetCurrentPosition(CurrentEffectNum, CurrentEffectFrameNum, CurrentEffectTime, true);

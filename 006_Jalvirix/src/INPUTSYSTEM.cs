@@ -522,7 +522,6 @@ namespace Jalvirix
             {
                 point = new DirectX.Vector3();
                 point = GetCrossPointMouseAndObject(vec[0], vec[1], vec[2]);
-                point = new DirectX.Vector3();
                 return true;
             }
             return false;

@@ -437,8 +437,6 @@ namespace Jalvirix
                     AddInstance(i, SR.ReadLine(),-1);
 
                     Microsoft.DirectX.Vector3 posi = new Microsoft.DirectX.Vector3();
-                    // float.Parse and ToString follow the current culture, so a file saved under
-                    // one decimal separator may not load under another.
                     posi.X = float.Parse(SR.ReadLine());
                     posi.Y = float.Parse(SR.ReadLine());
                     posi.Z = float.Parse(SR.ReadLine());
@@ -526,10 +524,7 @@ namespace Jalvirix
 
             for (int i = 0; i < files.Length; i++)
             {
-                // The folder name is taken after the last backslash, which assumes Windows path
-                // separators.
-                string[] temp = files[i].Split('\\');
-                GV.P_System.CopyFolder(files[i], todatapath, temp[temp.Length-1]);
+                GV.P_System.CopyFolder(files[i], todatapath, Path.GetFileName(files[i]));
             }
         }
 

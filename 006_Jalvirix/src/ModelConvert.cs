@@ -20,6 +20,7 @@ namespace Jalvirix
         /// <returns></returns>
         public static bool ConvertMetasequoiaXFile(string xfilepath, string temppath, string texpath, string convertfilepath)
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;//Xファイルの小数は"."区切り
             // The path is built with "/" separators and ends in "/", because file names like
             // "temp1.tct" are appended to it directly.
             string convertFilePath = System.Windows.Forms.Application.StartupPath + "/" + temppath + "/";//この形式のバッグスラッシュ"/"じゃないと処理せん
@@ -123,6 +124,7 @@ namespace Jalvirix
         /// <returns></returns>
         public static bool ConvertRokdeboneXFile(string xfilepath, string temppath, string texpath, string convertfilepath)
         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;//Xファイルの小数は"."区切り
             string convertFilePath = System.Windows.Forms.Application.StartupPath + "/" + temppath + "/";//この形式のバッグスラッシュ"/"じゃないと処理せん
             int tag;//タグを探すよりも前の「{」の数をカウントして数えようかと思ったけど面倒なんで単位行ごとに行う
             string tempname, meshname;//Meshの親Frame名を探して保存
@@ -431,7 +433,7 @@ namespace Jalvirix
             {
                 CG.Writer.WriteLine("END");
                 CG.CloseFile();
-                // Without animation the chain stops at temp7. With animation, 405 passes 5.
+                // Both branches write the model to temp7.
                 CG.LastDirectoryMakeFromXFile(convertfilepath, convertFilePath, texpath, 7);
                 return true;
             }
@@ -466,7 +468,7 @@ namespace Jalvirix
                 CG.Writer.WriteLine(KeyNum.ToString());//アニメーション数
                 for (int k = 0; k < KeyNum; k++) CG.CalcAndWriteAnimData(k);//キー枚に関して 計算を行い 書き込みを行う
                 CG.CloseFile();
-                CG.LastDirectoryMakeFromXFile(convertfilepath, convertFilePath, texpath, 5);
+                CG.LastDirectoryMakeFromXFile(convertfilepath, convertFilePath, texpath, 7);
                 return true;
             }
         }

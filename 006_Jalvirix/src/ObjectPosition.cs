@@ -54,6 +54,13 @@ namespace Jalvirix
             Rotate   = new FlameCalcData[NumFlame, 3];
             Size     = new FlameCalcData[NumFlame, 3];
             Position = new FlameCalcData[NumFlame, 3];
+            for (int i = 0; i < NumFlame; i++)
+                for (int j = 0; j < 3; j++)
+                {
+                    Rotate[i, j] = new FlameCalcData();
+                    Size[i, j] = new FlameCalcData();
+                    Position[i, j] = new FlameCalcData();
+                }
 
             TransKey = new PosiData[3];
             ScaleKey = new PosiData[3];
@@ -121,10 +128,10 @@ namespace Jalvirix
             // GetEffectMatrix blends stale values.
             for (int i = 0; i < NumFlame; i++)
             {
-                TransMat[i] = Matrix.Translation(TransKey[0].Data[i], TransKey[1].Data[i], TransKey[2].Data[i]);
-                ScaleMat[i] = Matrix.Translation(ScaleKey[0].Data[i], ScaleKey[1].Data[i], ScaleKey[2].Data[i]);
+                TransMat[i] = Matrix.Translation(TransKey[0].CalcedKeyData[i], TransKey[1].CalcedKeyData[i], TransKey[2].CalcedKeyData[i]);
+                ScaleMat[i] = Matrix.Scaling(ScaleKey[0].CalcedKeyData[i], ScaleKey[1].CalcedKeyData[i], ScaleKey[2].CalcedKeyData[i]);
                 // The RotaKey axes 0, 1 and 2 feed yaw, pitch and roll in that order.
-                RotaQuat[i] = Quaternion.RotationYawPitchRoll(RotaKey[0].Data[i], RotaKey[1].Data[i], RotaKey[2].Data[i]);
+                RotaQuat[i] = Quaternion.RotationYawPitchRoll(RotaKey[0].CalcedKeyData[i], RotaKey[1].CalcedKeyData[i], RotaKey[2].CalcedKeyData[i]);
             }
         }
 
