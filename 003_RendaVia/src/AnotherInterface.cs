@@ -51,22 +51,22 @@ namespace RendaVia
 				// Two confirm-screen buttons are placed 145 pixels apart: index 0 accepts the
 				// faction and index 1 goes back to faction choice.
 				ChoiseUnitFinalButton[i] = new JalvirixButton(0, 74 + 145 * i, 181, 128,  32, 122, 28, CL7M.ButtonClickSound);
-				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.Can,			0,   384);
-				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.On,			128, 384);
-				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.Is,			128, 384);
-				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.MouseOn,		128, 384);
+				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.NORMAL,			0,   384);
+				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.ON,			128, 384);
+				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.DOWN,			128, 384);
+				ChoiseUnitFinalButton[i].SetTexUV(JalvirixButton.ButtonStatus.CLICK,		128, 384);
 			}
 
 			ScenarioChoiseButton = new JalvirixButton[2];
 			for (int i = 0; i < 2; i ++) {
 				// Two scenario buttons are stacked 26 pixels apart in the top right corner, and
-				// EasingEnded marks the one that is selected.
+				// SELECTED marks the one that is selected.
 				ScenarioChoiseButton[i] = new JalvirixButton(2, 460, 5 + i * 26, 256, 32, 174, 25, CL7M.ButtonClickSound);
-				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.Can,			198, 448);
-				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.On,			198, 480);
-				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.Is,			198, 480);
-				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.DoesNothing,	198, 512);
-				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.EasingEnded,	198, 544);
+				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.NORMAL,			198, 448);
+				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.ON,			198, 480);
+				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.DOWN,			198, 480);
+				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.NOUSE_0,	198, 512);
+				ScenarioChoiseButton[i].SetTexUV(JalvirixButton.ButtonStatus.SELECTED,	198, 544);
 			}
 
 			// Label colour by index: 0 is plain, 1 is selected or hovered, and 2 is locked.
@@ -108,26 +108,26 @@ namespace RendaVia
 			if (MainMode == MAINMODE.GAMESTART)			//ゲーム開始中？
 			{
 				DGAMESTART	GStartMode	= (DGAMESTART)CL8MC.GetCurSMode();
-				if (GStartMode == DGAMESTART.CHOISE_SEIRYOKU)
+				if (GStartMode == DGAMESTART.INIT)
 				{
 					// On the first frame of faction choice, scenario 0 becomes the selected one.
 					if (CL8G.NumScenario == -1) {
-						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.EasingEnded);
+						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.SELECTED);
 						CL8G.NumScenario = 0;
 					}
 
 					// While no added scenario is present, the second button is locked and its name
 					// is hidden behind question marks.
 					if (CL8G.IsAddScenario == false)
-						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.DoesNothing);
+						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOUSE_0);
 
 					int numst = 0;
 					JalvirixButton.ButtonStatus bst = ScenarioChoiseButton[0].GetButtonStatusAndDraw();
-					if (bst == JalvirixButton.ButtonStatus.On || bst == JalvirixButton.ButtonStatus.Is || bst == JalvirixButton.ButtonStatus.EasingEnded)
+					if (bst == JalvirixButton.ButtonStatus.ON || bst == JalvirixButton.ButtonStatus.DOWN || bst == JalvirixButton.ButtonStatus.SELECTED)
 						numst = 1;
-					else if (bst == JalvirixButton.ButtonStatus.MouseOn) {
-						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.EasingEnded);
-						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.Can);
+					else if (bst == JalvirixButton.ButtonStatus.CLICK) {
+						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.SELECTED);
+						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 						CL8G.NumScenario = 0;
 						CL8Func.ChangeScenario(0);
 						numst = 1;
@@ -139,19 +139,19 @@ namespace RendaVia
 
 					numst = 0;
 					bst = ScenarioChoiseButton[1].GetButtonStatusAndDraw();
-					if (bst == JalvirixButton.ButtonStatus.On || bst == JalvirixButton.ButtonStatus.Is || bst == JalvirixButton.ButtonStatus.EasingEnded)
+					if (bst == JalvirixButton.ButtonStatus.ON || bst == JalvirixButton.ButtonStatus.DOWN || bst == JalvirixButton.ButtonStatus.SELECTED)
 						numst = 1;
-					else if (bst == JalvirixButton.ButtonStatus.MouseOn) {
-						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.EasingEnded);
-						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.Can);
+					else if (bst == JalvirixButton.ButtonStatus.CLICK) {
+						ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.SELECTED);
+						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 						CL8G.NumScenario = 1;
 						CL8Func.ChangeScenario(1);
 						numst = 1;
 					}
-					else if (bst == JalvirixButton.ButtonStatus.DoesNothing)
+					else if (bst == JalvirixButton.ButtonStatus.NOUSE_0)
 						numst = 2;
 					ScenarioNameText[numst].ChangePosition(466, 39);
-					if (bst != JalvirixButton.ButtonStatus.DoesNothing)
+					if (bst != JalvirixButton.ButtonStatus.NOUSE_0)
 						ScenarioNameText[numst].SetMessage("シナリオ2:迎撃開始", false);
 					else
 						ScenarioNameText[numst].SetMessage("シナリオ2:？？？？？？？", false);
@@ -166,20 +166,20 @@ namespace RendaVia
 				else
 				{
 					IsOKChoiseSeiryokuBackTex.Draw();
-					if (ChoiseUnitFinalButton[0].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.MouseOn)
+					if (ChoiseUnitFinalButton[0].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK)
 					{
 						// On accept, the turn is handed to the player's faction, the map selection
 						// is cleared, and the scenario buttons are reset, with a locked second
 						// button staying locked.
-						CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMY.KAISI);
+						CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.GAMESTART_MES);
 						CL8G.E_Data.CurSeiryoku = CL8G.PlayerSyozoku;
 						CL8G.CurSelectPoint = -1;
-						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.Can);
-						if (ScenarioChoiseButton[1].GetButtonStatus() != JalvirixButton.ButtonStatus.DoesNothing)
-							ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.Can);
+						ScenarioChoiseButton[0].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
+						if (ScenarioChoiseButton[1].GetButtonStatus() != JalvirixButton.ButtonStatus.NOUSE_0)
+							ScenarioChoiseButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 					}
 
-					if (ChoiseUnitFinalButton[1].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.MouseOn)
+					if (ChoiseUnitFinalButton[1].GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK)
 					{
 						// Going back clears the faction so it can be chosen again.
 						CL8MC.SetNextMode(MAINMODE.GAMESTART, 0);

@@ -229,7 +229,7 @@ namespace RendaVia
 		{
 			// モーションが正常かを確かめて。正常なら入力判定を検出。
 
-			if (GV.P_Input.GetButtonData (BUTTONDATA.R_CLICK) == BUTTONSTATUS.TRG_ON 
+			if (GV.P_Input.GetButtonData (BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT 
 				&& IsInit == false)
 			{
 				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
@@ -237,7 +237,7 @@ namespace RendaVia
 				// menu opens again.
 				for (int i = 0; i < 4; i++)
 				{
-					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 				}
 			}
 			else
@@ -245,11 +245,11 @@ namespace RendaVia
 				InitTex.Draw();
 				for (int i = 0; i < 4; i++)
 				{
-					// A button fires on TRG_OFF and is set to WAIT right away, so a single click
+					// A button fires on CLICK and is set to ON right away, so a single click
 					// is handled once.
-					if (CL7GG.SelectMainIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.TRG_OFF)
+					if (CL7GG.SelectMainIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
 					{
-						CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.WAIT);
+						CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.ON);
 						switch (i)
 						{
 							case 0:
@@ -283,7 +283,7 @@ namespace RendaVia
 				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
 				for (int i = 0; i < 4; i++)
 				{
-					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 				}
 			} else {
 				/// モードの説明をいれます。
@@ -318,7 +318,7 @@ namespace RendaVia
 
 
 				// 入力判定でモードを戻す処理
-				if (GV.P_Input.GetButtonData (BUTTONDATA.R_CLICK) == BUTTONSTATUS.TRG_ON) {
+				if (GV.P_Input.GetButtonData (BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT) {
 					if ((DSELECT)CL8MC.GetCurSMode () == DSELECT.NANIDO) {
 						CL8MC.SetNextMode(MAINMODE.SELECT,(int)DSELECT.LOAD);
 					} else {
@@ -338,13 +338,13 @@ namespace RendaVia
 						index = 2;
 						break;
 					}
-					CL7GG.SelectMainIF.Button[index].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+					CL7GG.SelectMainIF.Button[index].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 				} else {
 					// セーブかロードかいろいろな時に押すとこちらで各処理を行う。
 					for (int i = 0; i < 4; i++)
 					{
 						// クリックされた。
-						if (CL7GG.SelectDataIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.TRG_OFF)
+						if (CL7GG.SelectDataIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
 						{
 							switch( (DSELECT)CL8MC.GetCurSMode() ){
 							case DSELECT.LOAD:
@@ -365,7 +365,7 @@ namespace RendaVia
 								IsCurTurnChangeData = true;
 
 								SaveLoad.SaveData(i);
-								CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+								CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 								CL8MC.SetNextMode(MAINMODE.SELECT,(int)DSELECT.INIT);
 
 								// セーブデータレベル
@@ -375,7 +375,7 @@ namespace RendaVia
 								IsCurTurnChangeData = true;
 
 								SaveLoad.SaveInitData(i);
-								CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+								CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 								CL8MC.SetNextMode(MAINMODE.SELECT,(int)DSELECT.INIT);
 
 								// セーブデータレベルを読み込み
@@ -400,7 +400,7 @@ namespace RendaVia
 			/// 入力判定はGetInputで行われる。
 
 			// 操作を省く。
-			if (GV.P_Input.GetButtonData (BUTTONDATA.R_CLICK) == BUTTONSTATUS.TRG_ON) {
+			if (GV.P_Input.GetButtonData (BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT) {
 				CL8MC.SetNextMode (MAINMODE.SELECT, (int)DSELECT.LOAD);
 				// Going back to the slot list forgets the slot that was picked for the new game.
 				InitLoadDataNum = -1;
@@ -432,7 +432,7 @@ namespace RendaVia
 				// 59->58 当たり判定の評価式は<0->49.999999の判定でも良いが、大体は最後のdotまで外す。気をつけて３３～５３はしてるけど
 				if (p.X > 521 + lr_up_knshi_x && p.X < 640 && p.Y > 33 + 20 * i && p.Y < 55 + 20 * i) {
 						CurOnButtonNum = i;
-						if (GV.P_Input.GetButtonData (BUTTONDATA.L_CLICK) == BUTTONSTATUS.TRG_ON) {
+						if (GV.P_Input.GetButtonData (BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT) {
 							CL7M.ButtonClickSound.Play ();
 							if (s_mode == DSELECT.INIT) {
 								switch (i) {
@@ -472,12 +472,12 @@ namespace RendaVia
 								}
 							} else if (s_mode == DSELECT.SAVE) {
 								SaveLoad.SaveData (i);
-								CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+								CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 								CL8MC.SetNextMode (MAINMODE.SELECT, (int)DSELECT.INIT);
 								IsCurTurnChangeData = true;
 							} else if (s_mode == DSELECT.DELETE) {
 								SaveLoad.SaveInitData (i);
-								CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NONE);
+								CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 								CL8MC.SetNextMode (MAINMODE.SELECT, (int)DSELECT.INIT);
 								IsCurTurnChangeData = true;
 							} 
@@ -503,10 +503,10 @@ namespace RendaVia
 								// hard.
 								CL8G.GameLevel = i;
 
-								CL8MC.SetNextMode(MAINMODE.OP_ED_EVENT,(int)OED_S_MODE.OING);
+								CL8MC.SetNextMode(MAINMODE.OP_ED_EVENT,(int)DOD_ED_EVENT.OPENING);
 
 								for (int aa = 0; aa < 4; aa++) {
-									CL7GG.SelectMainIF.Button [aa].SetButtonStatus (JalvirixButton.ButtonStatus.NONE);
+									CL7GG.SelectMainIF.Button [aa].SetButtonStatus (JalvirixButton.ButtonStatus.NORMAL);
 								}
 							}
 							return;

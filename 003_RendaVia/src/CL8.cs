@@ -89,7 +89,7 @@ namespace RendaVia
         {
             SelectMainIF = new Jalvirix.JalvirixInterface("SELECTMAIN", CL7M.ButtonClickSound); // ゲームモード選択画面
             // Button index 1 starts disabled, so the screen must define at least two buttons.
-            SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NotAction); // ゲーム開始ボタン不可状態
+            SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0); // ゲーム開始ボタン不可状態
 
             SelectDataIF = new Jalvirix.JalvirixInterface("SELECTDATA", CL7M.ButtonClickSound); // データロード、セレクト画面
 
@@ -107,15 +107,15 @@ namespace RendaVia
             // The last status row takes 576 for both buttons, so they share one disabled look.
             Jalvirix.JalvirixButton[] b = new Jalvirix.JalvirixButton[2];
             b[0] = new Jalvirix.JalvirixButton(4, 323, 422, 256, 32, 153, 20, CL7M.ButtonClickSound);
-            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.Non, 0, 640);
-            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.OnCursor, 0, 608);
-            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.Click, 0, 608);
-            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NotAction, 0, 576);
+            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 0, 640);
+            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 0, 608);
+            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 0, 608);
+            b[0].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0, 0, 576);
             b[1] = new Jalvirix.JalvirixButton(4, 479, 422, 256, 32, 153, 20, CL7M.ButtonClickSound);
-            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.Non, 0, 512);
-            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.OnCursor, 0, 544);
-            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.Click, 0, 544);
-            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NotAction, 0, 576);
+            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NORMAL, 0, 512);
+            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.ON, 0, 544);
+            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.DOWN, 0, 544);
+            b[1].SetTexUV(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0, 0, 576);
 
             System.Drawing.Point Stpos = new System.Drawing.Point(130, 15); // ステータスを表示する座標
             System.Drawing.Point Ev_Mespos = new System.Drawing.Point(290, 55); // 征略状況メッセージを表示する座標

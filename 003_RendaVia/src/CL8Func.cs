@@ -1030,8 +1030,8 @@ namespace RendaVia
 			return (float)kihonCount / (float)count;
 		}
 		/// <summary>
-		/// Integer mean of the map coordinates in columns 0 and 1; a faction with no points divides
-		/// by zero.
+		/// Integer mean of the map coordinates in columns 0 and 1; a faction with no points gives
+		/// (0, 0).
 		/// </summary>
 		public static Point GetSeiryokuCenter(int s_num)
         {
@@ -1040,6 +1040,10 @@ namespace RendaVia
             {
                 point.X += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], 0);
                 point.Y += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], 1);
+            }
+            if (GAMEDATA.S_Data[s_num].PointNum.Count == 0)
+            {
+                return point;
             }
             point.X /= GAMEDATA.S_Data[s_num].PointNum.Count;
             point.Y /= GAMEDATA.S_Data[s_num].PointNum.Count;

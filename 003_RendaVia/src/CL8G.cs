@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Jalvirix;
-using Jalvirix.Structure;
-using Jalvirix.EasingFunc;
-using Jalvirix.JalvirixList;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
@@ -69,6 +66,7 @@ namespace RendaVia
             CurSelectedCardNum = -1;
             MainMessage = "";
             NumScenario = -1;
+            IsEnding = -1;
         }
         public static void End()
         {
@@ -198,6 +196,7 @@ namespace RendaVia
             #region 独立勢力のCardセットポイント計算
             public void CalcCardSetPointForDokuritu()
             {
+                CalcCardSetPoint(ConstParam.DOKURITU_SEIRYOKU);
             }
             #endregion
 

@@ -73,33 +73,33 @@ namespace RendaVia
 			CardMarkWakuTex.SetTexUV(7, 32 * 12, 0, 32, 32);
 
 			OptionButton = new JalvirixButton(0, 580, 0, 64, 32, 60, 22, CL7M.ButtonClickSound);
-			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.free, 119, 654);
-			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.switch_on, 119, 782);
-			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.push, 0, 910);
-			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_on, 0, 910);
-			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_push, 0, 910);
+			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL, 119, 654);
+			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL2, 119, 782);
+			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.DOWN, 0, 910);
+			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.ON, 0, 910);
+			OptionButton.SetTexUV(JalvirixButton.ButtonStatus.CLICK, 0, 910);
 			OptionButton.ChangeAlpha(200);
 			Tex2D OptionButtonTex = new Tex2D(0, 1, 586, 1, 64, 16);
 			OptionButtonTex.SetTexUV(0, 64 + 8, 444, 64, 16);
 			OptionButton.SetInterfaceTex(OptionButtonTex);
 
 			CustomButton = new JalvirixButton(0, 580, 24, 64, 32, 60, 26, CL7M.ButtonClickSound);
-			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.free, 0, 782);
-			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.switch_on, 0, 782);
-			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.push, 76, 782);
-			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_on, 76, 782);
-			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_push, 76, 782);
+			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL, 0, 782);
+			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL2, 0, 782);
+			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.DOWN, 76, 782);
+			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.ON, 76, 782);
+			CustomButton.SetTexUV(JalvirixButton.ButtonStatus.CLICK, 76, 782);
 			CustomButton.ChangeAlpha(200);
 			Tex2D CustomButtonTex = new Tex2D(0, 1, 586, 27, 64, 16);
 			CustomButtonTex.SetTexUV(0, 64 * 2, 444, 64, 16);
 			CustomButton.SetInterfaceTex(CustomButtonTex);
 
 			TurnEndButton = new JalvirixButton(0, 580, 48, 64, 64, 60, 34, CL7M.ButtonClickSound);
-			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.free, 119, 686);
-			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.switch_on, 119, 814);
-			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.push, 0, 942);
-			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_on, 0, 942);
-			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.mouse_push, 0, 942);
+			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL, 119, 686);
+			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.NORMAL2, 119, 814);
+			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.DOWN, 0, 942);
+			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.ON, 0, 942);
+			TurnEndButton.SetTexUV(JalvirixButton.ButtonStatus.CLICK, 0, 942);
 			TurnEndButton.ChangeAlpha(200);
 			Tex2D TurnEndButtonTex = new Tex2D(0, 1, 588, 52, 64, 64);
 			TurnEndButtonTex.SetTexUV(0, 4, 478, 64, 64);
@@ -107,12 +107,12 @@ namespace RendaVia
 
 
 			CardText = new TextDraw[6];//説明文書用のテキスト
-			CardText[0] = new TextDraw(false, 10, Color.Black, 0, 0, (20 + 3));
-			CardText[1] = new TextDraw(false, 10, Color.Gray, 0, 0, (20 + 3));
-			CardText[2] = new TextDraw(false, 10, Color.Red, 0, 0, (20 + 3));
-			CardText[3] = new TextDraw(false, 10, Color.DarkRed, 0, 0, (20 + 3));
-			CardText[4] = new TextDraw(false, 10, Color.White, 0, 0, (20 + 3));
-			CardText[5] = new TextDraw(false, 10, Color.PaleGreen, 0, 0, (20 + 3));
+			CardText[0] = new TextDraw(false, 10, Color.Black, 0, 0, (20 + 3), false);
+			CardText[1] = new TextDraw(false, 10, Color.Gray, 0, 0, (20 + 3), false);
+			CardText[2] = new TextDraw(false, 10, Color.Red, 0, 0, (20 + 3), false);
+			CardText[3] = new TextDraw(false, 10, Color.DarkRed, 0, 0, (20 + 3), false);
+			CardText[4] = new TextDraw(false, 10, Color.White, 0, 0, (20 + 3), false);
+			CardText[5] = new TextDraw(false, 10, Color.PaleGreen, 0, 0, (20 + 3), false);
 
 			TimerForGetCard = new JalvirixTimer(0, 255, 0, 250);
 
@@ -197,12 +197,12 @@ namespace RendaVia
 
 			// 右クリックでユニットがもつ情報を見終わった際に
 			// 敵ターンのソレを出さないように
-			if (GV.P_Input.GetButtonData(BUTTONDATA.right) != BUTTONSTATUS.mouse_on)
+			if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) != BUTTONSTATUS.OFF)
 			{
 				CL8G.EnemyCardDraw = -1;
 			}
 			
-			if((GV.P_Input.GetButtonData(BUTTONDATA.right) == BUTTONSTATUS.mouse_on_push)
+			if((GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
 				&& (c_mode == 3))
 			{
 				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
@@ -248,9 +248,9 @@ namespace RendaVia
 					{
 						CL8G.CurCursoledCardNum = i;
 
-						switch (GV.P_Input.GetButtonData(BUTTONDATA.left))
+						switch (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT))
 						{
-							case BUTTONSTATUS.mouse_on:
+							case BUTTONSTATUS.OFF:
 								// While the status is 2 it is left alone; hovering and pressing
 								// only switch between 0 and 1.
 								if (GAMEDATA.CurCardButtonStatus != 2)
@@ -258,13 +258,13 @@ namespace RendaVia
 									GAMEDATA.CurCardButtonStatus = 0;
 								}
 								return 0;
-							case BUTTONSTATUS.push:
+							case BUTTONSTATUS.ON:
 								if (GAMEDATA.CurCardButtonStatus != 2)
 								{
 									GAMEDATA.CurCardButtonStatus = 1;
 								}
 								return 0;
-							case BUTTONSTATUS.mouse_on_push:
+							case BUTTONSTATUS.LEFT:
 								// Sub mode 0 is normal play: a ready card (Time 100, not
 								// turn-ended, holding a unit) is picked and the game moves to sub
 								// mode 4 for placement.
@@ -294,7 +294,7 @@ namespace RendaVia
 									CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
 									return 0;
 								}
-								else if ((CL8MC.GetCurSMode() == 3) || (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY))
+								else if ((CL8MC.GetCurSMode() == 3) && (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY))
 								{
 									// Upgrade rule: the card's upgrade price must not be above the
 									// side's pool, the slot must hold a unit, it must be below
@@ -352,7 +352,7 @@ namespace RendaVia
 			int syozoku = CL8G.PlayerSyozoku;
 
 			// Shows the player's own cards unless EnemyCardDraw names another side, which GetInput
-			// clears once the right button is no longer in the mouse_on state.
+			// clears once the right button is no longer in the OFF state.
 			CardInfo[] c_info = GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data;
 
 			if (CL8G.EnemyCardDraw != -1)
@@ -414,7 +414,7 @@ namespace RendaVia
 			if ((CL8G.EnemyCardDraw == -1) && (my_mode == 0) && (m_mode == MAINMODE.MAIN_MY))
 			{
 				//ターン終了ボタン
-				if (TurnEndButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.mouse_push)
+				if (TurnEndButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK)
 				{
 					if ((int)d_my == 0)
 					{
@@ -442,7 +442,7 @@ namespace RendaVia
 					}
 				}
 
-				if (OptionButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.mouse_push)
+				if (OptionButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK)
 				{
 					if (((int)d_my == 0) && (m_mode == MAINMODE.MAIN_MY))
 					{
@@ -450,7 +450,7 @@ namespace RendaVia
 					}
 				}
 	
-				if (CustomButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.mouse_push)
+				if (CustomButton.GetButtonStatusAndDraw() == JalvirixButton.ButtonStatus.CLICK)
 				{
 					if (((int)d_my == 0) && (m_mode == MAINMODE.MAIN_MY))
 					{

@@ -274,7 +274,7 @@ namespace RendaVia
 	public enum DSELECT
 	{
 		TITLELOGO,
-		OPENING,
+		UNLIMITED,
 		INIT,		//新規でゲームを始める
 		LOAD,		//前にゲームでSAVEしたゲームを読み込む
 		SAVE,		//ゲームを保存する

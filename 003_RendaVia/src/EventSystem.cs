@@ -107,7 +107,7 @@ namespace RendaVia
 				break;
 
 				case 1:									//マウスクリック待機
-					if (GV.P_Input.GetButtonData(BUTTONDATA.Button_01) == BUTTONSTATUS.Click) IsCurEvent = 2;
+					if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT) IsCurEvent = 2;
 				break;
 
 				case 2:

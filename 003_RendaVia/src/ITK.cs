@@ -14,13 +14,13 @@ namespace RendaVia {
             // or game state is initialised.
             MD.Load_HardModeData_cd3("data/obj/Paramh.cd3");
             TaskFirst wTask = new TaskFirst();
-            TaskManager.Add(wTask, TaskType.CGV, 1);
+            TaskManager.Add(wTask, TaskType.GAMEPARTS, 1);
             CL7SaveAndLoad wTask3 = new CL7SaveAndLoad();
-            TaskManager.Add(wTask3, TaskType.BASE, 16);
+            TaskManager.Add(wTask3, TaskType.GAMEPARTS, 16);
             Main wTask6 = new Main();
-            TaskManager.Add(wTask6, TaskType.BASE, 14);
+            TaskManager.Add(wTask6, TaskType.GAMEPARTS, 14);
             OpeningEndingController wTask7 = new OpeningEndingController();
-            TaskManager.Add(wTask7, TaskType.BASE, 15);
+            TaskManager.Add(wTask7, TaskType.GAMEPARTS, 15);
             GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");
             CL7GG.Init();
             CL8GG.Init();

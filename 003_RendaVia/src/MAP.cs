@@ -13,10 +13,10 @@ namespace RendaVia {
         }
         /// <summary>
         /// Draws both layers at the same scroll offset, layer 0 first so layer 1 is painted over
-        /// it; nothing is drawn in ENDING or HEDIT.
+        /// it; nothing is drawn in ENDING.
         /// </summary>
         public void Draw(MAINMODE m_mode) {
-            if (m_mode != MAINMODE.ENDING && m_mode != MAINMODE.HEDIT) {
+            if (m_mode != MAINMODE.ENDING) {
                 MapTex[0].ChangePosition((float)GAMEDATA.MoveData.X, (float)GAMEDATA.MoveData.Y);
                 MapTex[0].Draw();
                 MapTex[1].ChangePosition((float)GAMEDATA.MoveData.X, (float)GAMEDATA.MoveData.Y);

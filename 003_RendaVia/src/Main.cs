@@ -331,7 +331,7 @@ namespace RendaVia
 		public void Func_GAMESTART()
 			{
 			
-			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSE_R)==BUTTONSTATUS.PUSHED)
+			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT)==BUTTONSTATUS.LEFT)
 			{
 				CL8MC.SetNextMode(MAINMODE.GAMESTART,0);
 				CL8G.CurSelectPoint=-1;
@@ -481,7 +481,7 @@ namespace RendaVia
 		/// </summary>
 		public void GetMouseMove()
 		{
-			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSE_R)==BUTTONSTATUS.PUSHING)
+			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT)==BUTTONSTATUS.ON)
 			{
 				Point cur = GV.P_Input.GetCurPoint();
 				Point before = GV.P_Input.GetBeforeCurPoint();
@@ -1005,7 +1005,7 @@ namespace RendaVia
 		public void Gijyutu_Hyouji_11(int s_num, bool isfirst)
 		{
 			CL8G.E_Data.IsFuncLoop = false;
-			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSE_L)==BUTTONSTATUS.PUSHED)
+			if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT)==BUTTONSTATUS.LEFT)
 			{
 				CL8G.E_Data.CurEnemyFuncNum = ENEMY_TURN.ENDFUNC_12;
 				CL8G.CurSelectPoint = -1;

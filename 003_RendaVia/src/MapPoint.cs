@@ -198,14 +198,14 @@ namespace RendaVia
             if (sm == DMAIN_MY.UNIT_SET && mp.Y >= 83)
             {
                 //右クリック
-                if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.DOWN)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
                 {
                     CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
                     CL8G.CurSelectedCardNum = -1;
                     return;
                 }
 
-                if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.DOWN)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                 {
                     Point mpp = GV.P_Input.GetCurPoint();
 
@@ -261,14 +261,14 @@ namespace RendaVia
             }
             else if (sm == DMAIN_MY.POINTUNIT_SELECT && mp.Y >= 83)
             {
-                if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.DOWN)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
                 {
                     CL8G.CurSelectPoint = -1;
                     CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
 
                     return;
                 }
-                else if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.DOWN)
+                else if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                 {
                     Point mpp = GV.P_Input.GetCurPoint();
 
@@ -384,7 +384,7 @@ namespace RendaVia
             }
             else if (sm == 0 && mp.Y >= 83)
             {
-                if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.DOWN)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                 {
                     Point mpp = GV.P_Input.GetCurPoint();
 
@@ -426,7 +426,7 @@ namespace RendaVia
 
         public void GetInput_ForCH_Seiryoku(GAMEMODE mode)
         {
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
             {
                 Point mp = GV.P_Input.GetCurPoint();
 

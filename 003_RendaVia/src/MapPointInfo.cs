@@ -52,7 +52,7 @@ namespace RendaVia
 
 		public void Draw(MAINMODE m_mode)
 		{
-			if (m_mode == MAINMODE.NONE || m_mode == MAINMODE.ENDING)
+			if (m_mode == MAINMODE.SELECT || m_mode == MAINMODE.ENDING)
 			{
 				return;
 			}

@@ -476,9 +476,7 @@ namespace RendaVia
 
 			SW.WriteLine( m  + now.Month + "/" + d + now.Day + " " + h + now.Hour + ":" + mi + min + gamelevel);
 
-			// LoadData reads this line as GameLevel, so a save always reloads with level 1,
-			// whatever GameLevel is at save time.
-			SW.WriteLine("1");
+			SW.WriteLine(CL8G.GameLevel.ToString());
 
 			SW.WriteLine( GAMEDATA.Turn.ToString() );		//現在のターン数
 
@@ -827,8 +825,8 @@ namespace RendaVia
 				// height; for example, a point at X 500 gives −500 + 320 = −180.
 				float tempx = (-MD.GetInt( DDT.POINT, CL8G.CurSelectPoint,(int)DPOINT.X) + 320);
 				float tempy = (-MD.GetInt( DDT.POINT, CL8G.CurSelectPoint,(int)DPOINT.Y ) + 240);
-				GAMEDATA.MoveData.X = tempx;
-				GAMEDATA.MoveData.Y = tempy;
+				GAMEDATA.MoveData.X = (int)tempx;
+				GAMEDATA.MoveData.Y = (int)tempy;
 				CL8G.CurSelectPoint = -1;
 
 				// Clamps the scroll offset to the map bounds: X must be between −960 and 0, and Y
