@@ -24,7 +24,7 @@ namespace RendaVia
                         // cannot be saved from here.
                         SelectMainIF = new Jalvirix.JalvirixInterface("SELECTMAIN", (Jalvirix.Sound)null);
                         //セーブできないように設定
-                        SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOTCLICKOK_NOTDISPLAY);
+                        SelectMainIF.Button[1].SetButtonStatus(Jalvirix.JalvirixButton.ButtonStatus.NOUSE_0);
 
                         SelectDataIF = new Jalvirix.JalvirixInterface("SELECTDATA", (Jalvirix.Sound)null);
                         

@@ -74,7 +74,7 @@ namespace RendaVia
 		public void Func_SL_MAIN()
 		{
 			//右クリックされたら戻る
-			if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.CLICK && CL7GG.SelectMainIF.Button[1].GetButtonStatus() != JalvirixButton.ButtonStatus.DISPEND && GV.P_Input.GetButtonData(BUTTONDATA.LEFT) != BUTTONSTATUS.CLICK)
+			if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT && CL7GG.SelectMainIF.Button[1].GetButtonStatus() != JalvirixButton.ButtonStatus.NOUSE_0 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) != BUTTONSTATUS.LEFT)
 			{
 				CL7G.SetGameMode(GAMEMODE.ML_MAIN);
 				CurSelectMain = -1;
@@ -82,18 +82,18 @@ namespace RendaVia
 				// shown again.
 				for (int i = 0; i < 4; i++)
 				{
-					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NOTON);
+					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 				}
 			}
 
-			// Button state SELECTED is consumed here by moving it to SELECTEDEND, so each click is
+			// Button state CLICK is consumed here by moving it to SELECTED, so each click is
 			// handled once.
 			for (int i = 0; i < 4; i++)
 			{
-				if (CL7GG.SelectMainIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.SELECTED)
+				if (CL7GG.SelectMainIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
 				{
 					CL7M.ButtonClickSound.Play();
-					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.SELECTEDEND);
+					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.SELECTED);
 					CurSelectMain = i;
 					switch (i)
 					{
@@ -122,19 +122,19 @@ namespace RendaVia
 		public void Func_SL_DATASELECT()
 		{
 			//右クリックされたら戻る
-			if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.CLICK)
+			if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
 			{
 				CL7G.SetGameMode(GAMEMODE.SL_MAIN);
 				// CurSelectMain is assumed to be 0 to 2 here; the right-click back path reached
 				// from mode SL_DATASELECT uses it as an index.
-				CL7GG.SelectMainIF.Button[CurSelectMain].SetButtonStatus(JalvirixButton.ButtonStatus.NOTON);
+				CL7GG.SelectMainIF.Button[CurSelectMain].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 				CurSelectMain = -1;
 				return;
 			}
 
 			for (int i = 0; i < 4; i++)
 			{
-				if (CL7GG.SelectDataIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.SELECTED)
+				if (CL7GG.SelectDataIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
 				{
 					CL7M.ButtonClickSound.Play();
 					switch (CurSelectMain)
@@ -159,7 +159,7 @@ namespace RendaVia
 
 								for (int a = 0; a < 4; a++)
 								{
-									CL7GG.SelectMainIF.Button[a].SetButtonStatus(JalvirixButton.ButtonStatus.NOTON);
+									CL7GG.SelectMainIF.Button[a].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 								}
 							}
 							break;
@@ -171,14 +171,14 @@ namespace RendaVia
 							CL7G.SetGameMode(GAMEMODE.SL_MAIN);
 							// Only the save button is reset here; the other buttons keep their
 							// state.
-							CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOTON);
+							CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
 							SaveDataList = SaveLoad.GetSaveDataList();
 							break;
 						case 2:
 							CurSelectMain = -1;
 							SaveLoad.SaveInitData(i);
 							CL7G.SetGameMode(GAMEMODE.SL_MAIN);
-							CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NOTON);	
+							CL7GG.SelectMainIF.Button[2].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);	
 							SaveDataList = SaveLoad.GetSaveDataList();
 							break;
 
@@ -199,9 +199,9 @@ namespace RendaVia
 			}
 
 			string star = "ロード";
-			// When the save button is in DISPEND, the first label reads as a start command instead
+			// When the save button is in NOUSE_0, the first label reads as a start command instead
 			// of load.
-			if (CL7GG.SelectMainIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.DISPEND)
+			if (CL7GG.SelectMainIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.NOUSE_0)
 			{
 				star = "始める";
 			}
@@ -212,76 +212,76 @@ namespace RendaVia
 				// the rest with entry 0.
 				case 0:
 					MainText[1].ChangePosition(25, 6);
-					MainText[1].SetMessage(star);
+					MainText[1].SetMessage(star, false);
 					MainText[1].Draw();
 
 					MainText[0].ChangePosition(25, 27);
-					MainText[0].SetMessage("セーブ");
+					MainText[0].SetMessage("セーブ", false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(25, 48);
-					MainText[0].SetMessage("初期化");
+					MainText[0].SetMessage("初期化", false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(35, 69);
-					MainText[0].SetMessage("終了");
+					MainText[0].SetMessage("終了", false);
 					MainText[0].Draw();
 					break;
 
 				case 1:
 					MainText[0].ChangePosition(25, 6);
-					MainText[0].SetMessage(star);
+					MainText[0].SetMessage(star, false);
 					MainText[0].Draw();
 
 					MainText[1].ChangePosition(25, 27);
-					MainText[1].SetMessage("セーブ");
+					MainText[1].SetMessage("セーブ", false);
 					MainText[1].Draw();
 
 					MainText[0].ChangePosition(25, 48);
-					MainText[0].SetMessage("初期化");
+					MainText[0].SetMessage("初期化", false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(35, 69);
-					MainText[0].SetMessage("終了");
+					MainText[0].SetMessage("終了", false);
 					MainText[0].Draw();
 					break;
 
 				case 2:
 					MainText[0].ChangePosition(25, 6);
-					MainText[0].SetMessage(star);
+					MainText[0].SetMessage(star, false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(25, 27);
-					MainText[0].SetMessage("セーブ");
+					MainText[0].SetMessage("セーブ", false);
 					MainText[0].Draw();
 
 					MainText[1].ChangePosition(25, 48);
-					MainText[1].SetMessage("初期化");
+					MainText[1].SetMessage("初期化", false);
 					MainText[1].Draw();
 
 					MainText[0].ChangePosition(35, 69);
-					MainText[0].SetMessage("終了");
+					MainText[0].SetMessage("終了", false);
 					MainText[0].Draw();
 					break;
 
 				default:
 					MainText[0].ChangePosition(25, 6);
-					MainText[0].SetMessage(star);
+					MainText[0].SetMessage(star, false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(25, 27);
-					MainText[0].SetMessage("セーブ");
+					MainText[0].SetMessage("セーブ", false);
 					MainText[0].Draw();
 
 					// This position is overwritten by the next line before any draw.
 					MainText[0].ChangePosition(35, 48);
 
 					MainText[0].ChangePosition(25, 48);
-					MainText[0].SetMessage("初期化");
+					MainText[0].SetMessage("初期化", false);
 					MainText[0].Draw();
 
 					MainText[0].ChangePosition(35, 69);
-					MainText[0].SetMessage("終了");
+					MainText[0].SetMessage("終了", false);
 					MainText[0].Draw();
 					break;
 
@@ -294,7 +294,7 @@ namespace RendaVia
 				for (int i = 0; i < 4; i++)
 				{
 					MainText[0].ChangePosition(113, 6 + 21 * i);
-					MainText[0].SetMessage(SaveDataList[i]);
+					MainText[0].SetMessage(SaveDataList[i], false);
 					MainText[0].Draw();
 				}
 			}
@@ -357,11 +357,11 @@ namespace RendaVia
 					message += "\n●資産　　　　　　： " + GetSpace(GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].Sisan);
 					message += "\n●敵ユニット撃破数： " + GetSpace(GAMEDATA.UnitAttack);
 					message += "\n●被ユニット撃破数： " + GetSpace(GAMEDATA.UnitAttacked);
-					Text.SetMessage(message);
+					Text.SetMessage(message, false);
 					Text.Draw();
 
 					Text.ChangePosition(380, 37);
-					Text.SetMessage("★" + MD.GetName(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku));
+					Text.SetMessage("★" + MD.GetName(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku), false);
 					Text.Draw();
 				}
 				else
@@ -371,7 +371,7 @@ namespace RendaVia
 
 					Text.ChangePosition(380, 11);
 					string message = "★★★Congratulations!★★★\n\n";
-					Text.SetMessage(message);
+					Text.SetMessage(message, false);
 					Text.Draw();
 
 					// The stats are drawn a second time with leading blank lines so they sit under
@@ -384,15 +384,15 @@ namespace RendaVia
 					message += "\n●資産　　　　　　： " + GetSpace(GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].Sisan);
 					message += "\n●敵ユニット撃破数： " + GetSpace(GAMEDATA.UnitAttack);
 					message += "\n●被ユニット撃破数： " + GetSpace(GAMEDATA.UnitAttacked);
-					Text.SetMessage(message);
+					Text.SetMessage(message, false);
 					Text.Draw();
 
 					Text.ChangePosition(380, 33);
-					Text.SetMessage("　　　ゲームクリア成績");
+					Text.SetMessage("　　　ゲームクリア成績", false);
 					Text.Draw();
 
 					Text.ChangePosition(387, 54);
-					Text.SetMessage("★" + MD.GetName(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku));
+					Text.SetMessage("★" + MD.GetName(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku), false);
 					Text.Draw();
 				}
 			}

@@ -85,20 +85,20 @@ namespace RendaVia {
                     // Only the first occupied slot under the cursor is handled; the break at the
                     // end of this block stops the scan, so slots never overlap in effect.
                     if (GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].C_Data[i].Type != CARDTYPE.NO) {
-                        switch (GV.P_Input.GetButtonData(BUTTONDATA.LEFT)) {
-                            case BUTTONSTATUS.DOWN://押してる
+                        switch (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT)) {
+                            case BUTTONSTATUS.ON://押してる
                                 // Status 2 means a card has been picked, and hover presses must
                                 // not reset it until the pick is cleared.
                                 if (GAMEDATA.CurCardButtonStatus != 2) {
                                     GAMEDATA.CurCardButtonStatus = 0;
                                 }
                                 break;
-                            case BUTTONSTATUS.UP://離した
+                            case BUTTONSTATUS.OFF://離した
                                 if (GAMEDATA.CurCardButtonStatus != 2) {
                                     GAMEDATA.CurCardButtonStatus = 1;
                                 }
                                 break;
-                            case BUTTONSTATUS.CLICK://クリック
+                            case BUTTONSTATUS.LEFT://クリック
                                 // A click is ignored when the card costs more than the faction's
                                 // funds, when a unit is already set and this card cannot be used
                                 // as a second unit, or when the selected point belongs to another
@@ -124,7 +124,7 @@ namespace RendaVia {
             }
 
             //押して離した
-            if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.CLICK && GV.P_Input.GetButtonData(BUTTONDATA.LEFT) != BUTTONSTATUS.DOWN && GAMEDATA.CurCardButtonStatus == 2) {
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) != BUTTONSTATUS.ON && GAMEDATA.CurCardButtonStatus == 2) {
                 // A right click cancels the chosen card only while the left button is not held, so
                 // a drag in progress keeps its pick. CurCardButtonStatus stays at 2 here.
                 GAMEDATA.CurSelectedCardNum = -1;

@@ -19,6 +19,11 @@ namespace RendaVia
 		// カードの最大値
 		public const int CARD_MAX = 15;
 
+		// マップの大きさ(縦横)と画面の大きさ、スクロールの範囲 0..-384, 0..-544 になる
+		public const int MAP_SIZE_CONSTWH = 1024;
+		public const int SCREEN_WIDTH = 640;
+		public const int SCREEN_HEIGHT = 480;
+
 		// 独立勢力インデックス
 		public static int DOKURITU_SEIRYOKU_NUM = 16;
 

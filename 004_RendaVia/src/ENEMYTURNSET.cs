@@ -169,7 +169,7 @@ namespace RendaVia
                         this.NextGameMode = CL7G.GetGameMode();
                         // A left click always turns skip off; otherwise skip stays on only while
                         // the SKIP button is held.
-                        if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.CLICK)
+                        if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                         {
                                 this.IsSkip_LEFT = false;
                                 GAMEDATA.E_TurnData.IsSkip = false;
@@ -177,7 +177,7 @@ namespace RendaVia
                         else
                         {
                                 this.IsSkip_LEFT = false;
-                                if (GV.P_Input.GetButtonData(BUTTONDATA.SKIP) == BUTTONSTATUS.DOWN)//L1ボタンがおされたら
+                                if (GV.P_Input.GetKeybordData(KEYBOARDDATA.CANCEL, false) == BUTTONSTATUS.ON)//L1ボタンの代わりにXキー
                                 {
                                         GAMEDATA.E_TurnData.IsSkip = true;
                                 }

@@ -118,7 +118,7 @@ namespace RendaVia
                                 break;
 
                                 case 1:
-                                        if (Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.LEFT) == Jalvirix.BUTTONSTATUS.CLICK)
+                                        if (Jalvirix.GV.P_Input.GetButtonData(Jalvirix.BUTTONDATA.MOUSELEFT) == Jalvirix.BUTTONSTATUS.LEFT)
                                         {
                                                 this.IsCurEvent = 2;
                                         }

@@ -33,15 +33,15 @@ namespace RendaVia
                         TaskFirst p_tf = new TaskFirst();
                         // Priorities 13 and 14 let the save and load task run before the main task
                         // within the MAIN group.
-                        Jalvirix.TaskManager.Add(p_tf, Jalvirix.TaskType.FIRST, 1);
+                        Jalvirix.TaskManager.Add(p_tf, Jalvirix.TaskType.GAMEPARTS, 1);
 
                         //データ読み込みタスク生成
                         CL7SaveAndLoad p_save = new CL7SaveAndLoad();
-                        Jalvirix.TaskManager.Add(p_save, Jalvirix.TaskType.MAIN, 13);
+                        Jalvirix.TaskManager.Add(p_save, Jalvirix.TaskType.GAMEPARTS, 13);
 
                         //メイン処理タスク生成
                         RendaVia.Main main = new RendaVia.Main();
-                        Jalvirix.TaskManager.Add(main, Jalvirix.TaskType.MAIN, 14);
+                        Jalvirix.TaskManager.Add(main, Jalvirix.TaskType.GAMEPARTS, 14);
                         
                         //インターフェイスファイル登録
                         Jalvirix.GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");

@@ -184,7 +184,7 @@ namespace RendaVia
         {
             if (mode == GAMEMODE.CH_SEIRYOKU_KETTEI)
             {
-                if (CL7GG.S_ChoiseIF.Button[0].GetButtonStatus() == JalvirixButton.ButtonStatus.OnClick)
+                if (CL7GG.S_ChoiseIF.Button[0].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
                 {
                     CL7M.ButtonClickSound.Play();
                     // Event 0 plays as the opening story when the game starts.
@@ -198,11 +198,11 @@ namespace RendaVia
                         // The main select buttons are reset so that none stays in the clicked
                         // state when the game returns to the select screen.
                         for (int i = 0; i < 4; i++)
-                            CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.Off);
+                            CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
                     }
 
                 }
-                else if (CL7GG.S_ChoiseIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.OnClick)
+                else if (CL7GG.S_ChoiseIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
                 {
                     CL7M.ButtonClickSound.Play();
                     CL7G.SetGameMode(GAMEMODE.CH_SEIRYOKU);
@@ -216,7 +216,7 @@ namespace RendaVia
 
         public void Func_ML_SENTAKU(GAMEMODE mode)
         {
-            if (CL7GG.JH_ChoiseIF.Button[0].GetButtonStatus() == JalvirixButton.ButtonStatus.OnClick)
+            if (CL7GG.JH_ChoiseIF.Button[0].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
             {
                 // Choosing to place a card clears IsTurnEnd on the player's units before the
                 // placement flow runs. The CARDSET_2 and ATTACK_3 passes that follow must see them
@@ -238,7 +238,7 @@ namespace RendaVia
                 CL7G.SetGameMode(GAMEMODE.ML_NOTMYTURN);
                 GAMEDATA.CurCardButtonStatus = 2;
             }
-            else if (CL7GG.JH_ChoiseIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.OnClick)
+            else if (CL7GG.JH_ChoiseIF.Button[1].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
             {
                 GAMEDATA.CurSelectedCardNum = -1;
                 CL7G.SetGameMode(GAMEMODE.ML_MAIN);
@@ -258,7 +258,7 @@ namespace RendaVia
             this.CardController.GetInput();
             for (int i = 0; i < 2; i++)
             {
-                if (CL7GG.MainTexWindowIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.OnClick)
+                if (CL7GG.MainTexWindowIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.CLICK)
                 {
                     if (i == 0)
                     {
@@ -620,7 +620,7 @@ namespace RendaVia
 
         public void GetMouseMove()
         {
-            if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHT) == BUTTONSTATUS.PRESS)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON)
             {
                 Point pnow = GV.P_Input.GetCurPoint();
                 Point pbef = GV.P_Input.GetBeforeCurPoint();
@@ -776,7 +776,7 @@ namespace RendaVia
                     if (return_value == 0)
                     {
                         pointlist = this.SearchPointList_ForDoubleSet2();
-                        this.SearchForUnitDoubleSetPoint2(cardlist, pointlist, GAMEDATA.S_Data[GAMEDATA.E_TurnData.CurSeiryoku].Sisan - return_value);
+                        return_value += this.SearchForUnitDoubleSetPoint2(cardlist, pointlist, GAMEDATA.S_Data[GAMEDATA.E_TurnData.CurSeiryoku].Sisan - return_value);
                     }
                 }
                 else
@@ -1054,7 +1054,7 @@ namespace RendaVia
                     if (GAMEDATA.P_Data[point[i].PointNum].Card.Type == card[j].Type
                     && cost_nokori >= return_value + card[j].Cost)
                     {
-                        CardNum = i;
+                        CardNum = j;
                     }
                 }
 
@@ -1062,7 +1062,7 @@ namespace RendaVia
                 {
                     return_value += card[CardNum].Cost;
                     GAMEDATA.E_TurnData.DoubleSetCardNum.Add(card[CardNum]);
-                    GAMEDATA.E_TurnData.DoubleSetCardPointNum.Add(point[CardNum].PointNum);
+                    GAMEDATA.E_TurnData.DoubleSetCardPointNum.Add(point[i].PointNum);
                     GAMEDATA.P_Data[point[i].PointNum].IsSetYotei = true;
                     card.RemoveAt(CardNum);
                     continue;
@@ -1614,7 +1614,7 @@ namespace RendaVia
 
             // States that involve the player move forward only on a left click. The states for
             // fights not involving the player are handled by the timer switch below instead.
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.PUSH)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
             {
                 switch (GAMEDATA.E_TurnData.CurMessageSyoriNum)
                 {
@@ -2319,7 +2319,7 @@ namespace RendaVia
             GAMEDATA.E_TurnData.IsLoop = false;
             int unit_for_mes = -1;
 
-            if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_0)
+            if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_1)
                 GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.ML_NEWUNIT;
             else if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.EVENT_2
                 && GAMEDATA.E_TurnData.SetEventNum != -1)
@@ -2433,11 +2433,11 @@ namespace RendaVia
                     break;
             }
 
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.PUSH)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
             {
-                if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_0
+                if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_1
                     && GAMEDATA.E_TurnData.TimerForUnitGet < 2.0f) return;
-                if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_0)
+                if (GAMEDATA.E_TurnData.CurLastMessageSyoriNum == ENEMYTURNSET.L_MES.GETUNIT_1)
                 {
                     GAMEDATA.E_TurnData.TimerForUnitGet = -1.0f;
                     if (unit_for_mes != -1)
@@ -2570,7 +2570,7 @@ namespace RendaVia
                     MessageBox.Show("実装されていない処理番号です：GameOver_9()");
                     break;
             }
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.PUSH && GAMEDATA.E_TurnData.CurGameOverSyoriNum != ENEMYTURNSET.GO_MES.WAIT_0)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT && GAMEDATA.E_TurnData.CurGameOverSyoriNum != ENEMYTURNSET.GO_MES.WAIT_0)
             {
                 // GO_MES values also form a sequence. Reaching LAST_3 returns to the select
                 // screen.
@@ -2579,7 +2579,7 @@ namespace RendaVia
                 {
                     GAMEDATA.E_TurnData.CurGameOverSyoriNum = ENEMYTURNSET.GO_MES.WAIT_0;
                     GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.SL_MAIN;
-                    CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.On);
+                    CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOUSE_0);
                 }
             }
         }
@@ -2608,7 +2608,7 @@ namespace RendaVia
                         MessageBox.Show("実装されていない処理番号です：GameOver_9()");
                         break;
                 }
-                if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) == BUTTONSTATUS.PUSH)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                 {
                     if (GAMEDATA.E_TurnData.CurEndingSyoriNum <= ENEMYTURNSET.Ending_MES.MES_2)
                         GAMEDATA.E_TurnData.CurEndingSyoriNum++;
@@ -2616,7 +2616,7 @@ namespace RendaVia
                     {
                         GAMEDATA.E_TurnData.CurGameOverSyoriNum = ENEMYTURNSET.GO_MES.WAIT_0;
                         GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.SL_MAIN;
-                        CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.On);
+                        CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOUSE_0);
                     }
                     else if (GAMEDATA.E_TurnData.CurEndingSyoriNum == ENEMYTURNSET.Ending_MES.ENDING_3)
                     {
@@ -2704,7 +2704,7 @@ namespace RendaVia
                     GAMEDATA.E_TurnData.AutoTimer = 0.0f;
                     GAMEDATA.E_TurnData.CurGameOverSyoriNum = ENEMYTURNSET.GO_MES.WAIT_0;
                     GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.SL_MAIN;
-                    CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.On);
+                    CL7GG.SelectMainIF.Button[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOUSE_0);
                 }
 
             }

@@ -255,7 +255,7 @@ namespace RendaVia
         {
             Jalvirix.GV.P_Input.GetCurPoint();
 
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFTBUTTON) == BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON)
             {
                 Point tmp = GV.P_Input.GetCurPoint();
                 #region 入力入力がマップ内かチェック
@@ -451,7 +451,7 @@ namespace RendaVia
                     #endregion
                 }
             }
-            else if (GV.P_Input.GetButtonData(BUTTONDATA.RIGHTBUTTON) == BUTTONSTATUS.DOWN)
+            else if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON)
             {
                 // A right click clears the selection only in ML_MAIN.
                 if (CL7G.GetGameMode() == GAMEMODE.ML_MAIN)
@@ -467,7 +467,7 @@ namespace RendaVia
         /// </summary>
         public void GetInput_ForCH_Seiryoku()
         {
-            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFTBUTTON) == BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON)
             {
                 Point tmp = GV.P_Input.GetCurPoint();
 

@@ -37,7 +37,7 @@ namespace RendaVia {
         public void Draw() {
             GAMEMODE mode = CL7G.GetGameMode();
             // While running or in data selection, entries are kept but not drawn.
-            if (mode == GAMEMODE.RUNNING || mode == GAMEMODE.SL_DATASELECT) {
+            if (mode == GAMEMODE.SL_MAIN || mode == GAMEMODE.SL_DATASELECT) {
                 //実行中とデータ選択中は表示しない
                 return;
             }
