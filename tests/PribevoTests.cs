@@ -61,15 +61,20 @@ namespace Tests
         static Func<bool> Check(Action a) { return Do(a); }
         static Func<bool>[] S(params Func<bool>[] steps) { return steps; }
 
-        // The event slideshow's state (1 = a picture shown, waiting for a click), read from the running Main task.
-        static int EventState()
+        // The running Main task, found behind a probe task.
+        static Main MainTask()
         {
             ActionTask probe = new ActionTask(() => { });
             TaskManager.Add(probe, TaskType.GAMEPARTS, 20);
             Task t = probe;
             while (!(t is Main)) t = t.PrevTask;
             TaskManager.TargetKill(probe);
-            object ev = typeof(Main).GetField("EventController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
+            return (Main)t;
+        }
+        // The event slideshow's state (1 = a picture shown, waiting for a click), read from the running Main task.
+        static int EventState()
+        {
+            object ev = typeof(Main).GetField("EventController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MainTask());
             return (int)ev.GetType().GetField("IsCurEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ev);
         }
         // One click on each of n pictures, each once it is shown.
@@ -483,6 +488,25 @@ namespace Tests
                     Assert.Empty(ET.DoubleSetCardNum);
                     Assert.Empty(ET.DoubleSetCardPointNum);
                 }));
+        }
+
+        [Fact]
+        public void TheComputerRanksItsAffordableCardsStrongestFirst()
+        {
+            List<int> hp = null;
+            Play(null, 20, Check(() =>
+            {
+                CardInfo[] c = Fac(1).C_Data;
+                for (int i = 0; i < c.Length; i++) c[i].Type = CARDTYPE.NO;
+                int[] set = { 5, 20, 10 };
+                for (int i = 0; i < 3; i++) { c[i].SetData(CARDTYPE.HOHEI); c[i].HP = set[i]; }
+                Fac(1).Sisan = 1000;
+                int cur = ET.CurSeiryoku;
+                ET.CurSeiryoku = 1;
+                hp = MainTask().SearchSetOkCardLinst().Select(k => k.HP).ToList();
+                ET.CurSeiryoku = cur;
+            }));
+            Assert.Equal(new[] { 20, 10, 5 }, hp);
         }
 
         // ---------------- rules without the window

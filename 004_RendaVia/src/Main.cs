@@ -798,7 +798,7 @@ namespace RendaVia
             List<CardInfo> cardlist = new List<CardInfo>();
             for (int i = 0; i < c_data.Length; i++)
             {
-                // Only affordable, non-empty cards qualify. The list is meant to be ordered by
+                // Only affordable, non-empty cards qualify. The list is ordered by
                 // descending card power so that index 0 is the strongest.
                 if (c_data[i].Cost <= GAMEDATA.S_Data[cs].Sisan
                     && c_data[i].Type != CARDTYPE.NO)
@@ -808,7 +808,7 @@ namespace RendaVia
                     {
                         for (int j = 0; j < cardlist.Count; j++)
                         {
-                            if (c_data[j].CalcCardPower() <= c_data[i].CalcCardPower())
+                            if (cardlist[j].CalcCardPower() <= c_data[i].CalcCardPower())
                             {
                                 cardlist.Insert(j, c_data[i]);
                                 break;
@@ -839,7 +839,7 @@ namespace RendaVia
                         {
                             for (int j = 0; j < pointlist.Count; j++)
                             {
-                                if (point[j].LinkPointCardPower >= point[i].LinkPointCardPower)
+                                if (pointlist[j].LinkPointCardPower >= point[i].LinkPointCardPower)
                                 {
                                     pointlist.Insert(j, point[i]);
                                     break;
@@ -885,7 +885,7 @@ namespace RendaVia
                         {
                             for (int j = 0; j < pointlist.Count; j++)
                             {
-                                if (point[j].LinkPointCardPower >= point[i].LinkPointCardPower)
+                                if (pointlist[j].LinkPointCardPower >= point[i].LinkPointCardPower)
                                 {
                                     pointlist.Insert(j, point[i]);
                                     break;
@@ -928,7 +928,7 @@ namespace RendaVia
                         {
                             for (int j = 0; j < pointlist.Count; j++)
                             {
-                                if (point[j].LinkPointCardPower >= point[i].LinkPointCardPower)
+                                if (pointlist[j].LinkPointCardPower >= point[i].LinkPointCardPower)
                                 {
                                     pointlist.Insert(j, point[i]);
                                     break;
