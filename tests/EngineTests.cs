@@ -17,7 +17,7 @@ namespace Tests
     public class EngineTests
     {
         /// <summary>Starts the engine as the games do, with the engine's test files and first as the first task.</summary>
-        public static void RunEngine(Task first, int timeoutSeconds, params Func<bool>[] steps)
+        internal static void RunEngine(Task first, int timeoutSeconds, params Func<bool>[] steps)
         {
             GameRunner.Run("tests/engine", () => GV.GameStart(640, 480, true,
                 new InitTaskParam(0, 4, 5, 7, 12, 21, 22, 27, 28, 29, 32), new[] { "sys0.png" },
