@@ -424,11 +424,9 @@ namespace Tests
                     Assert.Contains("開拓民", ET.Message);
                 }),
                 // Each new unit type is announced; a click is taken after 2 s.
-                () =>
-                {
-                    if (Mode == GAMEMODE.ML_NEWUNIT && ET.TimerForUnitGet >= 2.0f) Click(320, 240);
-                    return Mode == GAMEMODE.EV_MAIN;
-                },
+                () => ET.TimerForUnitGet >= 2.0f,
+                Tap(320, 240, () => Mode != GAMEMODE.ML_NEWUNIT),
+                () => Mode == GAMEMODE.EV_MAIN,
                 Check(() => { Assert.Equal(1, GAMEDATA.IsUnitKoyou[3]); Assert.True(GAMEDATA.IsEventEnd[1]); }))
                 .Concat(Pictures(3))                                            // two pictures and the closing one
                 .Concat(S(() => Mode == GAMEMODE.ML_NAISEIKEKKA,
