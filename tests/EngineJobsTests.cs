@@ -93,7 +93,7 @@ namespace Tests
                     Directory.CreateDirectory("ev");
                     foreach (string n in new[] { "c", "a", "b" })
                         File.WriteAllText("ev/" + n + ".png", n);
-                    File.WriteAllText("ev.csv", "no,title,tex,text\n0,\"はじめ\",1,one\\ntwo\n1,\"つぎ\",2,three\n", Sjis);
+                    File.WriteAllText("ev.csv", "no,title,tex,text\n0,\"はじめ\",1,one\\ntwo\n1,\"つぎ\",2,three\n2,\"おわり\",0,four\n", Sjis);
                     next = new JalvirixButton(0, 500, 400, 64, 32, 64, 32, null);
                     gallery = new EventSystem("ev", null, null, new[] { new JalvirixButton(0, 10, 400, 64, 32, 64, 32, null), next },
                         new Point(0, 0), 256, 256, new Point(0, 300), new Point(0, 280), "ev.csv");
@@ -111,7 +111,18 @@ namespace Tests
                     GameRunner.Click(30, 410);
                 }),
                 () => gallery.GetCurEventNun() == 0,
-                GameRunner.Do(() => Assert.Equal("b.png", picture())));
+                // Event 2 is past the default limit 1 above; once it is reached, pages 1 and 2 open.
+                GameRunner.Do(() => { Assert.Equal("b.png", picture()); gallery.SetCurEventMax(2); GameRunner.Click(520, 410); }),
+                () => gallery.GetCurEventNun() == 1,
+                GameRunner.Wait(0.1),
+                GameRunner.Do(() => GameRunner.Click(520, 410)),
+                () => gallery.GetCurEventNun() == 2,
+                GameRunner.Wait(0.1),
+                GameRunner.Do(() =>
+                {
+                    Assert.Equal("a.png", picture());
+                    Assert.Equal(JalvirixButton.ButtonStatus.NOUSE_0, next.GetButtonStatus());
+                }));
         }
 
         [Fact]

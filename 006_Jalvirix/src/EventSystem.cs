@@ -345,7 +345,7 @@ namespace Jalvirix
             /// </summary>
             /// <param name="curpage">現在のページ</param>
             /// <param name="maxevent">現在の上限</param>
-            /// <returns>次のページのイベント番号が上限と異なればtrue</returns>
+            /// <returns>次のページのイベント番号が上限を超えていればtrue</returns>
             public bool IsAbleToNextPage(int curpage, int maxevent)
             {
                 // On the last row there is no next row, and returning early avoids reading past
@@ -355,7 +355,7 @@ namespace Jalvirix
 
                 int i = EveNum[curpage + 1];
                 // Compares the next row's event number with the current limit.
-                if (i == maxevent)
+                if (i <= maxevent)
                     return false; 
                 
                 return true;

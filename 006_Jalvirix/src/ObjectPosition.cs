@@ -162,7 +162,15 @@ namespace Jalvirix
 
         public void DeleteFrame(int flamenum)
         {
-
+            for (int i = 0; i < 3; i++)
+            {
+                Rotate[flamenum, i].param = 0;
+                Rotate[flamenum, i].isenable = false;
+                Size[flamenum, i].param = 0;
+                Size[flamenum, i].isenable = false;
+                Position[flamenum, i].param = 0;
+                Position[flamenum, i].isenable = false;
+            }
         }
 
 		public struct IntSet
@@ -306,8 +314,7 @@ namespace Jalvirix
 
                     int tmpnum = 0;
                     // The loop stops before the next key's frame; that frame is written by the
-                    // following segment. The final key's frame is never written here and keeps its
-                    // earlier value.
+                    // following segment, and the final key's frame after the loop.
                     for (int j = KeyNum[i]; j < KeyNum[i + 1]; j++)
                     {
                         CalcedKeyData[j] = Data[i] + tmp * tmpnum;
@@ -315,6 +322,8 @@ namespace Jalvirix
                     }
 
                 }
+                if (KeyNum.Count > 0)
+                    CalcedKeyData[KeyNum[KeyNum.Count - 1]] = Data[Data.Count - 1];
             }
 
             public void GetKeyData(int numkey,float time)
