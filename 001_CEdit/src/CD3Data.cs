@@ -643,15 +643,15 @@ namespace CEdit
             public void Save()
             {
                 // The line has four '$'-separated fields: format number, name, link index and
-                // initial value. Load splits on '$' and reads indices 0 to 3, so a '$' inside the
-                // name or the value shifts the fields.
+                // initial value. Load splits the line into at most four fields, so a '$' inside the
+                // value is kept; a '$' inside the name shifts the fields.
                 CD3DataGlobal.SW.WriteLine(((int)Format).ToString() + "$" + GetName() + "$" + LinkNum.ToString() + "$" + InitParam);
             }
 
             public void Load()
             {
                 string str = CD3DataGlobal.SR.ReadLine();
-                string[] strarr = str.Split('$');
+                string[] strarr = str.Split(new char[] { '$' }, 4);
                 Format = (CD3Data.DATAFORMAT)int.Parse(strarr[0]);
                 Name = strarr[1];
                 LinkNum = int.Parse(strarr[2]);
