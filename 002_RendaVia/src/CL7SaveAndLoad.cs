@@ -114,6 +114,7 @@ namespace RendaVia
 				if(CL7GG.SelectDataIF.Button[i].GetButtonStatus() == JalvirixButton.ButtonStatus.OFFANDDRAW)
 				{
 					CL7M.ButtonClickSound.Play();
+					CL7GG.SelectDataIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.OFFREADY);
 					switch(CurSelectMain)
 					{
 						//ロードの場合
