@@ -1796,6 +1796,7 @@ namespace RendaVia
                 {
                     cards[i - 1].SetData(cards[i]);
                 }
+                cards[14].Type = CARDTYPE.NO;
             }
             #endregion
 
@@ -2514,7 +2515,7 @@ namespace RendaVia
                     }
                     if (seiryoku == (int)S_List.WAOL_SYUU && type == CARDTYPE.SOUHEI)
                     {
-                        cost -= 70;
+                        cost = Math.Max(cost - 70, 0);
                     }
                     if (seiryoku == (int)S_List.NOTU_KOU)
                     {
