@@ -357,6 +357,7 @@ namespace RendaVia
 								// started game, so the player must pick a difficulty first.
 								if (CL8G.PlayerSyozoku == -1) {
 									CL8MC.SetNextMode (MAINMODE.SELECT, (int)DSELECT.NANIDO);
+									InitLoadDataNum = i;
 								} else {
 									MoveFlag = true;
 								}
