@@ -263,7 +263,7 @@ namespace RendaVia
 				}
 				// An attacker whose column 6 is 1 takes no counter damage except from type 10;
 				// baseHP then keeps its starting value.
-				if (MD.GetInt(DDT.UNIT, baseCard.Type, 6) == 1)
+				if (MD.GetInt(DDT.UNIT, baseCard.Type, 6) == 1 && toCard.Type != 10)
 				{
 					if (toCard.Type != 10)
 					{
@@ -818,8 +818,7 @@ namespace RendaVia
 				po.Diffence = po.Diffence_Max;
 				po.Diffence_Exp = 0;
 			}
-			// Development is not clamped to its maximum, so several levels gained at once can pass
-			// Hatten_Max.
+			// Development is clamped to its maximum, even when several levels are gained at once.
 			if (po.Hatten != po.Hatten_Max)
 			{
 				if (po.Hatten_ForExpCalc != 0)
@@ -836,8 +835,9 @@ namespace RendaVia
 					po.Hatten_Exp -= 10;
 				}
 			}
-			if (po.Hatten == po.Hatten_Max)
+			if (po.Hatten >= po.Hatten_Max)
 			{
+				po.Hatten = po.Hatten_Max;
 				po.Hatten_Exp = 0;
 			}
 			if (s_num == CL8G.PlayerSyozoku)
