@@ -496,7 +496,7 @@ namespace RendaVia
                         }
                         if (!isuseset)
                         {
-                            break;
+                            continue;
                         }
 
                         #region ハッテンを使用する計算
@@ -824,7 +824,7 @@ namespace RendaVia
                                     else
                                     {
 
-                                        value1 = PoList[i].RP_Enemy[j].Power_AttackAll / PoList[i].Power_DiffenceAll;
+                                        value1 = (float)PoList[i].RP_Enemy[j].Power_AttackAll / PoList[i].Power_DiffenceAll;
                                     }
 
 
@@ -839,7 +839,7 @@ namespace RendaVia
                                 else
                                 {
 
-                                    value2 = PoList[i].RP_Enemy[j].Power_AttackAll / PoList[i].Power_DiffenceAll;
+                                    value2 = (float)PoList[i].RP_Enemy[j].Power_AttackAll / PoList[i].Power_DiffenceAll;
                                 }
                                 if (value2 > value1)
                                 {
@@ -867,11 +867,13 @@ namespace RendaVia
                 if (naiseipo != -1 && doumeicardlist.Count > 0 && yoteiflg == false)//順序が逆にならないようにする
                 {
                     //対処方法と順番to割り込み
+                    int setcardnum = doumeicardlist[0];
                     if (doumeicardlist.Count >= 2)
                     {
                         if (carddata[doumeicardlist[0]].Type == 24)
                         {
                             OrderList.Add(new Order(3, naiseipo, -1, doumeicardlist[0]));
+                            setcardnum = doumeicardlist[1];
                         }
                         else
                         {
@@ -879,7 +881,7 @@ namespace RendaVia
                             OrderList.Add(new Order(3, naiseipo, -1, doumeicardlist[1]));
                         }
                     }
-                    OrderList.Add(new Order(0, naiseipo, -1, doumeicardlist[0]));
+                    OrderList.Add(new Order(0, naiseipo, -1, setcardnum));
 
 
                 }
@@ -1358,16 +1360,22 @@ namespace RendaVia
                             #region 備考：動かすPO策敵のリストをいれてOrderが入っていないか見て入って要れば代入する。
                             for (int j = 0; j < souleepoint.Count; j++)
                             {
+                                bool isfree = true;
                                 for (int k = 0; k < OrderList.Count; k++)
                                 {
                                     if (OrderList[k].Type == 0 && OrderList[k].BasePoint == souleepoint[j])
                                     {
-                                        continue;
+                                        isfree = false;
+                                        break;
                                     }
                                     if (OrderList[k].Type == 1 && OrderList[k].ToPoint == souleepoint[j])
                                     {
-                                        continue;
+                                        isfree = false;
+                                        break;
                                     }
+                                }
+                                if (isfree)
+                                {
                                     hasinpoint.Add(souleepoint[j]);
                                 }
                             }
@@ -2328,7 +2336,7 @@ namespace RendaVia
                             // the ratio so the division is avoided.
                             if (RP_Enemy[i].Power_DiffenceAll != 0)
                             {
-                                rate = Power_AttackAll / RP_Enemy[i].Power_DiffenceAll;
+                                rate = (float)Power_AttackAll / RP_Enemy[i].Power_DiffenceAll;
                             }
                             else
                             {
@@ -2354,7 +2362,7 @@ namespace RendaVia
                             if (Power_DiffenceAll != 0)
                             {
 
-                                rate = RP_Enemy[i].Power_AttackAll / Power_DiffenceAll;
+                                rate = (float)RP_Enemy[i].Power_AttackAll / Power_DiffenceAll;
                             }
                             else
                             {
