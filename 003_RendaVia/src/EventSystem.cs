@@ -18,6 +18,7 @@ namespace RendaVia
 		private float WaitTimer;
 		private int IsCurEvent = -1;
 		private int InitTexNum = -1;
+		private int CloseTexNum = 1;
 
 		public EventSystem()
 		{
@@ -64,9 +65,10 @@ namespace RendaVia
 					// Each sheet holds 8 pictures, so this rounds up: 8 pictures give 1 sheet, 9
 					// give 2, and 0 or 1 give 1.
 					int texnum = (allgranum - 1) / 8 + 1;
-					// One slot more than the sheet count, so slot 1 exists even when only one
-					// sheet is loaded.
+					// One slot more than the sheet count, so the last slot can hold sheet 0 as the
+					// closing picture sheet.
 					EventTex = new Tex2D[texnum + 1];
+					CloseTexNum = (inittex != 0) ? texnum : 1;
 					for (int i = 0; i < texnum; i ++)
 					{
 						EventTex[i] = new Tex2D(8, "data/tex/event/" + (inittex + i).ToString() + ".png", 1024, 1024, 65, 100, 512, 256);
@@ -80,17 +82,17 @@ namespace RendaVia
 							EventTex[i].SetTexUV(j, y * 512, x * 256, 512, 256);
 						}
 					}
-					// With a nonzero start image, slot 1 is overwritten with sheet 0, which holds
-					// the closing pictures shown after the last one.
+					// With a nonzero start image, the extra slot holds sheet 0, which holds the
+					// closing pictures shown after the last one.
 					if(inittex != 0)
 					{
-						EventTex[1] = new Tex2D(8, "data/tex/event/0.png", 1024, 1024, 65, 100, 512, 256);
+						EventTex[CloseTexNum] = new Tex2D(8, "data/tex/event/0.png", 1024, 1024, 65, 100, 512, 256);
 						for(int j = 0;j < 8;j ++)
 						{
 							int y = 0;
 							if(j >= 4)y = 1;
 							int x = j % 4;
-							EventTex[1].SetTexUV(j, y * 512, x * 256, 512, 256);
+							EventTex[CloseTexNum].SetTexUV(j, y * 512, x * 256, 512, 256);
 						}
 					}
 					IsCurEvent = 0;
@@ -116,17 +118,17 @@ namespace RendaVia
 					{
 						Alpha = 0;
 						CurGraphNum ++;
-						// Reaching slot 1 means the closing picture has just faded out; the
+						// Reaching the closing slot means the closing picture has just faded out; the
 						// sequence starting at sheet 0 instead ends after its sixth picture.
-						if(CurTexNum == 1 || (InitTexNum == 0 && CurGraphNum == 6))
+						if(CurTexNum == CloseTexNum || (InitTexNum == 0 && CurGraphNum == 6))
 						{
 							//最後まで行った場合は1.5秒待機をいれて仕切り直し
 							IsCurEvent = 4;
 							CurTexNum = 0;
 						}
-						else if(allgranum <= CurTexNum * 4 + CurGraphNum)
+						else if(allgranum <= CurTexNum * 8 + CurGraphNum)
 						{
-							CurTexNum = 1;
+							CurTexNum = CloseTexNum;
 							// Start image 15 closes with cell 7 of sheet 0, and every other start
 							// image with cell 6.
 							if (InitTexNum == 15)
@@ -164,10 +166,12 @@ namespace RendaVia
 
 				case 4:									//1.5秒の待機後BGM変更
 					WaitTimer += (float)GV.P_System.GetDeltaTime(true);
-					// Once 1.5 seconds pass, this state is never left, so the music call repeats
-					// on every later frame.
+					// Once 1.5 seconds pass, the music changes and the event starts over.
 					if(WaitTimer >= 1.5f) {
 						GV.VARIABLE.MControl.SetDataAndPlay("data/sound/tampi04.mp3", true);
+						End();
+						EventTex = null;
+						IsCurEvent = -1;
 					}
 				break;
 
