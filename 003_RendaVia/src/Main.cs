@@ -687,7 +687,7 @@ namespace RendaVia
 						// those turns.
 						if(s_num == ConstParam.DOKURITU_SEIRYOKU && GAMEDATA.Turn <= 1)
 						{
-							continue;
+							break;
 						}
 						if(CL8G.GameLevel != 0 || JalvirixFunc.GetRandomNum(0,10) < 9 ||
 							GAMEDATA.Turn != 0 && GAMEDATA.Turn != 1)
@@ -760,7 +760,7 @@ namespace RendaVia
 					{
 						if(s_num == ConstParam.SEIRYOKUNUM - 1)
 						{
-							continue;
+							break;
 						}
 						CardInfo card = GAMEDATA.P_Data[orders[n].BasePoint].Card;
 						// A move happens only when the destination is empty and the source unit
@@ -798,7 +798,7 @@ namespace RendaVia
 					{
 						if(s_num == ConstParam.SEIRYOKUNUM - 1)
 						{
-							continue;
+							break;
 						}
 						int target = GAMEDATA.P_Data[orders[n].ToPoint].Syozoku;
 						// Own and allied points are never attacked. At GameLevel 0, about 1 in 10
