@@ -126,8 +126,9 @@ namespace RendaVia {
             //押して離した
             if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) != BUTTONSTATUS.ON && GAMEDATA.CurCardButtonStatus == 2) {
                 // A right click cancels the chosen card only while the left button is not held, so
-                // a drag in progress keeps its pick. CurCardButtonStatus stays at 2 here.
+                // a drag in progress keeps its pick. CurCardButtonStatus leaves 2 here so hover presses update it again.
                 GAMEDATA.CurSelectedCardNum = -1;
+                GAMEDATA.CurCardButtonStatus = 1;
             }
 
             return 0;
