@@ -19,6 +19,7 @@ namespace RendaVia
                 private float WaitTimer;
                 private int IsCurEvent = -1;
                 private int InitTexNum = -1;
+                private int CloseTexNum = 1;
 
                 public EventSystem()
                 {
@@ -64,9 +65,10 @@ namespace RendaVia
                                         // this rounds up; for example 10 pictures need (9/8)+1 = 2
                                         // sheets.
                                         int gra_texnum = ((allgranum - 1) / 8) + 1;
-                                        // One extra slot is kept so index 1 can hold sheet 0 as
-                                        // the closing picture sheet.
+                                        // One extra slot is kept so the last index can hold sheet 0
+                                        // as the closing picture sheet.
                                         this.EventTex = new Jalvirix.Tex2D[gra_texnum + 1];
+                                        this.CloseTexNum = (inittex != 0) ? gra_texnum : 1;
                                         for (int i = 0; i < gra_texnum; ++i)
                                         {
                                                 // Sheet files are numbered, so a sequence uses
@@ -85,13 +87,12 @@ namespace RendaVia
                                                         this.EventTex[i].SetTexUV(i2, iti_t1 * 512, iti_t2 * 256, 512, 256);
                                                 }
                                         }
-                                        // For sequences that do not start at sheet 0, slot 1 is
-                                        // replaced by sheet 0 so the closing picture is drawn from
-                                        // it. This overwrites a second loaded sheet when there is
-                                        // one.
+                                        // For sequences that do not start at sheet 0, the extra
+                                        // slot holds sheet 0 so the closing picture is drawn from
+                                        // it.
                                         if (inittex != 0)
                                         {
-                                                this.EventTex[1] = new Jalvirix.Tex2D(8, "data/tex/event/0.png", 1024, 1024, 65.0f, 100.0f, 512, 256);
+                                                this.EventTex[this.CloseTexNum] = new Jalvirix.Tex2D(8, "data/tex/event/0.png", 1024, 1024, 65.0f, 100.0f, 512, 256);
 
                                                 //画像番号設定
                                                 for (int i3 = 0; i3 < 8; ++i3)
@@ -99,7 +100,7 @@ namespace RendaVia
                                                         int iti_t1 = 0;
                                                         if (i3 >= 4) iti_t1 = 1;
                                                         int iti_t2 = i3 % 4;
-                                                        this.EventTex[1].SetTexUV(i3, iti_t1 * 512, iti_t2 * 256, 512, 256);
+                                                        this.EventTex[this.CloseTexNum].SetTexUV(i3, iti_t1 * 512, iti_t2 * 256, 512, 256);
                                                 }
                                         }
                                         this.IsCurEvent = 0;
@@ -134,9 +135,9 @@ namespace RendaVia
                                                 this.Alpha = 0.0f;
                                                 this.CurGraphNum++;
 
-                                                // Ends after a closing picture (slot 1), or after
+                                                // Ends after a closing picture (closing slot), or after
                                                 // picture 6 when the sequence is sheet 0 itself.
-                                                if (this.CurTexNum == 1 ||
+                                                if (this.CurTexNum == this.CloseTexNum ||
                                                     (this.InitTexNum == 0 && this.CurGraphNum == 6))
                                                 {
                                                         this.IsCurEvent = 4;
@@ -147,9 +148,9 @@ namespace RendaVia
                                                 // When the pictures run out, the closing picture is
                                                 // shown: picture 7 of sheet 0 for sequence 15,
                                                 // otherwise picture 6.
-                                                if (allgranum <= this.CurTexNum * 4 + this.CurGraphNum)
+                                                if (allgranum <= this.CurTexNum * 8 + this.CurGraphNum)
                                                 {
-                                                        this.CurTexNum = 1;
+                                                        this.CurTexNum = this.CloseTexNum;
                                                         if (InitTexNum == 15) this.CurGraphNum = 7;
                                                         else this.CurGraphNum = 6;
                                                         this.IsCurEvent = 3;
