@@ -316,7 +316,7 @@ namespace Tests
                 AtPoint(0), () => GAMEDATA.CurSelectPoint == 0, Wait(0.1),
                 AtPoint(15), () => Mode == GAMEMODE.ML_NOTMYTURN_M,
                 Next(), () => ET.CurMessageSyoriNum == ENEMYTURNSET.E_MES.UNIT_CONBAT_3,
-                Check(() => { Assert.Equal(0, Pt(15).Card.HP); Assert.Equal(17, Pt(0).Card.HP); }),
+                Check(() => { Assert.Equal(0, Pt(15).Card.HP); Assert.Equal(16, Pt(0).Card.HP); }),
                 Next(), () => ET.CurMessageSyoriNum == ENEMYTURNSET.E_MES.UNIT_TETTAI_4 && ET.Message.Contains("撤退"),
                 Next(), () => Mode == GAMEMODE.ML_MAIN,
                 Check(() =>
@@ -527,10 +527,10 @@ namespace Tests
                 return new[] { a.To_Damage, a.From_Damage, a.To_PointDamage, a.IsKansetu ? 1 : 0, a.IsPointClear ? 1 : 0 };
             };
             CardInfo.UnitStatus n = CardInfo.UnitStatus.NORMAL;
-            Assert.Equal(new[] { 6, 3, 0, 0, 0 }, fight(CARDTYPE.HOHEI, n, CARDTYPE.HOHEI, n));
-            Assert.Equal(new[] { 6, 0, 0, 1, 0 }, fight(CARDTYPE.YUMITUKAI, n, CARDTYPE.HOHEI, n));     // ranged: no counter
-            Assert.Equal(new[] { 12, 3, 0, 0, 0 }, fight(CARDTYPE.HOHEI, CardInfo.UnitStatus.KYOUKOU, CARDTYPE.HOHEI, n));
-            Assert.Equal(new[] { 6, 0, 0, 0, 0 }, fight(CARDTYPE.HOHEI, n, CARDTYPE.HOHEI, CardInfo.UnitStatus.KONRAN));
+            Assert.Equal(new[] { 7, 4, 0, 0, 0 }, fight(CARDTYPE.HOHEI, n, CARDTYPE.HOHEI, n));
+            Assert.Equal(new[] { 7, 0, 0, 1, 0 }, fight(CARDTYPE.YUMITUKAI, n, CARDTYPE.HOHEI, n));     // ranged: no counter
+            Assert.Equal(new[] { 14, 4, 0, 0, 0 }, fight(CARDTYPE.HOHEI, CardInfo.UnitStatus.KYOUKOU, CARDTYPE.HOHEI, n));
+            Assert.Equal(new[] { 7, 0, 0, 0, 0 }, fight(CARDTYPE.HOHEI, n, CARDTYPE.HOHEI, CardInfo.UnitStatus.KONRAN));
             Pt(1).Diffence = 3;
             Assert.Equal(new[] { -1, 4, 1, 0, 0 }, fight(CARDTYPE.HOHEI, n, CARDTYPE.NO, n));
             Assert.Equal(new[] { -1, 0, 3, 0, 1 }, fight(CARDTYPE.KOUSAKUIN, n, CARDTYPE.NO, n));       // siege

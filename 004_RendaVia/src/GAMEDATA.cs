@@ -461,9 +461,9 @@ namespace RendaVia
 				DeffencePlus = 0;
 				return;
 			}
-			// Because of integer division, rate is 0 unless HP - 1 reaches HP_Max; e.g. HP 10 with
-			// max 10 gives 9 / 10 = 0, so bonuses appear only when HP exceeds its maximum.
-			int rate = (HP - 1) / HP_Max;
+			// rate is the share of HP above 1 against the maximum; e.g. HP 10 with max 10 gives
+			// 9 / 10 = 0.9, so bonuses appear whenever HP is above 1.
+			float rate = (float)(HP - 1) / HP_Max;
 			if (rate != 0)
 			{
 				// With rate 1 and Attack 3, 3 * 0.25 truncates to 0, which the next check raises
