@@ -137,8 +137,7 @@ namespace Jalvirix
                     if (i == num)
                     {
                         temp[num].End();
-                        // Frames that point to later textures are not renumbered, so their tex
-                        // numbers now refer to the next texture along.
+                        // Frames that point to later textures are renumbered after the loop.
                         CharaTex[i] = temp[temp2 + 1];
                         temp2 = temp2 + 2;
                     }
@@ -149,6 +148,10 @@ namespace Jalvirix
                     }
                 }
             }
+            for (int a = 0; a < AnimData.Length; a++)
+                for (int f = 0; f < AnimData[a].GetNumFrame(); f++)
+                    if (AnimData[a].UseTexNum[f] > num)
+                        AnimData[a].UseTexNum[f] = AnimData[a].UseTexNum[f] - 1;
         }
 
         //-----------------------ゲッターセッターメソッド群------------------------------------//
@@ -273,10 +276,13 @@ namespace Jalvirix
         //複数個の要素を同時にアクセス
         public void SetAnimData(int animnum, int[] texnum, int[] vertnum, int[] flagnum, int[] startanimnum, float[] scale, bool[] isdelst)
         {
-            // Frames are appended to whatever the animation already holds, but the values are
-            // written from index 0, which overwrites the earlier frames.
-            for (int i = 0; i < texnum.Length; i++)
+            // The frame count is brought to texnum.Length, then the values are written from
+            // index 0.
+            int curframe = AnimData[animnum].GetNumFrame();
+            for (int i = curframe; i < texnum.Length; i++)
                 AnimData[animnum].AddFrame();
+            for (int i = curframe - 1; i >= texnum.Length; i--)
+                AnimData[animnum].DeleteFrame(i);
 
             for (int i = 0; i < texnum.Length; i++)
             {
@@ -335,14 +341,16 @@ namespace Jalvirix
         {
             CharaAnimData[] temp = AnimData;
             int temp2 = 0;
-            // Later animations move down one place. NextAnimNum values that point past num are not
-            // adjusted.
+            // Later animations move down one place. NextAnimNum values that point past num are
+            // moved down with them.
             AnimData = new CharaAnimData[temp.Length - 1];
             for (int i = 0; i < temp.Length; i++)
             {
                 if (i != num)
                 {
                     AnimData[temp2] = temp[i];
+                    if (AnimData[temp2].NextAnimNum > num)
+                        AnimData[temp2].NextAnimNum = AnimData[temp2].NextAnimNum - 1;
                     temp2 = temp2 + 1;
                 }
             }
