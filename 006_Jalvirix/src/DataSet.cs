@@ -108,6 +108,7 @@ namespace Jalvirix
         }
         public void Dispose()
         {
+            GV.VARIABLE.DSet.Remove(this);
         }
     }
 }
