@@ -114,8 +114,8 @@ namespace Jalvirix
                         }
                         SkinWeightsNum++;
                     }
-                    // This is set on every loop pass, not only when SkinWeights are found.
-                    isSkinned = true;
+                    // This is set only once at least one SkinWeights block has been found.
+                    if (SkinWeightsNum > 0) isSkinned = true;
                 }
             }
 
