@@ -128,7 +128,12 @@ namespace Jalvirix
                 {
                     //データを前文字列とその後ろで分類
                     data = tempstring.Split(' ');
-                    // Every body line must contain a space, even a Text line, or data[1] throws
+                    if (tempstring.Length == 0)
+                    {
+                        tempstring = SR.ReadLine();
+                        continue;
+                    }
+                    // Every non-empty body line must contain a space, even a Text line, or data[1] throws
                     // IndexOutOfRangeException.
                     data2 = data[1].Split(',');
                     //どのような命令か判定
