@@ -581,7 +581,7 @@ namespace Jalvirix
                 , CreateFlags.SoftwareVertexProcessing, pp);//Direct3Dデバイスオブジェクトのインスタンスを初期化
             //射影変換行列を作る
             GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((float)(System.Math.PI * 12.0f / 180.0f)
-                , (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);
+                , (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);
             //各種設定
             GV.VARIABLE.GraphicDevice.RenderState.IndexedVertexBlendEnable = true;//頂点ブレンドが使えるようにする
             GV.VARIABLE.GraphicDevice.RenderState.CullMode = Cull.None;//裏面も表示する
@@ -824,7 +824,7 @@ namespace Jalvirix
         {
             //射影変換行列を作る
             GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((float)(System.Math.PI * 12.0f / 180.0f)
-                , (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);
+                , (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);
             return GV.VARIABLE.GraphicDevice.Transform.Projection;
         }
 
@@ -874,7 +874,7 @@ namespace Jalvirix
                 , GV.VARIABLE.CameraParam[1]
                 , new Vector3(0, 1, 0));/*自分の座標の指定と視点の指定 別の3Dモデルの座標から視点の指定*/
             GV.VARIABLE.GraphicDevice.Transform.Projection = Matrix.PerspectiveFovLH((float)(System.Math.PI * 12.0f / 180.0f)
-                , (float)(GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight()), 1.0f, 1800.0f);//パース
+                , (float)GV.P_System.GetDrawAreaWidth() / GV.P_System.GetDrawAreaHeight(), 1.0f, 1800.0f);//パース
         }
 
         /// <summary>
@@ -919,8 +919,8 @@ namespace Jalvirix
             }
             else
             {
-                // At most two blank lines in a row are skipped; a third blank line, or a null from
-                // end of file, goes on to the split.
+                // At most two blank lines in a row are skipped; a third blank line goes on to the
+                // split, and a null from end of file keeps the previous line's fields.
                 if (GV.VARIABLE.Model_tempString == "" || GV.VARIABLE.Model_tempString == " ")
                 {
                     GV.VARIABLE.Model_tempString = GV.VARIABLE.Model_Reader.ReadLine();
@@ -928,6 +928,11 @@ namespace Jalvirix
                     {
                         GV.VARIABLE.Model_tempString = GV.VARIABLE.Model_Reader.ReadLine();
                     }
+                }
+                if (GV.VARIABLE.Model_tempString == null)
+                {
+                    MessageBox.Show("もう終わり");//ファイルの終端
+                    return;
                 }
                 // The delimiter is mapped to "@" before splitting, so an "@" already in the line
                 // also splits it.
