@@ -66,9 +66,9 @@ namespace Jalvirix
                 // Widths of 1024 or more only trigger a warning; drawing continues.
                 if (GageWidth >= 1024) MessageBox.Show("ゲージサイズが大きすぎます:JalvirixGage::Draw()");
 
-                // Ends once the drawn width equals the target; any integer width under 1024 is
-                // reached by halving down to 1.
-                if (GageWidth - current_gage == 0) break;
+                // Ends once the drawn width equals the target or the segments have halved below 1;
+                // any integer width under 1024 is reached by halving down to 1.
+                if (GageWidth - current_gage == 0 || numdraw > 1024) break;
 
                 if (GageWidth - current_gage >= 1024/numdraw)
                 {
