@@ -65,9 +65,14 @@ namespace Jalvirix
             // indexes TexFlagNum for every texture and needs the table-driven constructor below.
             Tex = tex;
             Button = button;
+            UpperTex = Uppertex;
 
             if(Button != null)
+            {
                 ButtonInputData = new List<JalvirixButton.ButtonStatus>(Button.Count);
+                for (int i = 0; i < Button.Count; i++)
+                    ButtonInputData.Add(JalvirixButton.ButtonStatus.NORMAL);
+            }
         }//JalvirixInterface
 
         /// <summary>
