@@ -78,13 +78,14 @@ namespace Jalvirix
 
             indexBuffer.SetData( indexSet, 0, 0 );
 			
-            // Normals are read past, not stored: one header line, nVert normal lines, one header
-            // line, then nFace face-normal lines.
+            // Normals are read past, not stored: one header line, the normal count line, that many
+            // normal lines, one header line, then nFace face-normal lines.
             EG.GetNextLineCharSet(" ");     //法線の宣言
 			
             //読み飛ばし
             EG.GetNextLineCharSet(" ");
-            for( int i=0; i<nVert; i++ )
+            int normalNumber = int.Parse(EG.CharSet[0]);
+            for( int i=0; i<normalNumber; i++ )
             {
                 EG.GetNextLineCharSet(" ");
             }
@@ -344,9 +345,9 @@ namespace Jalvirix
         /// </summary>
         private void SetWaterUV()
         {
-            // Time advances at 0.02 per unit of GetDeltaTime and is capped at 1.
+            // Time advances at 0.02 per unit of GetDeltaTime and wraps back below 1.
             WaterAnimTime += ( (float)GV.P_System.GetDeltaTime(true) * 0.02F );
-            if( WaterAnimTime >= 1 ) WaterAnimTime = 1;
+            if( WaterAnimTime >= 1 ) WaterAnimTime -= 1;
 
             // The buffer is disposed and rebuilt with the shifted UVs every time this runs.
             vertexBuffer.Dispose();
@@ -367,6 +368,7 @@ namespace Jalvirix
                     if( V[ i ].tex1.X >= 1 ) V[ i ].tex1.X -= 1;
                 }
 
+                if( indexBuffer != null ) indexBuffer.Dispose();
                 indexBuffer = new Direct3D.IndexBuffer(typeof(short), numIndex,
                     GV.VARIABLE.GraphicDevice,0,Direct3D.Pool.Managed);
 
