@@ -22,7 +22,7 @@ namespace Jalvirix
         /// The field order p, n, tex1, tex2 must match the order these flags imply, or Direct3D
         /// reads the wrong bytes.
         /// </summary>
-        static public readonly VertexFormats Format = VertexFormats.Position | VertexFormats.Normal | VertexFormats.Texture1 | VertexFormats.Texture2;
+        static public readonly VertexFormats Format = VertexFormats.Position | VertexFormats.Normal | VertexFormats.Texture2;
     }
 
     //影用の頂点構造体
