@@ -38,6 +38,7 @@ namespace Jalvirix
 		public MotionController MController=null;		// モーションコントローラー
 		private int MController_FrameNum=0;
 		private float MController_FrameTime=0.0f;
+		private bool HoldAnimTime=false;
 
 		public ModelInstance(C_object obj)
 		{
@@ -155,8 +156,11 @@ namespace Jalvirix
 					// With an AnimSet, the effect time advances in seconds scaled to 60 steps per
 					// second. Without one, it advances by a fixed EffectSpeed per call, so its
 					// speed depends on the frame rate.
-					if(ModelData.AnimSet!=null)	EffectAnimTime+=ModelData.AnimSet[CurrentUseAnimNum].AnimSpeed*(float)GV.P_System.GetDeltaTime(true)*60.0f;
-					else						EffectAnimTime+=ModelData.EffectData[CurrentMotionSystemNumber].EffectSpeed;
+					if(!HoldAnimTime)
+					{
+						if(ModelData.AnimSet!=null)	EffectAnimTime+=ModelData.AnimSet[CurrentUseAnimNum].AnimSpeed*(float)GV.P_System.GetDeltaTime(true)*60.0f;
+						else						EffectAnimTime+=ModelData.EffectData[CurrentMotionSystemNumber].EffectSpeed;
+					} // if
 					// Effect keys wrap at a fixed 60. A one-shot effect (IsEffect 1) turns itself
 					// off on the wrap, while a looping effect (IsEffect 2) keeps running.
 					while(EffectAnimTime>=1)
@@ -333,10 +337,14 @@ namespace Jalvirix
 		{
 			// For toon models the enlarged outline is drawn before the base model, with clockwise
 			// culling, so only its back faces remain visible around the silhouette. Both passes
-			// call CalcAnimKey, so the animation time advances twice in a frame when toon is on.
+			// call CalcAnimKey, but only the outline pass advances the animation time when toon is on.
 			if(ModelData.IsToon)
+			{
 				RenderShadow(baseMat);
+				HoldAnimTime=true;
+			} // if
 			Render_Base(baseMat);
+			HoldAnimTime=false;
 		} // Render
 
 		private void Render_Base(Matrix baseMat)
@@ -399,8 +407,13 @@ namespace Jalvirix
 				GV.VARIABLE.GraphicDevice.TextureState[0].AlphaArgument1=TextureArgument.TFactor;
 				GV.VARIABLE.GraphicDevice.RenderState.TextureFactor=Color.FromArgb((int)ModelData.EffectData[CurrentMotionSystemNumber].AlphaKey[EffectAnimKeyNum],155,255,255).ToArgb();
 			} // if
+			else
+			{
+				GV.VARIABLE.GraphicDevice.TextureState[0].AlphaArgument1=TextureArgument.TFactor;
+				GV.VARIABLE.GraphicDevice.RenderState.TextureFactor=Color.FromArgb((int)TexAlpha,155,255,255).ToArgb();
+			} // else
 
-			if(ModelData.AnimSet!=null)
+			if(ModelData.AnimSet!=null && ModelData.AnimSet.Count!=0)
 			{
 				if(ModelData.AnimSet[CurrentUseAnimNum].AnimData!=null)	RenderParts(this,true);
 				else													RenderParts(this,false);
@@ -535,7 +548,7 @@ namespace Jalvirix
 			// The blend weight rises from 0 to 1 over MaxChangeTime seconds. With the default of
 			// 10, a 0.016 s frame adds 0.0016, so a crossfade takes about 625 frames at that rate.
 			// A MaxChangeTime of zero freezes the weight instead of dividing by zero.
-			if(LastUseAnimNum!=-1 && MaxChangeTime!=0.0f)	CurrentChangeTime+=(float)GV.P_System.GetDeltaTime(true)/MaxChangeTime;
+			if(LastUseAnimNum!=-1 && MaxChangeTime!=0.0f && !HoldAnimTime)	CurrentChangeTime+=(float)GV.P_System.GetDeltaTime(true)/MaxChangeTime;
 			// Once the crossfade reaches full weight the previous clip is dropped and playback
 			// continues with PlusTime alone. MaxChangeTime is left at zero afterwards, so the next
 			// crossfade only has a duration if ChangeAnim sets it again.
@@ -584,7 +597,7 @@ namespace Jalvirix
 			// Converts elapsed seconds into key steps at 60 keys per second, scaled by the clip's
 			// AnimSpeed. For example, a delta of 0.016 s with AnimSpeed 1 gives d of about 0.96,
 			// close to one key per frame.
-			float d=60*(float)GV.P_System.GetDeltaTime(true)*model.AnimSet[CurrentUseAnimNum].AnimSpeed;
+			float d=HoldAnimTime?0.0f:60*(float)GV.P_System.GetDeltaTime(true)*model.AnimSet[CurrentUseAnimNum].AnimSpeed;
 			if(LastUseAnimNum==-1)
 				PlusTime(model.FirstAnimFrame,model,d,ref Mat);
 			else
