@@ -271,6 +271,7 @@ namespace Jalvirix
 			{
 				string data = "";
 				NumFrame = numframe;
+				KeyData.Clear();
 
 				data = sr.ReadLine();
 				string[] s_data;
@@ -281,7 +282,7 @@ namespace Jalvirix
 					// Each line is "frame value" separated by a single space. The float is parsed
 					// with the current culture, the same one Save formats with.
 					s_data = data.Split(' ');
-					KeyData.Add(new Key(int.Parse(s_data[0]),float.Parse(s_data[1])));
+					SetKey(int.Parse(s_data[0]),float.Parse(s_data[1]));
 				}
 			}
 
