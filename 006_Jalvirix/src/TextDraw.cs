@@ -128,6 +128,7 @@ namespace Jalvirix
             {
                 Message = s;
                 CurrentSetMessage = s;
+                BunkatuMoji = null;
             }
         }
         /// <summary>
