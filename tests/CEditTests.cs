@@ -59,6 +59,11 @@ namespace Tests
             Assert.Equal("一行目\r\n二行目", r.GetStringData(0, 0, 1));
             Assert.Equal("", r.GetStringData(0, 1, 1));
             Assert.Equal(12f, r.GetFloatData(1, 1, 0));
+            // A '$' in a field's initial value comes back whole.
+            r.Main_Data[0].SubDataSet[1].InitParam = "$5";
+            r.Save(path);
+            r.Load(path);
+            Assert.Equal("$5", r.Main_Data[0].SubDataSet[1].InitParam);
             r.Clear();
             Assert.Equal(0, r.GetMainDataNum());
         }

@@ -438,6 +438,9 @@ namespace Tests
                 Assert.Equal(32f + 0.6f, Fac(0).Gijyutu, 3);                                // (0.3 + 0.1) × 1.5
                 CL8Func.CalcSyuunyuu(0);
                 Assert.Equal(new[] { 65, 80, 53, 0 }, new[] { Card(1).Time, Card(3).Time, Card(4).Time, Card(6).Time });
+                Pt(0).Hatten = Pt(0).Hatten_Max - 1; Pt(0).Hatten_ForExpCalc = 29;
+                CL8Func.NaiseiResultSet(0, 0);
+                Assert.Equal(Pt(0).Hatten_Max, Pt(0).Hatten);                              // three levels at once stop at the maximum
             }));
         }
 
@@ -461,6 +464,16 @@ namespace Tests
                 Unit(1, 0);                                                                // base 2's neighbours now threaten it
                 Own(2, 11);
                 Assert.Contains(think(11), o => o.Type == 0 && o.BasePoint == 2);
+                // The last faction's skipped attack still counts as carried out, so the step resumes after it.
+                GAMEDATA.Turn = 2;
+                CL8G.E_Data.CurSeiryoku = 11;
+                CL8G.E_Data.WaitTimer = 0;
+                CL8G.E_Data.CurResultSetNum = 0;
+                CL8G.E_Data.OrderList.Clear();
+                CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order(2, 2, 1, -1));
+                CL8G.E_Data.OrderList.Add(new CL8G.EnemyTurn.Order(0, 2, -1, 0));
+                TaskOf<Main>().UnitSet_3(11, false);
+                Assert.Equal(2, CL8G.E_Data.CurResultSetNum);
             }));
         }
     }

@@ -51,7 +51,7 @@ namespace Tests
             Run(true, null, () => { if (loaded) GV.P_Event.Draw(); }, 15,
                 GameRunner.Do(() =>
                 {
-                    File.WriteAllText("ev.txt", "TexPath data/tex/sys0.png\nGraph 0,0,0,64,64\nText こんにちは\nChange 1,0,100,50\nText bye\n", Sjis);
+                    File.WriteAllText("ev.txt", "TexPath data/tex/sys0.png\nGraph 0,0,0,64,64\nText こんにちは\n\nChange 1,0,100,50\nText bye\n", Sjis);
                     GV.P_Event.Load("ev.txt");
                     tex = GV.Script_V.Tex;
                     Assert.Single(tex);
@@ -274,6 +274,10 @@ namespace Tests
                 gage.SetValue(50);
                 gage.Draw();
                 // 150 px = 128 + 16 + 4 + 2: the last segment, 2 wide, ends at 10 + 150 less the 1 px overlap.
+                Assert.Equal(157, ((Tex2D)Field(gage, "GageTex")).GetPosi_X());
+                // A negative value draws nothing.
+                gage.SetValue(-10);
+                gage.Draw();
                 Assert.Equal(157, ((Tex2D)Field(gage, "GageTex")).GetPosi_X());
             }));
         }
