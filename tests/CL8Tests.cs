@@ -116,7 +116,7 @@ namespace Tests
             Assert.True(w.Elapsed.TotalSeconds < 20);
         }
 
-        // ---------------- issue 5: the frame
+        // ---------------- the frame
 
         [Fact]
         public void TheTitleLogoLeadsToTheMenuWhereSaveIsLockedAndRightClickStays()
@@ -256,7 +256,7 @@ namespace Tests
                 At(580, 64), Wait(0.2), () => Sub == (int)DSELECT.INIT);
         }
 
-        // ---------------- issue 6: the turn
+        // ---------------- the turn
 
         [Fact]
         public void AReadyCardIsPlacedOnAnOwnBasePaidFromItsDevelopment()

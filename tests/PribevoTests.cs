@@ -117,7 +117,7 @@ namespace Tests
         static void Idle() { for (int s = 1; s < 16; s++) Fac(s).Sisan = 0; }
         static void Fast(float rate) { GV.P_System.SetTimeRate(true, rate); GV.P_System.SetTimeRate(false, rate); }
 
-        // ---------------- issue 3: title menu, new game, faction, opening, save, load, clear, quit
+        // ---------------- title menu, new game, faction, opening, save, load, clear, quit
 
         [Fact]
         public void TitleMenuChoosesAnActionAndRightClickGoesBack()
@@ -247,7 +247,7 @@ namespace Tests
             }
         }
 
-        // ---------------- issue 4: the turn
+        // ---------------- the turn
 
         [Fact]
         public void CardsArePlacedOncePerTurnAndMergedOntoTheSameType()
