@@ -19,13 +19,13 @@ namespace Tests
 
         /// <summary>
         /// Starts the engine as EngineTests.RunEngine does (windowed or full screen, with an optional sub-window),
-        /// with tests/engine2 laid over tests/engine: its font's family is "しねきゃぷしょん", the name EventSystem asks for.
+        /// with tests/galleryfont laid over tests/engine: its font's family is "しねきゃぷしょん", the name EventSystem asks for.
         /// </summary>
         static void Run(bool iswindow, JalvirixDialog dialog, Action frame, int timeoutSeconds, params Func<bool>[] steps)
         {
             GameRunner.Run("tests/engine", () =>
             {
-                string over = Path.Combine(GameRunner.RepoRoot, "tests", "engine2");
+                string over = Path.Combine(GameRunner.RepoRoot, "tests", "galleryfont");
                 foreach (string f in Directory.GetFiles(over, "*", SearchOption.AllDirectories))
                     File.Copy(f, f.Substring(over.Length + 1), true);
                 GV.GameStart(640, 480, iswindow, new InitTaskParam(0, 4, 5, 7, 12, 21, 22, 27, 28, 29, 32), new[] { "sys0.png" },
