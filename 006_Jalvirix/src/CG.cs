@@ -143,24 +143,24 @@ namespace Jalvirix
         //つまり、SkinWeightをスキップするようにする BeforeCharSetは{を過ぎるまでしか読まないからSkinWeightの登録ができない
         public static void RemoveTag()
         {
-            int flag = 0;
+            int KaisouNum = 0;
             while (true)
             {
                 switch (CharSet.Length)
                 {
                     case 1://Tag名は大文字でwordが入っている  フラグ=0がMeshの終わり
                         if (CharSet[0] == "}")
-                            flag -= 1;
+                            KaisouNum -= 1;
                         break;
                     case 2:
                         if (CharSet[1] == "{")
-                            flag += 1;
+                            KaisouNum += 1;
                         break;
                 }
                 // The next line is read before the test, so on return CharSet is already the line
                 // after the closing brace.
                 GetNextLineCharSet(" ");
-                if (flag == 0)
+                if (KaisouNum == 0)
                     return;
             }
         }
@@ -202,24 +202,24 @@ namespace Jalvirix
         public static Matrix GetTransformMatrix()
         {
             GetNextLineCharSet(" ");
-            Matrix m33;
-            m33.M11 = float.Parse(CharSet[0]);
-            m33.M12 = float.Parse(CharSet[1]);
-            m33.M13 = float.Parse(CharSet[2]);
-            m33.M14 = float.Parse(CharSet[3]);
-            m33.M21 = float.Parse(CharSet[4]);
-            m33.M22 = float.Parse(CharSet[5]);
-            m33.M23 = float.Parse(CharSet[6]);
-            m33.M24 = float.Parse(CharSet[7]);
-            m33.M31 = float.Parse(CharSet[8]);
-            m33.M32 = float.Parse(CharSet[9]);
-            m33.M33 = float.Parse(CharSet[10]);
-            m33.M34 = float.Parse(CharSet[11]);
-            m33.M41 = float.Parse(CharSet[12]);
-            m33.M42 = float.Parse(CharSet[13]);
-            m33.M43 = float.Parse(CharSet[14]);
-            m33.M44 = float.Parse(CharSet[15]);
-            return m33;
+            Matrix mat;
+            mat.M11 = float.Parse(CharSet[0]);
+            mat.M12 = float.Parse(CharSet[1]);
+            mat.M13 = float.Parse(CharSet[2]);
+            mat.M14 = float.Parse(CharSet[3]);
+            mat.M21 = float.Parse(CharSet[4]);
+            mat.M22 = float.Parse(CharSet[5]);
+            mat.M23 = float.Parse(CharSet[6]);
+            mat.M24 = float.Parse(CharSet[7]);
+            mat.M31 = float.Parse(CharSet[8]);
+            mat.M32 = float.Parse(CharSet[9]);
+            mat.M33 = float.Parse(CharSet[10]);
+            mat.M34 = float.Parse(CharSet[11]);
+            mat.M41 = float.Parse(CharSet[12]);
+            mat.M42 = float.Parse(CharSet[13]);
+            mat.M43 = float.Parse(CharSet[14]);
+            mat.M44 = float.Parse(CharSet[15]);
+            return mat;
         }
 
         /// <summary>
@@ -719,7 +719,7 @@ namespace Jalvirix
             /// </summary>
             public void Load()
             {
-                int name = int.Parse(CharSet[3]);
+                int KaisouNum = int.Parse(CharSet[3]);
                 NumVert = int.Parse(NextCharSet[0]);
                 Mojidata = new List<string>();
                 bool flag = true;
@@ -732,7 +732,7 @@ namespace Jalvirix
                     flag = true;
                     if (CharSet[0] == "}")
                     {
-                        if (int.Parse(CharSet[1]) == name)
+                        if (int.Parse(CharSet[1]) == KaisouNum)
                         {
                             Mojidata.Add(tempString);
                             GetNextLineCharSet(" ");

@@ -19,8 +19,8 @@ namespace Jalvirix
             DataPath = path;
             // This duplicates the base loader.
             SR = new StreamReader(path + "/main.dat", System.Text.Encoding.GetEncoding("shift_jis"));
-            int LenArray = int.Parse(SR.ReadLine());
-            int TransObject;
+            int numtex = int.Parse(SR.ReadLine());
+            int numanim;
 
             if (1 == int.Parse(SR.ReadLine()))
                 IsEffectBillboard = true;
@@ -28,11 +28,11 @@ namespace Jalvirix
                 IsEffectBillboard = false;
 
             //テクスチャデータは、引数の通りに
-            CharaTex = new BillBoard[LenArray];
+            CharaTex = new BillBoard[numtex];
             int sx;
             int sy;
 
-            for (int i = 0; i < LenArray; i++)
+            for (int i = 0; i < numtex; i++)
             {
                 if (!IsEffectBillboard)
                 {
@@ -55,9 +55,9 @@ namespace Jalvirix
                             CharaTex[i].SetTexUV(sx + sy * 8, 64 * sx, 64 * sy, 64, 64);
                 }
             }
-            TransObject = int.Parse(SR.ReadLine());
-            AnimData = new CharaAnimData[TransObject];
-            for (int i = 0; i < TransObject; i++)
+            numanim = int.Parse(SR.ReadLine());
+            AnimData = new CharaAnimData[numanim];
+            for (int i = 0; i < numanim; i++)
             {
                 SetAnimData(i);
             }
@@ -274,7 +274,7 @@ namespace Jalvirix
         }
 
         //複数個の要素を同時にアクセス
-        public void SetAnimData(int animnum, int[] texnum, int[] vertnum, int[] flagnum, int[] startanimnum, float[] scale, bool[] isdelst)
+        public void SetAnimData(int animnum, int[] texnum, int[] vertnum, int[] flagnum, int[] alpha, float[] scale, bool[] isdelst)
         {
             // The frame count is brought to texnum.Length, then the values are written from
             // index 0.
@@ -289,8 +289,7 @@ namespace Jalvirix
                 AnimData[animnum].UseTexNum[i] = texnum[i];
                 AnimData[animnum].UseVertexNum[i] = vertnum[i];
                 AnimData[animnum].UseFrameFlag[i] = flagnum[i];
-                // The array passed here as startanimnum fills UseAlpha.
-                AnimData[animnum].UseAlpha[i] = startanimnum[i];
+                AnimData[animnum].UseAlpha[i] = alpha[i];
                 AnimData[animnum].UseScale[i] = scale[i];
                 AnimData[animnum].UseIsDest[i] = isdelst[i];
             }

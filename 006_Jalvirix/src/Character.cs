@@ -319,8 +319,8 @@ namespace Jalvirix
             // The file format has one value per line, in Shift_JIS. The lines are: texture count,
             // effect flag (1 means effect), then the animations.
             SR = new StreamReader(path + "/main.dat", System.Text.Encoding.GetEncoding("shift_jis"));
-            int LenArray = int.Parse(SR.ReadLine());
-            int TransObject;
+            int numtex = int.Parse(SR.ReadLine());
+            int numanim;
 
 
             // Any value other than 1 means a normal texture. Save writes -1 in that case.
@@ -329,11 +329,11 @@ namespace Jalvirix
             else
                 IsEffectBillboard = false;
             //テクスチャデータは、引数の通りに
-            CharaTex = new BillBoard[LenArray];
+            CharaTex = new BillBoard[numtex];
             int sx;
             int sy;
 
-            for (int i = 0; i < LenArray; i++)
+            for (int i = 0; i < numtex; i++)
             {
                 if (!IsEffectBillboard)
                 {
@@ -359,9 +359,9 @@ namespace Jalvirix
             }
             // The animation count comes after all the texture entries, so the order of reads has
             // to match Save.
-            TransObject = int.Parse(SR.ReadLine());
-            AnimData = new CharaAnimData[TransObject];
-            for (int i = 0; i < TransObject; i++)
+            numanim = int.Parse(SR.ReadLine());
+            AnimData = new CharaAnimData[numanim];
+            for (int i = 0; i < numanim; i++)
             {
                 // SetAnimData reads from the shared SR, so it has to be called while the reader is
                 // still open.

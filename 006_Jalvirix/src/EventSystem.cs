@@ -193,7 +193,7 @@ namespace Jalvirix
                 }
 
                 //もし最大ページ数だったら、もしくは上限イベントに達していたら
-                if (CurPageNum == MaxPageNum || MainDataSet.IsAbleToNextPage(CurPageNum, CurMaxEventNum))
+                if (CurPageNum == MaxPageNum || MainDataSet.IsNextPageOverLimit(CurPageNum, CurMaxEventNum))
                     ChangePageButton[1].SetButtonStatus(JalvirixButton.ButtonStatus.NOUSE_0);
                 else
                 {
@@ -346,20 +346,19 @@ namespace Jalvirix
             /// <param name="curpage">現在のページ</param>
             /// <param name="maxevent">現在の上限</param>
             /// <returns>次のページのイベント番号が上限を超えていればtrue</returns>
-            public bool IsAbleToNextPage(int curpage, int maxevent)
+            public bool IsNextPageOverLimit(int curpage, int maxevent)
             {
                 // On the last row there is no next row, and returning early avoids reading past
                 // the end of EveNum.
                 if (EveNum.Count - 1 == curpage)
                     return false;
 
-                int i = EveNum[curpage + 1];
                 // Compares the next row's event number with the current limit.
-                if (i <= maxevent)
+                if (EveNum[curpage + 1] <= maxevent)
                     return false; 
                 
                 return true;
-            }//IsAbleToNextPage
+            }//IsNextPageOverLimit
 
             public void End()
             {

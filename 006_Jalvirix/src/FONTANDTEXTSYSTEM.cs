@@ -75,7 +75,7 @@ namespace Jalvirix
         }
         public void ChangePosition(int x, int y)
         {
-            for (int i = 0; i < (int)GV.VARIABLE.MainText.Length; i++)
+            for (int i = 0; i < GV.VARIABLE.MainText.Length; i++)
             {
                 //四つのオブジェクトのうち、奇数番号が文字の影になるので、座標をずらしていく
                 if (i % 2 == 0) GV.VARIABLE.MainText[i].ChangePosition(x, y);

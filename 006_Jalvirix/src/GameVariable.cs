@@ -647,7 +647,7 @@ namespace Jalvirix
             for (int i = 0; i < GV.VARIABLE.InterfaceData.Count; i++)
             {
                 strdata = GV.VARIABLE.InterfaceData[i];
-                int[] inttex = null;
+                int[] flagdata = null;
                 bool isstart = false;
                 int j2 = 0;
                 //初期化用データ以外を抽出
@@ -656,8 +656,8 @@ namespace Jalvirix
                     if (isstart)
                     {
                         // Fields after "###" must parse as integers or int.Parse throws; a row
-                        // without "###" leaves inttex null and is skipped.
-                        inttex[j2] = int.Parse(strdata[j]);
+                        // without "###" leaves flagdata null and is skipped.
+                        flagdata[j2] = int.Parse(strdata[j]);
                         j2++;
                     }
                     // Tested after the parse step, so the marker field itself is never parsed.
@@ -666,11 +666,11 @@ namespace Jalvirix
                         isstart = true;
                         // The array is sized to hold every field after the "###" marker plus one
                         // spare slot, which stays 0.
-                        inttex = new int[strdata.Length - j];
+                        flagdata = new int[strdata.Length - j];
                     }
                 }
-                if (inttex != null)
-                    GV.VARIABLE.InterfaceFlagData.Add(inttex);
+                if (flagdata != null)
+                    GV.VARIABLE.InterfaceFlagData.Add(flagdata);
             }
         }
 
@@ -964,8 +964,8 @@ namespace Jalvirix
         /// <param name="fadeoutin">フェードイン移行かフェードあうと移行か</param>
         public void SetFadeOutIn(int alpha, int fadeoutin)
         {
-            // An alpha of -1 keeps the current fade alpha and changes only the status.
-            if (alpha != -1)
+            // An alpha of NOCHANGE keeps the current fade alpha and changes only the status.
+            if (alpha != CO_CONST.NOCHANGE)
                 GV.VARIABLE.FadeInOutAlpha = alpha;
             GV.VARIABLE.FadeInOutStatus = fadeoutin;
         }

@@ -158,35 +158,35 @@ namespace Jalvirix
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 foreach (Key a in Keys)
                 {
-                    if (a == (Key)((int)Key.Escape)) GV.P_System.SetEndFlag();
+                    if (a == Key.Escape) GV.P_System.SetEndFlag();
 
-                    if (a == (Key)((int)Key.UpArrow))
+                    if (a == Key.UpArrow)
                     {
-                        f[0] = true;
+                        f[(int)KEYBOARDDATA.UP] = true;
                     }
-                    if (a == (Key)((int)Key.DownArrow))
+                    if (a == Key.DownArrow)
                     {
-                        f[1] = true;
+                        f[(int)KEYBOARDDATA.DOWN] = true;
                     }
-                    if (a == (Key)((int)Key.RightArrow))
+                    if (a == Key.RightArrow)
                     {
-                        f[2] = true;
+                        f[(int)KEYBOARDDATA.RIGHT] = true;
                     }
-                    if (a == (Key)((int)Key.LeftArrow))
+                    if (a == Key.LeftArrow)
                     {
-                        f[3] = true;
+                        f[(int)KEYBOARDDATA.LEFT] = true;
                     }
-                    if (a == (Key)((int)Key.Z))
+                    if (a == Key.Z)
                     {
-                        f[4] = true;
+                        f[(int)KEYBOARDDATA.OK] = true;
                     }
-                    if (a == (Key)((int)Key.X))
+                    if (a == Key.X)
                     {
-                        f[5] = true;
+                        f[(int)KEYBOARDDATA.CANCEL] = true;
                     }
-                    if (a == (Key)((int)Key.C))
+                    if (a == Key.C)
                     {
-                        f[6] = true;
+                        f[(int)KEYBOARDDATA.OPTION] = true;
                     }
                 }
             }

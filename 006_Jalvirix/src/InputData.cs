@@ -75,10 +75,10 @@ namespace Jalvirix
             if (Keys != null)
             {
                 System.Text.StringBuilder sbStr = new System.Text.StringBuilder();
-                foreach (Key keyStr in Keys)
+                foreach (Key key in Keys)
                 {
                     /* Escキー押された場合にアプリケーションを終了させる処理 */
-                    if (keyStr == Key.Escape)
+                    if (key == Key.Escape)
                         GV.P_System.SetEndFlag();
                     Keys = KeyboardInputDevice.GetPressedKeys();
                 }

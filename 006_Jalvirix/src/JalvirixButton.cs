@@ -64,7 +64,7 @@ namespace Jalvirix
         /// <summary>
         /// ボタンの初めて上に乗ってから何％経ったか
         /// </summary>
-        private int IsFirstOn = 0;
+        private int OnFrameCount = 0;
 
         /// <summary>
         /// 何番の状態かの判断
@@ -363,7 +363,7 @@ namespace Jalvirix
         private ButtonStatus CalcButtonStatus()
         {
             // Same decision tree as GetButtonStatusAndDraw, but with no drawing, no sound and no
-            // store to CurrentStatus. It still changes IsFirstOn.
+            // store to CurrentStatus. It still changes OnFrameCount.
             ButtonStatus status = ButtonStatus.NORMAL;
             Point po;
             po = GV.P_Input.GetCurPoint();
@@ -406,9 +406,9 @@ namespace Jalvirix
                         {
                             // Counts frames in a row with the cursor inside. The cap keeps the int
                             // from overflowing, and a value of exactly 1 marks the first frame.
-                            IsFirstOn++;
-                            if (IsFirstOn > 10000)
-                                IsFirstOn = 10000;
+                            OnFrameCount++;
+                            if (OnFrameCount > 10000)
+                                OnFrameCount = 10000;
 
                             switch (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT))
                             {
@@ -445,7 +445,7 @@ namespace Jalvirix
                         else
                         {
                             status = ButtonStatus.NORMAL;
-                            IsFirstOn = 0;
+                            OnFrameCount = 0;
                         }//そのほか
                     }//そのほか
                 }//機能停止数以外
@@ -520,9 +520,9 @@ namespace Jalvirix
                         //もしボタン範囲内だったら
                         if (po.X >= Posi_X && po.X <= Posi_X + Button_Width && po.Y >= Posi_Y && po.Y <= Posi_Y + Button_Height)
                         {
-                            IsFirstOn++;
-                            if (IsFirstOn > 10000)
-                                IsFirstOn = 10000;
+                            OnFrameCount++;
+                            if (OnFrameCount > 10000)
+                                OnFrameCount = 10000;
 
                             switch (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT))
                             {
@@ -599,7 +599,7 @@ namespace Jalvirix
                             }
 
                             status = ButtonStatus.NORMAL;
-                            IsFirstOn = 0;
+                            OnFrameCount = 0;
                         }//そのほか
                     }//そのほか
                 }//機能停止数以外
@@ -638,7 +638,7 @@ namespace Jalvirix
         {
             // True only on the first frame inside, because leaving resets the count to 0 and
             // staying inside raises it past 1.
-            if (IsFirstOn == 1)
+            if (OnFrameCount == 1)
                 return true;
 
             return false;

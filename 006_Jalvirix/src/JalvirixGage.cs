@@ -56,7 +56,7 @@ namespace Jalvirix
         {
             // Example: value 50 of max 100 with width 300 gives 150 pixels, drawn as segments of
             // 128, 16, 4 and 2.
-            int GageWidth = (int)(((float)CurrentNum / MaxNum) * MaxWidth);
+            int GageWidth = (int)((CurrentNum / MaxNum) * MaxWidth);
 
             int current_gage = 0;
 
@@ -72,7 +72,7 @@ namespace Jalvirix
 
                 if (GageWidth - current_gage >= 1024/numdraw)
                 {
-                    GageTex.ChangeSize(1024/numdraw,-1);
+                    GageTex.ChangeSize(1024/numdraw,CO_CONST.NOCHANGE);
                     // From 128 pixels onward each segment is shifted one pixel left so it overlaps
                     // the previous one.
                     if(current_gage >=128)GageTex.ChangePosition(X + current_gage-1, Y);

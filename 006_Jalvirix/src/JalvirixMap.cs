@@ -520,11 +520,11 @@ namespace Jalvirix
             SW.Close();
             SW.Dispose();
 
-            string[] files = Directory.GetDirectories(fromdatapath);
+            string[] folders = Directory.GetDirectories(fromdatapath);
 
-            for (int i = 0; i < files.Length; i++)
+            for (int i = 0; i < folders.Length; i++)
             {
-                GV.P_System.CopyFolder(files[i], todatapath, Path.GetFileName(files[i]));
+                GV.P_System.CopyFolder(folders[i], todatapath, Path.GetFileName(folders[i]));
             }
         }
 

@@ -77,8 +77,7 @@ namespace Jalvirix
             UseGraphNum = new List<int>();
             Sequence = new List<IntarfaceSequence>();
 
-            IntarfaceController i = new IntarfaceController();
-            TaskManager.Add(i, TaskType.SYSTEM, intarface_taskprio);
+            TaskManager.Add(new IntarfaceController(), TaskType.SYSTEM, intarface_taskprio);
         }
 
         public void Dispose()

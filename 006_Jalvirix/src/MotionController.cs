@@ -259,9 +259,7 @@ namespace Jalvirix
 			/// </summary>
 			public Key[] GetKey()
 			{
-				Key[] key = KeyData.ToArray();
-				
-				return key;
+				return KeyData.ToArray();
 			}
 
 			/// <summary>

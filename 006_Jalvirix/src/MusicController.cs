@@ -75,13 +75,11 @@ namespace Jalvirix
         /// </summary>
         public bool FadeOutCalc()
         {
-            int GetV;
             if (IsFadeOut)
             {
                 // The stored Volume already includes MasterVolume, so each step scales it again
                 // and the fade speeds up when master is below 1.
-                GetV = Volume - 2;
-                SetVolume(GetV);
+                SetVolume(Volume - 2);
                 if (Volume <= 0)
                 {
                     Player.Ctlcontrols.stop();

@@ -104,38 +104,38 @@ namespace Jalvirix
         /// </summary>
         public Jalvirix.BUTTONSTATUS GetStatus(bool syuosai)
         {
-            Jalvirix.BUTTONSTATUS ON = Jalvirix.BUTTONSTATUS.OFF;
+            Jalvirix.BUTTONSTATUS status = Jalvirix.BUTTONSTATUS.OFF;
             if (!syuosai)
             {
                 if (this.CurrentStatus == Jalvirix.BUTTONSTATUS.ON)
                 {
-                    ON = Jalvirix.BUTTONSTATUS.ON;
+                    status = Jalvirix.BUTTONSTATUS.ON;
                 }
                 else
                 {
-                    ON = Jalvirix.BUTTONSTATUS.OFF;
+                    status = Jalvirix.BUTTONSTATUS.OFF;
                 }
             }
             else if (this.CurrentStatus == Jalvirix.BUTTONSTATUS.ON)
             {
                 if (this.BeforeStatus == Jalvirix.BUTTONSTATUS.ON)
                 {
-                    ON = Jalvirix.BUTTONSTATUS.PUSH;
+                    status = Jalvirix.BUTTONSTATUS.PUSH;
                 }
                 else
                 {
-                    ON = Jalvirix.BUTTONSTATUS.ON;
+                    status = Jalvirix.BUTTONSTATUS.ON;
                 }
             }
             else if (this.BeforeStatus == Jalvirix.BUTTONSTATUS.OFF)
             {
-                ON = Jalvirix.BUTTONSTATUS.OFF;
+                status = Jalvirix.BUTTONSTATUS.OFF;
             }
             else
             {
-                ON = Jalvirix.BUTTONSTATUS.LEFT;
+                status = Jalvirix.BUTTONSTATUS.LEFT;
             }
-            return ON;
+            return status;
         }
     }
 }

@@ -348,10 +348,8 @@ namespace Jalvirix
 
 			if(GV.VARIABLE.FadeInOutStatus == 1)
 			{
-				float Alpha2;
 				// At 500 per second, a full 0-to-255 fade takes about 0.51 s.
-				Alpha2 = (float)GV.P_System.GetDeltaTime(false) * 500;
-				this.CurrentAlpha -= Alpha2;
+				this.CurrentAlpha -= (float)GV.P_System.GetDeltaTime(false) * 500;
 				if(this.CurrentAlpha < 0)
 				{
 					this.CurrentAlpha = 0;

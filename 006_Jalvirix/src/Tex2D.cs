@@ -540,13 +540,13 @@ namespace Jalvirix
 		/// </summary>
 		public void ChangeSize(int x, int y)
 		{
-			// Passing -1 keeps the current size on that axis.
-			if (x != -1)
+			// Passing NOCHANGE keeps the current size on that axis.
+			if (x != CO_CONST.NOCHANGE)
 			{
 				Width = x;
 				cut_width = x;
 			}
-			if (y != -1)
+			if (y != CO_CONST.NOCHANGE)
 			{
 				Height = y;
 				cut_height = y;

@@ -28,9 +28,9 @@ namespace Jalvirix
 			Width = wid;
 			Height = hei;
 
-			System.IO.Stream IPath = new System.IO.FileStream(this.Path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-			Tex = Microsoft.DirectX.Direct3D.TextureLoader.FromStream(GV.VARIABLE.GraphicDevice, IPath, 0, 0, 1, Microsoft.DirectX.Direct3D.Usage.None, Microsoft.DirectX.Direct3D.Format.Unknown, Microsoft.DirectX.Direct3D.Pool.Managed, Microsoft.DirectX.Direct3D.Filter.Linear, Microsoft.DirectX.Direct3D.Filter.Linear, 0);
-			IPath.Dispose();
+			System.IO.Stream TexStream = new System.IO.FileStream(this.Path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+			Tex = Microsoft.DirectX.Direct3D.TextureLoader.FromStream(GV.VARIABLE.GraphicDevice, TexStream, 0, 0, 1, Microsoft.DirectX.Direct3D.Usage.None, Microsoft.DirectX.Direct3D.Format.Unknown, Microsoft.DirectX.Direct3D.Pool.Managed, Microsoft.DirectX.Direct3D.Filter.Linear, Microsoft.DirectX.Direct3D.Filter.Linear, 0);
+			TexStream.Dispose();
 		}
 
 		public int GetWidth()

@@ -93,12 +93,12 @@ namespace Jalvirix
         }
 
         /// <summary>
-        /// With iskaigyou true the text restarts the letter-by-letter reveal; with false it is
+        /// With istimer true the text restarts the letter-by-letter reveal; with false it is
         /// shown whole at once.
         /// </summary>
-        public void SetMessage(String s,bool iskaigyou)
+        public void SetMessage(String s,bool istimer)
         {
-            if (iskaigyou)
+            if (istimer)
             {
                 Message = s;
                 CurrentSetMessage = "";
@@ -207,16 +207,15 @@ namespace Jalvirix
             {
                 LastTimer += (float)GV.P_System.GetDeltaTime(false);
             }
-            String ddddd;
-            ddddd = SetKaigyou(CurrentSetMessage);
+            String kaigyoumes = SetKaigyou(CurrentSetMessage);
             Color c2;
             c2 = Color.FromArgb((int)Alpha, Color);
 
-            if (OrigFont != null) OrigFont.DrawText(null, ddddd, Posi_X, Posi_Y, c2);
+            if (OrigFont != null) OrigFont.DrawText(null, kaigyoumes, Posi_X, Posi_Y, c2);
             else
             {
-                if(!IsEventMoji)GV.VARIABLE.Font.Draw(ddddd, Size, Posi_X, Posi_Y, c2, false);
-                else GV.VARIABLE.Font.Draw(ddddd, Size, Posi_X, Posi_Y, c2, true);
+                if(!IsEventMoji)GV.VARIABLE.Font.Draw(kaigyoumes, Size, Posi_X, Posi_Y, c2, false);
+                else GV.VARIABLE.Font.Draw(kaigyoumes, Size, Posi_X, Posi_Y, c2, true);
             }
         }
         /// <summary>
