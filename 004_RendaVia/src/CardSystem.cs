@@ -80,7 +80,7 @@ namespace RendaVia {
             // slot 2 spans X 89 to 129, which matches the spacing Draw uses.
             Point mospos = GV.P_Input.GetCurPoint();
 
-            for (int i = 0; i < 15; i++) {
+            for (int i = 0; i < ConstParam.CARD_MAX; i++) {
                 if (mospos.X > 5 + 42 * i && mospos.X < 45 + 42 * i && mospos.Y > 2 && mospos.Y < 64) {
                     // Only the first occupied slot under the cursor is handled; the break at the
                     // end of this block stops the scan, so slots never overlap in effect.
@@ -199,7 +199,7 @@ namespace RendaVia {
                 tmp_card = GAMEDATA.S_Data[card_syozoku].C_Data;
             }
             //枚数分
-            for (int i = 0; i < 15; i++) {
+            for (int i = 0; i < ConstParam.CARD_MAX; i++) {
                 // The hand always has 15 slots, and an empty slot is stored with type NO rather
                 // than null.
                 if (tmp_card[i].Type != CARDTYPE.NO) {
@@ -435,7 +435,7 @@ namespace RendaVia {
             int tmp_num = (int)(GAMEDATA.P_Data[unit_po].Card.Type);
 
             //プレイヤーの回復
-            for (int i = 0; i < 15; i++) {
+            for (int i = 0; i < ConstParam.CARD_MAX; i++) {
                 // The changes are made through tmpcard, so they only reach the hand if CardInfo is
                 // a reference type.
                 CardInfo tmpcard = GAMEDATA.S_Data[seiryoku].C_Data[i];

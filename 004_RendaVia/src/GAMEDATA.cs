@@ -151,7 +151,7 @@ namespace RendaVia
 
 		public static float GetFloat(DDT type, int datanum, int element)
 		{
-			return (float)AllData.GetFloatData((int)type, datanum, element);
+			return AllData.GetFloatData((int)type, datanum, element);
 		}
 
 		public static string GetString(DDT type, int datanum, int element)
@@ -513,44 +513,44 @@ namespace RendaVia
 			else
 			{
 				int Bonus = -1;
-				for (int Seiryoku_1_Onwards = 0; Seiryoku_1_Onwards < 2; Seiryoku_1_Onwards++)
+				for (int slot = 0; slot < 2; slot++)
 				{
 					// Faction fields 9 and 10 hold up to two target unit types; -1 means that slot
 					// is empty.
 					if (MD.GetInt(DDT.SEIRYOKU, seiryoku,
-						9 + Seiryoku_1_Onwards) != -1)
+						(int)DSEIRYOKU.KYOUKA_TAR_UNIT1 + slot) != -1)
 					{
 						if ((int)Type == MD.GetInt(DDT.SEIRYOKU, seiryoku,
-						9 + Seiryoku_1_Onwards))
+						(int)DSEIRYOKU.KYOUKA_TAR_UNIT1 + slot))
 						{
 							// Effect types: 0 adds attack, 1 raises max HP by a percent, 3 lowers
 							// cost. Fields 11 and 12 hold the first effect, 13 and 14 the second.
-							switch (MD.GetInt(DDT.SEIRYOKU, seiryoku, 11))
+							switch (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE1))
 							{
 								case 0:
-									Attack += MD.GetInt(DDT.SEIRYOKU, seiryoku, 12);
+									Attack += MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT1);
 									break;
 								case 1:
 									// e.g. HP_Max 20 with a value of 15 adds 3 (20 * 15 * 0.01).
 									HP_Max += (int)((float)HP_Max * (float)
-										MD.GetInt(DDT.SEIRYOKU, seiryoku, 12) * 0.01f);
+										MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT1) * 0.01f);
 									break;
 								case 3:
-									Cost -= MD.GetInt(DDT.SEIRYOKU, seiryoku, 12);
+									Cost -= MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT1);
 									break;
 							}
 
-							switch (MD.GetInt(DDT.SEIRYOKU, seiryoku, 13))
+							switch (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE2))
 							{
 								case 0:
-									Attack += MD.GetInt(DDT.SEIRYOKU, seiryoku, 14);
+									Attack += MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT2);
 									break;
 								case 1:
 									HP_Max += (int)((float)HP_Max * (float)
-									MD.GetInt(DDT.SEIRYOKU, seiryoku, 14) * 0.01f);
+									MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT2) * 0.01f);
 									break;
 								case 3:
-									Cost -= MD.GetInt(DDT.SEIRYOKU, seiryoku, 14);
+									Cost -= MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.EFFECT2);
 									break;
 							}
 						}

@@ -652,7 +652,7 @@ namespace RendaVia
         {
             // Income for all 17 factions is recomputed from the Hatten of their points. Sisan is
             // capped at 999.
-            for (int i = 0; i < 17; i++)
+            for (int i = 0; i < ConstParam.SEIRYOKUNUM; i++)
             {
                 GAMEDATA.S_Data[i].SisanPerTurn = 0;
                 for (int j = 0; j < GAMEDATA.S_Data[i].PointNum.Count; j++)
@@ -717,7 +717,7 @@ namespace RendaVia
             }
             // Slot indices are stamped into each hand card, so a queued card can find its own
             // array slot later in WaitForUnitSet_11.
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < ConstParam.CARD_MAX; i++)
             {
                 GAMEDATA.S_Data[GAMEDATA.E_TurnData.CurSeiryoku].C_Data[i].cardnum = i;
             }
@@ -1040,8 +1040,7 @@ namespace RendaVia
         public int SearchForUnit_NotUnitKyoukai(List<CardInfo> card, List<ENEMYTURNSET.ThinkingData.ThinkData_Point> point, int cost_nokori)
         {
             MessageBox.Show("未実装です");
-            int return_value = 0;
-            return return_value;
+            return 0;
         }
         public int SearchForUnitDoubleSetPoint2(List<CardInfo> card, List<ENEMYTURNSET.ThinkingData.ThinkData_Point> point, int cost_nokori)
         {
@@ -1421,23 +1420,23 @@ namespace RendaVia
                     if (linkpo_num == -1) continue;
                     if (GAMEDATA.P_Data[linkpo_num].Syozoku != GAMEDATA.E_TurnData.CurSeiryoku)
                     {
-                        int nod7 = GAMEDATA.P_Data[linkpo_num].Card.CalcCardPower();
+                        int link_power = GAMEDATA.P_Data[linkpo_num].Card.CalcCardPower();
                         if (max_po == -1 && min_po == -1)
                         {
                             max_po = linkpo_num;
-                            max_power = nod7;
+                            max_power = link_power;
                             min_po = linkpo_num;
                         }
                         else
                         {
-                            if (nod7 >= max_power)
+                            if (link_power >= max_power)
                             {
-                                max_power = nod7;
+                                max_power = link_power;
                                 max_po = linkpo_num;
                             }
                             // min_po is used only as the second end of the camera midpoint below.
                             // The attack target is always max_po.
-                            if (nod7 <= min_po) min_po = linkpo_num;
+                            if (link_power <= min_po) min_po = linkpo_num;
                         }
                     }
                 }
@@ -1472,13 +1471,13 @@ namespace RendaVia
 
                 if (GAMEDATA.P_Data[pointnum].Card.Status == CardInfo.UnitStatus.SYUNSOKU)
                     GAMEDATA.E_TurnData.IsSyunsoku = true;
-                int opfiledir = GAMEDATA.P_Data[pointnum].Syozoku;
+                int atk_seiryoku = GAMEDATA.P_Data[pointnum].Syozoku;
                 CARDTYPE unittype = GAMEDATA.P_Data[pointnum].Card.Type;
                 // CalcCombat fills A_Data with both sides' damage before any HP changes.
                 // ATTACK_WAIT_5 applies the damage later, after the camera has panned.
                 GAMEDATA.E_TurnData.A_Data.CalcCombat(pointnum, max_po);
                 // Experience is granted when the attack is launched, before its result is known.
-                CardController.GetExp(opfiledir, unittype);
+                CardController.GetExp(atk_seiryoku, unittype);
                 GAMEDATA.E_TurnData.SetMoveToData(this.SetPoint_ForATTACK_3(pointnum, min_po));
                 GAMEDATA.E_TurnData.Mode = ENEMYTURNMODE.ATTACK_EFFECT_4;
             }
@@ -2134,7 +2133,7 @@ namespace RendaVia
 
                 // Factions are visited in a ring of 17, wrapping from 16 back to 0. The turn runs
                 // back to the player once the ring reaches PlayerSyozoku.
-                if (GAMEDATA.E_TurnData.CurSeiryoku == 17) GAMEDATA.E_TurnData.CurSeiryoku = 0;
+                if (GAMEDATA.E_TurnData.CurSeiryoku == ConstParam.SEIRYOKUNUM) GAMEDATA.E_TurnData.CurSeiryoku = 0;
                 if (GAMEDATA.E_TurnData.CurSeiryoku == GAMEDATA.PlayerSyozoku)
                 {
                     GAMEDATA.E_TurnData.Mode = ENEMYTURNMODE.CARDGET_7;
@@ -2148,7 +2147,7 @@ namespace RendaVia
                         GAMEDATA.E_TurnData.IsLoop = false;
                         GAMEDATA.E_TurnData.Mode = ENEMYTURNMODE.GAMEOVER_9;
                     }
-                    else if (GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].PointNum.Count == 75)
+                    else if (GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].PointNum.Count == ConstParam.POINTNUM)
                     {
                         CL7M.NextTurnSound.Play();
                         GAMEDATA.E_TurnData.Mode = ENEMYTURNMODE.ENDING_10;
@@ -2167,7 +2166,7 @@ namespace RendaVia
         {
             // This is the once-per-round upkeep over all 75 points. Defence regains 1 per turn on
             // occupied points, and units with Heal regain HP.
-            for (int i = 0; i < 75; i++)
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 if (GAMEDATA.P_Data[i].Diffence != GAMEDATA.P_Data[i].Diffence_Max
                     && GAMEDATA.P_Data[i].Card.Type != CARDTYPE.NO)
@@ -2211,7 +2210,7 @@ namespace RendaVia
                 }
             }
 
-            for (int i = 0; i < 75; i++)
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 if (GAMEDATA.P_Data[i].Syozoku != ConstParam.DOKURITU_SEIRYOKU_NUM)
                 {
@@ -2256,7 +2255,7 @@ namespace RendaVia
             CardInfo[] c_data = GAMEDATA.S_Data[GAMEDATA.PlayerSyozoku].C_Data;
             // This compacts the player's hand: each card is moved into the first empty slot before
             // it, so the cards sit at the front.
-            for (int i = 1; i < 15; i++)
+            for (int i = 1; i < ConstParam.CARD_MAX; i++)
             {
                 for (int j = 0; j < i; j++)
                 {
@@ -2270,13 +2269,13 @@ namespace RendaVia
             }
 
             // The independent faction and factions with no points get no income or cards.
-            for (int cur_seiryoku = 0; cur_seiryoku < 17; cur_seiryoku++)
+            for (int cur_seiryoku = 0; cur_seiryoku < ConstParam.SEIRYOKUNUM; cur_seiryoku++)
             {
                 if (cur_seiryoku == ConstParam.DOKURITU_SEIRYOKU_NUM || GAMEDATA.S_Data[cur_seiryoku].PointNum.Count == 0) continue;
                 else CardGet_ForCARDGET_7(cur_seiryoku);
             }
 
-            for (int i = 0; i < 75; i++)
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 if (GAMEDATA.P_Data[i].Card.Type != CARDTYPE.NO)
                 {
@@ -2363,7 +2362,7 @@ namespace RendaVia
                     if (unit_for_mes != -1)
                     {
                         int pointNum = -1;
-                        for (int i = 0; i < 75; i++)
+                        for (int i = 0; i < ConstParam.POINTNUM; i++)
                         {
                             // The message names the first point whose first unit column matches
                             // the new unit type.
@@ -2718,7 +2717,6 @@ namespace RendaVia
                 switch (GAMEDATA.E_TurnData.CurUnitSetSyoriNum)
                 {
                     case ENEMYTURNSET.UnitSet_MES.MAPMOVE_0:
-                        Point PointData = GAMEDATA.E_TurnData.GetMoveToData();
                         Vector2 vec = Vector2.Empty;
                         Point buf = GAMEDATA.E_TurnData.GetMoveToData();
                         vec.X = buf.X - GAMEDATA.MoveData.X;
@@ -2809,7 +2807,6 @@ namespace RendaVia
                 switch (GAMEDATA.E_TurnData.CurUnitSetSyoriNum)
                 {
                     case ENEMYTURNSET.UnitSet_MES.MAPMOVE_0:
-                        Point PointData = GAMEDATA.E_TurnData.GetMoveToData();
 
                         Vector2 vec = Vector2.Empty;
                         Point buf = GAMEDATA.E_TurnData.GetMoveToData();
@@ -3030,15 +3027,15 @@ namespace RendaVia
                 // 1.2.
                 float level_rate = 1 + 0.1f * (enemy_unit_lvel - 1);
 
-                int baseCost = MD.GetInt(DDT.UNIT, (int)type, 0);
-                int baseHP = (int)(MD.GetInt(DDT.UNIT, (int)type, 2) * level_rate);
-                int baseAttack = (int)(MD.GetInt(DDT.UNIT, (int)type, 3) * level_rate);
-                int baseDeffence = (int)(MD.GetInt(DDT.UNIT, (int)type, 4) * level_rate);
-                int baseHeal = (int)(MD.GetInt(DDT.UNIT, (int)type, 5) * level_rate);
-                int baseGekika = MD.GetInt(DDT.UNIT, (int)type, 6);
-                int baseKyousyuu = MD.GetInt(DDT.UNIT, (int)type, 7);
-                int baseUnitType = MD.GetInt(DDT.UNIT, (int)type, 9);
-                int baseTansakuPlus = MD.GetInt(DDT.UNIT, (int)type, 8);
+                int baseCost = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.COST);
+                int baseHP = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.HP) * level_rate);
+                int baseAttack = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.ATTACK) * level_rate);
+                int baseDeffence = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.DEFFENCE) * level_rate);
+                int baseHeal = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.HEAL) * level_rate);
+                int baseKaitaku = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.KAITAKU);
+                int baseBougai = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.BOUGAI);
+                int baseBreak = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.BREAK);
+                int baseKyousyuu = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.KYOUSYUU);
                 int rank = JalvirixFunc.GetRandomNum(0, 5);
 
                 int old_cursor = -1;
@@ -3054,7 +3051,7 @@ namespace RendaVia
                 // room at the end.
                 if (old_cursor != -1)
                 {
-                    s_data.C_Data[old_cursor].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseGekika, baseKyousyuu, baseTansakuPlus, baseUnitType, rank, baseCost, seiryoku, false);
+                    s_data.C_Data[old_cursor].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseKaitaku, baseBougai, baseKyousyuu, baseBreak, rank, baseCost, seiryoku, false);
                 }
                 else
                 {
@@ -3062,15 +3059,13 @@ namespace RendaVia
                     {
                         s_data.C_Data[i - 1].SetData(s_data.C_Data[i]);
                     }
-                    s_data.C_Data[s_data.C_Data.Length - 1].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseGekika, baseKyousyuu, baseTansakuPlus, baseUnitType, rank, baseCost, seiryoku, false);
+                    s_data.C_Data[s_data.C_Data.Length - 1].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseKaitaku, baseBougai, baseKyousyuu, baseBreak, rank, baseCost, seiryoku, false);
                 }
             }
-            int po_num = seiryoku;
-            int dokuritu = GAMEDATA.PlayerSyozoku;
             for (int i = 0; i < MD.GetDataNum(DDT.UNIT); i++)
             {
                 // Unit types whose flag is not 1 build up UnitGetPoint by 10 per turn once
-                // unlocked. There is a chance of +1 that grows with territory: sisule out of 5,
+                // unlocked. There is a chance of +1 that grows with territory: bonus_chance out of 5,
                 // e.g. 25 points gives 2 in 5.
                 if (MD.GetInt(DDT.UNIT, i, 1) != 1)
                 {
@@ -3078,8 +3073,8 @@ namespace RendaVia
                     if (GAMEDATA.S_Data[seiryoku].UnitLevel[i] >= 1)
                     {
                         rate = 10;
-                        int sisule = (int)(GAMEDATA.S_Data[seiryoku].PointNum.Count / 10);
-                        if (JalvirixFunc.GetRandomNum(0, 5) < sisule)
+                        int bonus_chance = GAMEDATA.S_Data[seiryoku].PointNum.Count / 10;
+                        if (JalvirixFunc.GetRandomNum(0, 5) < bonus_chance)
                         {
                             rate++;
                         }
@@ -3120,21 +3115,19 @@ namespace RendaVia
             {
                 if (GAMEDATA.S_Data[seiryoku].UnitGetPoint[i] == -10)
                 {
-                    int sisule = (int)(GAMEDATA.S_Data[seiryoku].PointNum.Count / 8);
-
                     CARDTYPE type = (CARDTYPE)i;
                     int enemy_unit_lvel = GAMEDATA.S_Data[seiryoku].UnitLevel[(int)type];
                     float level_rate = 1 + 0.1f * (enemy_unit_lvel - 1);
 
-                    int baseCost = MD.GetInt(DDT.UNIT, (int)type, 0);
-                    int baseHP = (int)(MD.GetInt(DDT.UNIT, (int)type, 2) * level_rate);
-                    int baseAttack = (int)(MD.GetInt(DDT.UNIT, (int)type, 3) * level_rate);
-                    int baseDeffence = (int)(MD.GetInt(DDT.UNIT, (int)type, 4) * level_rate);
-                    int baseHeal = (int)(MD.GetInt(DDT.UNIT, (int)type, 5) * level_rate);
-                    int baseGekika = MD.GetInt(DDT.UNIT, (int)type, 6);
-                    int baseKyousyuu = MD.GetInt(DDT.UNIT, (int)type, 7);
-                    int baseUnitType = MD.GetInt(DDT.UNIT, (int)type, 9);
-                    int baseTansakuPlus = MD.GetInt(DDT.UNIT, (int)type, 8);
+                    int baseCost = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.COST);
+                    int baseHP = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.HP) * level_rate);
+                    int baseAttack = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.ATTACK) * level_rate);
+                    int baseDeffence = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.DEFFENCE) * level_rate);
+                    int baseHeal = (int)(MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.HEAL) * level_rate);
+                    int baseKaitaku = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.KAITAKU);
+                    int baseBougai = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.BOUGAI);
+                    int baseBreak = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.BREAK);
+                    int baseKyousyuu = MD.GetInt(DDT.UNIT, (int)type, (int)DUNIT.KYOUSYUU);
                     int rank = JalvirixFunc.GetRandomNum(0, 5);
 
                     GAMEDATA.S_Data[seiryoku].UnitGetPoint[i] = 0;
@@ -3149,7 +3142,7 @@ namespace RendaVia
                     }
                     if (old_cursor != -1)
                     {
-                        s_data.C_Data[old_cursor].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseGekika, baseKyousyuu, baseTansakuPlus, baseUnitType, rank, baseCost, seiryoku, false);
+                        s_data.C_Data[old_cursor].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseKaitaku, baseBougai, baseKyousyuu, baseBreak, rank, baseCost, seiryoku, false);
                     }
                     else
                     {
@@ -3157,7 +3150,7 @@ namespace RendaVia
                         {
                             s_data.C_Data[j - 1].SetData(s_data.C_Data[j]);
                         }
-                        s_data.C_Data[s_data.C_Data.Length - 1].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseGekika, baseKyousyuu, baseTansakuPlus, baseUnitType, rank, baseCost, seiryoku, false);
+                        s_data.C_Data[s_data.C_Data.Length - 1].SetData(type, baseHP, baseHP, baseAttack, baseDeffence, baseHeal, baseKaitaku, baseBougai, baseKyousyuu, baseBreak, rank, baseCost, seiryoku, false);
                     }
                     GAMEDATA.S_Data[seiryoku].UnitGetPoint[i] = 0;
                 }

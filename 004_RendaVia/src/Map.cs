@@ -198,8 +198,8 @@ namespace RendaVia
 
             // One PointStatus for each of the 75 map points, indexed the same way as
             // GAMEDATA.P_Data.
-            this.P_StatusList = new PointStatus[75];
-            for (int i = 0; i < 75; i++)
+            this.P_StatusList = new PointStatus[ConstParam.POINTNUM];
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 P_StatusList[i] = new PointStatus();
             }
@@ -213,9 +213,9 @@ namespace RendaVia
             // One slot for each of the four neighbour directions, and -1 means there is no attack
             // target in that slot.
             this.P_Rinsetu = new int[4];
-            for (int sei = 0; sei < 4; sei++)
+            for (int i = 0; i < 4; i++)
             {
-                this.P_Rinsetu[sei] = -1;
+                this.P_Rinsetu[i] = -1;
             }
         }
 
@@ -268,7 +268,7 @@ namespace RendaVia
                 }
                 #endregion
 
-                for (int i = 0; i < 75; i++)
+                for (int i = 0; i < ConstParam.POINTNUM; i++)
                 {
                     #region 入力したマップの地点の判定
                     // The hit box is 32 by 32 pixels and starts 12 pixels up and to the left of
@@ -471,7 +471,7 @@ namespace RendaVia
             {
                 Point tmp = GV.P_Input.GetCurPoint();
 
-                for (int i = 0; i < 75; i++)
+                for (int i = 0; i < ConstParam.POINTNUM; i++)
                 {
                     #region 入力したマップの地点の判定
                     int px = GAMEDATA.P_Data[i].X - 12 + GAMEDATA.MoveData.X;
@@ -570,8 +570,7 @@ namespace RendaVia
             }
 
             #region 光っているフラグの更新
-            float delta = (float)GV.P_System.GetDeltaTime(true);
-            WakuTimer += delta;
+            WakuTimer += (float)GV.P_System.GetDeltaTime(true);
 
             // Every half second of delta time the highlight flips between its two frames, so one
             // full blink on and off takes one second. WakuTimer_Count counts the flips.
@@ -591,10 +590,10 @@ namespace RendaVia
             }
             #endregion
 
-            bool isNotmyturn = false;
+            bool isMyTurn = false;
             if (mode == GAMEMODE.ML_MAIN)
             {
-                isNotmyturn = true;
+                isMyTurn = true;
             }
 
             bool isCardSet = false;
@@ -619,7 +618,7 @@ namespace RendaVia
                 kyoutenSeiryokuNum = GAMEDATA.P_Data[GAMEDATA.CurSelectPoint].Syozoku;
             }
 
-            for (int i = 0; i < 75; i++)
+            for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
                 PointData PD = GAMEDATA.P_Data[i];
                 bool isDoko = false;//勢力成分が一緒か見る座標が、どこの土地に所属しているか
@@ -682,7 +681,7 @@ namespace RendaVia
                 // point's faction.
                 int state = 0;
 
-                if (isNotmyturn)
+                if (isMyTurn)
                 {
                     if (isCardSet)
                     {
@@ -797,7 +796,7 @@ namespace RendaVia
                 #endregion
 
 
-                bool isHoge = false;
+                bool isFadeInPoint = false;
 
                 // During UNITFADEIN_2 the card that is being placed fades in using UnitSetAlpha.
                 // For the independent faction every point in Dokuritu_UnitSetPointNum fades in;
@@ -807,7 +806,7 @@ namespace RendaVia
                 {
                     if (GAMEDATA.E_TurnData.DoubleSetCardPointNum[0] == i)
                     {
-                        isHoge = true;
+                        isFadeInPoint = true;
                     }
                 }
                 else if (GAMEDATA.E_TurnData.CurUnitSetSyoriNum == ENEMYTURNSET.UnitSet_MES.UNITFADEIN_2 &&
@@ -817,7 +816,7 @@ namespace RendaVia
                     {
                         if (i == GAMEDATA.E_TurnData.Dokuritu_UnitSetPointNum[k])
                         {
-                            isHoge = true;
+                            isFadeInPoint = true;
                             break;
                         }
                     }
@@ -845,7 +844,7 @@ namespace RendaVia
 
                 if (isCardSet_)
                 {
-                    if (isHoge)//もし描画しようとしているカードが、これから繰り出されようとしているのなら
+                    if (isFadeInPoint)//もし描画しようとしているカードが、これから繰り出されようとしているのなら
                     {
                         CardMarkTex.ChangeAlpha((int)GAMEDATA.E_TurnData.UnitSetAlpha);
                     }

@@ -67,8 +67,7 @@ namespace RendaVia {
 
         //新たにセット
         public void SetMoji(int type, int po_num) {
-            Moji tmp = new Moji(type, po_num);
-            MojiList.Add(tmp);
+            MojiList.Add(new Moji(type, po_num));
         }
         /// <summary>
         /// 文字の消去（毎回、配置したユニットの削除と同時に呼ばれる）

@@ -78,47 +78,47 @@ namespace RendaVia {
                 color = 0;
             }
             //文字管理
-            int jyuu = num / 100;
-            int  iti = (num - 100 * jyuu) / 10;
-            int hyaku = num % 10;
+            int hyaku = num / 100;
+            int  jyuu = (num - 100 * hyaku) / 10;
+            int iti = num % 10;
             if (left_shift) {
-                if (jyuu >0) {
+                if (hyaku >0) {
+                    SuujiTex[color].ChangePosition(x, y);
+                    SuujiTex[color].ChangeUseVertexNum(hyaku);
+                    SuujiTex[color].Draw();
+                    SuujiTex[color].ChangePosition(x+6, y);
+                    SuujiTex[color].ChangeUseVertexNum(jyuu);
+                    SuujiTex[color].Draw();
+                    SuujiTex[color].ChangePosition(x+12, y);
+                    SuujiTex[color].ChangeUseVertexNum(iti);
+                    SuujiTex[color].Draw();
+                } else if (jyuu > 0) {
                     SuujiTex[color].ChangePosition(x, y);
                     SuujiTex[color].ChangeUseVertexNum(jyuu);
                     SuujiTex[color].Draw();
-                    SuujiTex[color].ChangePosition(x+6, y);
-                    SuujiTex[color].ChangeUseVertexNum(iti);
-                    SuujiTex[color].Draw();
-                    SuujiTex[color].ChangePosition(x+12, y);
-                    SuujiTex[color].ChangeUseVertexNum(hyaku);
-                    SuujiTex[color].Draw();
-                } else if (iti > 0) {
-                    SuujiTex[color].ChangePosition(x, y);
-                    SuujiTex[color].ChangeUseVertexNum(iti);
-                    SuujiTex[color].Draw();
                     SuujiTex[color].ChangePosition(x + 6, y);
-                    SuujiTex[color].ChangeUseVertexNum(hyaku);
+                    SuujiTex[color].ChangeUseVertexNum(iti);
                     SuujiTex[color].Draw();
                 } else {
                     // A lone zero is shifted 1 px right.
-                    if (hyaku == 0) {
+                    if (iti == 0) {
                         SuujiTex[color].ChangePosition(x + 1, y);
                     } else {
                         SuujiTex[color].ChangePosition(x, y);
                     }
-                    SuujiTex[color].ChangeUseVertexNum(hyaku);
+                    SuujiTex[color].ChangeUseVertexNum(iti);
                     SuujiTex[color].Draw();
                 }
             } else {
                 // Without left_shift only two digits are drawn: the tens digit is skipped when it
                 // is 0, and a hundreds digit is never drawn.
-                if (iti > 0) {
+                if (jyuu > 0) {
                     SuujiTex[color].ChangePosition(x, y);
-                    SuujiTex[color].ChangeUseVertexNum(iti);
+                    SuujiTex[color].ChangeUseVertexNum(jyuu);
                     SuujiTex[color].Draw();
                 }
                 SuujiTex[color].ChangePosition(x + 6, y);
-                SuujiTex[color].ChangeUseVertexNum(hyaku);
+                SuujiTex[color].ChangeUseVertexNum(iti);
                 SuujiTex[color].Draw();
             }
         }
@@ -213,8 +213,7 @@ namespace RendaVia {
         /// <param name="y">描画位置Y</param>
         /// <param name="isendflag">ダメージ演算が自動で終了するがゆえに、一回のダメージで同時に発生するフラグ</param>
         public void SetSuuji(int po_num, int num, int x, int y, int type, bool isendflag) {
-            Suuji tmp = new Suuji(po_num, num, type, x, y,isendflag);
-            SuujiList.Add(tmp);
+            SuujiList.Add(new Suuji(po_num, num, type, x, y,isendflag));
         }
 
         /// <summary>

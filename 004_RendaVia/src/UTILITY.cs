@@ -73,7 +73,7 @@ namespace RendaVia
 		NOURYOKU_COMMENT2,
 
 		/// <summary>
-		/// Target unit fields sit at 9 and 10, the positions read directly in SeiryokuBonumCalc.
+		/// Target unit fields sit at 9 and 10.
 		/// </summary>
 		KYOUKA_TAR_UNIT1,
 		KYOUKA_TAR_UNIT2,
