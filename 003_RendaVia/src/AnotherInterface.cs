@@ -211,7 +211,7 @@ namespace RendaVia
 			}
 
 			//プレイヤーターン開始の表示をする
-			if (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == 1)
+			if (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY && CL8MC.GetCurSMode() == (int)DMAIN_MY.GAMESTART_MES)
 			{
 				YourTurnMessageWaku.Draw();
 				EnemySeiryokuNameText.ChangePosition(228, 228);

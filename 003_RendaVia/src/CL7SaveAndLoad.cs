@@ -232,7 +232,7 @@ namespace RendaVia
 			if (GV.P_Input.GetButtonData (BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT 
 				&& IsInit == false)
 			{
-				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+				CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 				// All four main-menu buttons are cleared so none of them stays pressed when the
 				// menu opens again.
 				for (int i = 0; i < 4; i++)
@@ -280,7 +280,7 @@ namespace RendaVia
 			// lets that frame finish with no labels drawn.
 			if( MoveFlag){
 				MoveFlag = false;
-				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+				CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 				for (int i = 0; i < 4; i++)
 				{
 					CL7GG.SelectMainIF.Button[i].SetButtonStatus(JalvirixButton.ButtonStatus.NORMAL);
@@ -461,8 +461,7 @@ namespace RendaVia
 								}
 							} else if (s_mode == DSELECT.LOAD) {
 								// 現在書いてあるデータのレベルが文字情報として持ってるので、それをムリヤリプレイヤー名で照らし合わせるようにしてる。微妙。
-								string cs = "Dt" + (i + 1).ToString() + ": No Data";
-								if (SaveDataList [i] == cs) {
+								if (SaveDataList [i] == "Dt" + (i + 1).ToString() + ": No Data") {
 									CL8MC.SetNextMode (MAINMODE.SELECT, (int)DSELECT.NANIDO);
 									InitLoadDataNum = i;
 								} else {

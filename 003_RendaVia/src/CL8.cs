@@ -148,7 +148,7 @@ namespace RendaVia
 
             // Returns -1 when no point qualifies: every point is skipped, or every score is 0 or
             // below, because MaxNum starts at 0 and only a strictly larger score wins.
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -174,10 +174,10 @@ namespace RendaVia
                 // Marking the chosen point lets a later caller see that it already holds a planned
                 // unit; this method itself only checks IsNaiseiUnitSet_Yotei, not IsUnitSet_Yotei.
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace RendaVia
         public static int Gijyutu_Huku(List<int> cardnum, List<CL8G.EnemyTurn.PointForCalc> pointlist)
         {
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -206,9 +206,7 @@ namespace RendaVia
                     if(!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
                 if (MaxNum < KikenDo)
                 {
@@ -220,10 +218,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -235,7 +233,7 @@ namespace RendaVia
         {
             int KihonCheckNum = 0;
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -260,9 +258,7 @@ namespace RendaVia
                     if (!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
 
                 // エリア内で、自己以外で、自勢力のポイントをサーチする
@@ -292,9 +288,7 @@ namespace RendaVia
                         KihonCheckNum++;
 
                         // 技術的余地
-                        int KikenDoAdd = (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Gijyutu_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Gijyutu) * KeisuuExam);
-
-                        KikenDo += KikenDoAdd;
+                        KikenDo += (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Gijyutu_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Gijyutu) * KeisuuExam);
                     }
                 }
 
@@ -313,17 +307,17 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         // 能力ターン
         public static int Nouti_Tan(List<int> cardnum, List<CL8G.EnemyTurn.PointForCalc> pointlist)
         {
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -349,10 +343,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -362,7 +356,7 @@ namespace RendaVia
         public static int Nouti_Huku(List<int> cardnum, List<CL8G.EnemyTurn.PointForCalc> pointlist)
         {
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -382,9 +376,7 @@ namespace RendaVia
                     if(!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
                 if (MaxNum < KikenDo)
                 {
@@ -396,10 +388,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -410,7 +402,7 @@ namespace RendaVia
         {
             int KihonCheckNum = 0;
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -435,9 +427,7 @@ namespace RendaVia
                     if (!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
 
                 // エリア内で、自己以外で、自勢力のポイントをサーチする
@@ -463,9 +453,7 @@ namespace RendaVia
                         KihonCheckNum++;
 
                         // 技術的余地
-                        int KikenDoAdd = (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Hatten_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Hatten) * KeisuuExam);
-
-                        KikenDo += KikenDoAdd;
+                        KikenDo += (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Hatten_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Hatten) * KeisuuExam);
                     }
                 }
 
@@ -482,17 +470,17 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         // まんべんターン
         public static int Mati_Tan(List<int> cardnum, List<CL8G.EnemyTurn.PointForCalc> pointlist)
         {
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -516,10 +504,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -528,7 +516,7 @@ namespace RendaVia
         public static int Mati_Huku(List<int> cardnum, List<CL8G.EnemyTurn.PointForCalc> pointlist)
         {
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -549,9 +537,7 @@ namespace RendaVia
                     if(!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
                 if (MaxNum < KikenDo)
                 {
@@ -563,10 +549,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
 
         /// <summary>
@@ -576,7 +562,7 @@ namespace RendaVia
         {
             int KihonCheckNum = 0;
 
-            int CardNum = -1;
+            int GoalPointNum = -1;
             int PointListNum = -1;
             int MaxNum = 0;
             for (int i = 0; i < pointlist.Count; i++)
@@ -601,9 +587,7 @@ namespace RendaVia
                     if (!pointlist[i].RP_My[j].IsEPoLinsetu)
                         KeisuuExam += 0.25f; // 自分たちはたまたまそこにいるだけなら、加算
                     // 技術的余地
-                    int KikenDoAdd = (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
-
-                    KikenDo += KikenDoAdd;
+                    KikenDo += (int)((pointlist[i].RP_My[j].Max_Hatten - pointlist[i].RP_My[j].Hatten) * KeisuuExam);
                 }
 
                 // エリア内で、自己以外で、自勢力のポイントをサーチする
@@ -629,9 +613,7 @@ namespace RendaVia
                         KihonCheckNum++;
 
                         // 技術的余地
-                        int KikenDoAdd = (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Hatten_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Hatten) * KeisuuExam);
-
-                        KikenDo += KikenDoAdd;
+                        KikenDo += (int)((GAMEDATA.P_Data[Adata.PointNum[j]].Hatten_Max - GAMEDATA.P_Data[Adata.PointNum[j]].Hatten) * KeisuuExam);
                     }
                 }
 
@@ -648,10 +630,10 @@ namespace RendaVia
             if (PointListNum != -1)
             {
                 pointlist[PointListNum].IsUnitSet_Yotei = true;
-                CardNum = pointlist[PointListNum].PointNum;
+                GoalPointNum = pointlist[PointListNum].PointNum;
             }
 
-            return CardNum;
+            return GoalPointNum;
         }
     }
 }

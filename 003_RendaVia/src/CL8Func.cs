@@ -70,11 +70,11 @@ namespace RendaVia
                 {
                     // Column 17 of the faction row holds the starting technology, past the 16
                     // point slots.
-                    GAMEDATA.S_Data[i].Gijyutu = MD.GetInt_H(DDT.SEIRYOKU, i, 17);
+                    GAMEDATA.S_Data[i].Gijyutu = MD.GetInt_H(DDT.SEIRYOKU, i, (int)DSEIRYOKU.GIJYUTU);
                 }
                 else
                 {
-                    GAMEDATA.S_Data[i].Gijyutu = MD.GetInt(DDT.SEIRYOKU, i, 17);
+                    GAMEDATA.S_Data[i].Gijyutu = MD.GetInt(DDT.SEIRYOKU, i, (int)DSEIRYOKU.GIJYUTU);
                 }
 			}
 		}
@@ -95,10 +95,9 @@ namespace RendaVia
 
 			public void SetCardType_Pre(int hantei)
 			{
-				int kind = hantei;
 				// 0 and 1 give type 1 and 2 and 3 give type 0, with the even value meaning new;
 				// any other value keeps the prior fields and only shows a message.
-				switch (kind)
+				switch (hantei)
 				{
 					case 0:
 					this.H_Type = 1;
@@ -891,8 +890,7 @@ namespace RendaVia
 
 		private static int IsNewUnit(int s_num)
 		{
-			int result = 3;
-			return result;
+			return 3;
 		}
 		
 		/// <summary>
@@ -910,7 +908,7 @@ namespace RendaVia
 				{
 					candidates.Clear();
 					candidates.Add(i);
-					minLevel = (int)cards[i].SetLevel;
+					minLevel = cards[i].SetLevel;
 				}
 				else if (cards[i].SetLevel == minLevel && cards[i].Gijyutu <= gijyutu)
 				{

@@ -432,14 +432,14 @@ namespace RendaVia
 
                 #region 内政場所を確定させる。
                 //カードデータリストを適当に混ぜる。
-                List<int> massasouroundo = naiseicardnumlist;
+                List<int> shufflesrc = naiseicardnumlist;
                 naiseicardnumlist = new List<int>();
-                while (massasouroundo.Count != 0)
+                while (shufflesrc.Count != 0)
                 {
                     //今セットできるカードの数で混ぜる
-                    int randomnum = JalvirixFunc.GetRandomNum(0, massasouroundo.Count);
-                    naiseicardnumlist.Add(massasouroundo[randomnum]);
-                    massasouroundo.RemoveAt(randomnum);
+                    int randomnum = JalvirixFunc.GetRandomNum(0, shufflesrc.Count);
+                    naiseicardnumlist.Add(shufflesrc[randomnum]);
+                    shufflesrc.RemoveAt(randomnum);
                 }
 
                 ///順番：内政のセットをして
@@ -451,7 +451,7 @@ namespace RendaVia
                     int bunya = -1;
                     // Field 15 of the unit data is passed on as the range: 0 means the point
                     // alone; other values widen the score to neighbours and the area.
-                    int HourouValue = MD.GetInt(DDT.UNIT, carddata[naiseicardnumlist[i]].Type, 15);
+                    int HaniValue = MD.GetInt(DDT.UNIT, carddata[naiseicardnumlist[i]].Type, 15);
                     List<int> ruleetlist = new List<int>();
 
                     int bestvalue = 0;
@@ -502,7 +502,7 @@ namespace RendaVia
                         #region ハッテンを使用する計算
                         if (bunya == 0)
                         {
-                            int hattenvalue = CalcHatten_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HourouValue);
+                            int hattenvalue = CalcHatten_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HaniValue);
                             // Every point that reaches the best score is kept, and one of them is
                             // drawn at random. bestvalue starts at 0, so a point scoring 0 is
                             // never chosen.
@@ -522,7 +522,7 @@ namespace RendaVia
                         #region ハッテンと技術を数値に変えてその計算
                         else if (bunya == 1)
                         {
-                            int value = CalcHatten_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HourouValue) + CalcGijyutu_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HourouValue);
+                            int value = CalcHatten_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HaniValue) + CalcGijyutu_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HaniValue);
                             if (value > bestvalue)
                             {
                                 ruleetlist.Clear();
@@ -541,7 +541,7 @@ namespace RendaVia
                         #region 技術を数値に変える
                         else if (bunya == 2)
                         {
-                            int value = CalcGijyutu_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HourouValue);
+                            int value = CalcGijyutu_ForNaiseiSet(seiryoku, pointlist[j].PointNum, HaniValue);
                             if (value > bestvalue)
                             {
                                 ruleetlist.Clear();
@@ -756,22 +756,22 @@ namespace RendaVia
                 {
                     seiryokupo_num[i] = GAMEDATA.S_Data[seiryokucinou[i]].PointNum.Count;
                 }
-                int randomnum = -1;
+                int target_seiryoku = -1;
                 int maxrinsetu = -1;
 
                 // A faction is chosen only when more than one faction borders us. The first pick
                 // must own at least 8 times as many points as we do. After that, a faction with
-                // strictly more links replaces it. If none qualifies, randomnum stays -1 and no
+                // strictly more links replaces it. If none qualifies, target_seiryoku stays -1 and no
                 // point can match.
                 if (seiryokucinou.Count > 1)//隣接勢力が１より大きい場合
                 {
                     for (int i = 0; i < seiryokucinou.Count; i++)
                     {
-                        if (randomnum == -1)//最初はゼロの場合
+                        if (target_seiryoku == -1)//最初はゼロの場合
                         {
                             if (seiryokupo_num[i] >= GAMEDATA.S_Data[seiryoku].PointNum.Count * 8)
                             {
-                                randomnum = seiryokucinou[i];
+                                target_seiryoku = seiryokucinou[i];
                                 maxrinsetu = seiryokucinou_num[i];
                             }
                             continue;
@@ -780,7 +780,7 @@ namespace RendaVia
                         //一個以上あったら
                         if (maxrinsetu < seiryokucinou_num[i])
                         {
-                            randomnum = seiryokucinou[i];
+                            target_seiryoku = seiryokucinou[i];
                             maxrinsetu = seiryokucinou_num[i];
                         }
 
@@ -808,7 +808,7 @@ namespace RendaVia
                     {
                         for (int j = 0; j < PoList[i].RP_Enemy.Count; j++)
                         {
-                            if (PoList[i].RP_Enemy[j].SeiryokuNum == randomnum)
+                            if (PoList[i].RP_Enemy[j].SeiryokuNum == target_seiryoku)
                             {
                                 // The first matching point is the baseline. After that, a point
                                 // replaces it only when its enemy-attack-to-our-defence ratio is

@@ -273,7 +273,7 @@ namespace RendaVia
         public int AddAttack(bool isattack)
         {
             int ret = 0;
-            float hp_rate = (float)((float)(this.HP - MD.GetInt(DDT.UNIT, this.Type, 3)) / (float)MD.GetInt(DDT.UNIT, this.Type, 3));
+            float hp_rate = (float)(this.HP - MD.GetInt(DDT.UNIT, this.Type, 3)) / (float)MD.GetInt(DDT.UNIT, this.Type, 3);
             if (isattack)
             {
                 ret = (int)((float)this.Attack * hp_rate)/2;                    

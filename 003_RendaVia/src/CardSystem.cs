@@ -190,8 +190,8 @@ namespace RendaVia
 			int ox = 0;
 			int oy = 0;
 
-			int x_plus = 0;
 			int y_plus = 0;
+			int x_plus = 0;
 
 			int c_mode = CL8MC.GetCurSMode();
 
@@ -205,7 +205,7 @@ namespace RendaVia
 			if((GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
 				&& (c_mode == 3))
 			{
-				CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+				CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 				CL8G.CurSelectedCardNum = -1;
 			}
 
@@ -227,15 +227,13 @@ namespace RendaVia
 				// 0, and the row sits 39 pixels lower, so the first card of each row lines up.
 				if (i >= 12)
 				{
-					x_plus = 39;
-					y_plus = -564;
+					y_plus = 39;
+					x_plus = -564;
 				}
 
-				// The names are swapped here: x_plus feeds the vertical position and y_plus the
-				// horizontal one. Draw uses the same pairing, so the hit box and the drawn card
-				// stay aligned.
-				ox = i * 47 + y_plus;
-				oy = 2 + x_plus;
+				// Draw uses the same offsets, so the hit box and the drawn card stay aligned.
+				ox = i * 47 + x_plus;
+				oy = 2 + y_plus;
 
 				// The hit box is 44 by 37 pixels from five pixels right of the card origin, the
 				// same spot where TimeGage and CardMarkTex are drawn.
@@ -244,7 +242,7 @@ namespace RendaVia
 				{
 					// 手に入れたものか、ショップ画面なら
 					if ((GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].SetLevel != 0) 
-						|| ((CL8MC.GetCurSMode() == 3) && (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)))
+						|| ((CL8MC.GetCurSMode() == (int)DMAIN_MY.UNIT_CUSTOM) && (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY)))
 					{
 						CL8G.CurCursoledCardNum = i;
 
@@ -268,7 +266,7 @@ namespace RendaVia
 								// Sub mode 0 is normal play: a ready card (Time 100, not
 								// turn-ended, holding a unit) is picked and the game moves to sub
 								// mode 4 for placement.
-								if ((CL8MC.GetCurMMode() == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == 0))
+								if ((CL8MC.GetCurMMode() == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == (int)DMAIN_MY.INIT))
 								{
 									if ((GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].IsTurnEnd == false)
 										&& (GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type != ConstParam.UNIT_NO)
@@ -276,7 +274,7 @@ namespace RendaVia
 									{
 										CL7M.ButtonClickSound.Play();
 										CL8G.CurSelectedCardNum = i;
-										CL8MC.SetNextMode(MAINMODE.MAIN_MY, 4);
+										CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_SET);
 										return 0;
 									}
 									else if(GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type == ConstParam.UNIT_NO)
@@ -286,15 +284,15 @@ namespace RendaVia
 									}
 									return 0;
 								}
-								else if ((CL8MC.GetCurMMode() == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == 4)
+								else if ((CL8MC.GetCurMMode() == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == (int)DMAIN_MY.UNIT_SET)
 									&& (i == CL8G.CurSelectedCardNum))
 								{
 									CL8G.CurSelectedCardNum = -1;
 									CL8G.CurSelectPoint = -1;
-									CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+									CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 									return 0;
 								}
-								else if ((CL8MC.GetCurSMode() == 3) && (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY))
+								else if ((CL8MC.GetCurSMode() == (int)DMAIN_MY.UNIT_CUSTOM) && (CL8MC.GetCurMMode() == MAINMODE.MAIN_MY))
 								{
 									// Upgrade rule: the card's upgrade price must not be above the
 									// side's pool, the slot must hold a unit, it must be below
@@ -305,7 +303,7 @@ namespace RendaVia
 											&& (GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type != 23)
 											&& (GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type != 24))
 									{
-										CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+										CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 										
 										GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].LevelSet(GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].SetLevel + 1);
 										// The old price is charged before the price is
@@ -386,8 +384,8 @@ namespace RendaVia
 
 
 
-			int x_plus = 0;
 			int y_plus = 0;
+			int x_plus = 0;
 			// 裏面の描画処理
 			for (int i = 0; i < 10; ++i)
 			{
@@ -418,10 +416,9 @@ namespace RendaVia
 				{
 					if ((int)d_my == 0)
 					{
-						MAINMODE beforemode_temp = CL8MC.GetBeforeMMode();
 						// Ending the turn is skipped if the enemy turn came just before, so one
 						// click cannot pass the turn twice.
-						if (beforemode_temp != MAINMODE.MAIN_ENEMY)
+						if (CL8MC.GetBeforeMMode() != MAINMODE.MAIN_ENEMY)
 						{
 							//フレーム開始新規時の時点のデータを計算するようにする
 							GAMEDATA.CalcBeforeFrameData();
@@ -454,13 +451,13 @@ namespace RendaVia
 				{
 					if (((int)d_my == 0) && (m_mode == MAINMODE.MAIN_MY))
 					{
-						CL8MC.SetNextMode(MAINMODE.MAIN_MY, 3);
+						CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_CUSTOM);
 					}
 				}
 			}
 			#endregion
 
-			for (int i = 0; i < 24; ++i)
+			for (int i = 0; i < ConstParam.CARD_MAX; ++i)
 			{
 				// フィールドにユニットがいる場合の処理
 				if (c_info[i].Type != ConstParam.UNIT_NO)
@@ -487,12 +484,12 @@ namespace RendaVia
 					}
 
 
-					x_plus = 0;
 					y_plus = 0;
+					x_plus = 0;
 					if (i >= 12)
 					{
-						x_plus = 39;
-						y_plus = -564;
+						y_plus = 39;
+						x_plus = -564;
 					}
 
 					//描画処理
@@ -539,7 +536,7 @@ namespace RendaVia
 					{
 						TimeGage.ChangeUseVertexNum(0);
 					}
-					TimeGage.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+					TimeGage.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 					TimeGage.Draw();
 
 
@@ -554,7 +551,7 @@ namespace RendaVia
 					{
 						TimeGageBar.ChangeUseVertexNum(1);
 					}
-					TimeGageBar.SetPosition((i) * 47 + y_plus + 7, 4 + x_plus + 30);
+					TimeGageBar.SetPosition((i) * 47 + x_plus + 7, 4 + y_plus + 30);
 					TimeGageBar.Draw();
 
 					//設置コストの表示
@@ -563,20 +560,20 @@ namespace RendaVia
 						// The cost picks a digit entry directly, so only costs 0 to 9 have a
 						// glyph; -1 means no cost to show.
 						UnitSetSuuji.ChangeUseVertexNum(GAMEDATA.S_Data[syozoku].C_Data[i].Cost);
-						UnitSetSuuji.ChangePosition((i) * 47 + y_plus + 26 + 12, 4 + x_plus + 15 + 2);
+						UnitSetSuuji.ChangePosition((i) * 47 + x_plus + 26 + 12, 4 + y_plus + 15 + 2);
 						UnitSetSuuji.Draw();
 					}
 
 					//マークの描画(渡した味方ユニットデータから描画する)
 					CardMarkTex.ChangeUseVertexNum(GAMEDATA.S_Data[syozoku].C_Data[i].Type);
-					CardMarkTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+					CardMarkTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 					CardMarkTex.Draw();
 
 					if ((d_my != DMAIN_MY.UNIT_CUSTOM) && (GAMEDATA.S_Data[syozoku].C_Data[i].SetLevel != 0)
 						&& (GAMEDATA.S_Data[syozoku].C_Data[i].HP_Max != -1))
 					{
 						CL8G.SuujiController.OnlyDraw(GAMEDATA.S_Data[syozoku].C_Data[i].HP_Max, i * 47
-							+ 7 + y_plus, 12 + 12 + x_plus, 255, 0, true);
+							+ 7 + x_plus, 12 + 12 + y_plus, 255, 0, true);
 					}
 
 
@@ -587,20 +584,20 @@ namespace RendaVia
 					// all slots.
 					if ((GAMEDATA.S_Data[syozoku].C_Data[i].SetLevel == 0) && (d_my != DMAIN_MY.UNIT_CUSTOM))
 					{
-						TexForNuritubusi.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						TexForNuritubusi.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						TexForNuritubusi.Draw();
 					}
 					else if (GAMEDATA.S_Data[syozoku].C_Data[i].Time != 100)
 					{
 						TexForNuritubusi.ChangeAlpha(150);
-						TexForNuritubusi.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						TexForNuritubusi.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						TexForNuritubusi.Draw();
 						TexForNuritubusi.ChangeAlpha(255);
 					}
 
                     if (GAMEDATA.S_Data[syozoku].C_Data[i].CurNumUnitSetted != 0 && (d_my != DMAIN_MY.UNIT_CUSTOM))
                     {
-                        SettedUnitMarkTex.ChangePosition(i * 47 + y_plus + 9, 2 + 4 + x_plus);
+                        SettedUnitMarkTex.ChangePosition(i * 47 + x_plus + 9, 2 + 4 + y_plus);
                         SettedUnitMarkTex.Draw();
                     }
 
@@ -608,19 +605,19 @@ namespace RendaVia
 					if ((d_my == DMAIN_MY.UNIT_CUSTOM) && (GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Gijyutu != -1))
 					{
 						CL8G.SuujiController.OnlyDraw(GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Gijyutu,
-							i * 47 + 8 + y_plus, 12 + 10 + x_plus, 255, 2, true);
+							i * 47 + 8 + x_plus, 12 + 10 + y_plus, 255, 2, true);
 					}
 
 
 
-					CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+					CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 					CardMarkWakuTex.Draw();
 
 
 					// Sub mode 6 fades the new unit's mark in at 500 alpha per second; about 0.51
 					// s to reach 255. At 255 the slot gets the new unit and the base price is
 					// charged.
-					if (CL8MC.GetCurSMode() == 6 && CL8G.CurSelectedCardNum == i)
+					if (CL8MC.GetCurSMode() == (int)DMAIN_MY.AFTER_HENSYUU && CL8G.CurSelectedCardNum == i)
 					{
 						CardMarkTex.ChangeUseVertexNum(CL8G.HensyuuUnit);
 						CL8G.HensyuuUnit_Alpha += (float)(GV.P_System.GetDeltaTime(true) * 500);
@@ -630,7 +627,7 @@ namespace RendaVia
 							CL8G.HensyuuUnit_Alpha = 0;
 							GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].SetData(CL8G.HensyuuUnit);
 							CardMarkTex.ChangeAlpha(255);
-							CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+							CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 
 							GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu -= MD.GetInt(DDT.UNIT, CL8G.HensyuuUnit, 2);
 						}
@@ -639,14 +636,14 @@ namespace RendaVia
 							CardMarkTex.ChangeAlpha((int)CL8G.HensyuuUnit_Alpha);
 						}
 						// This mark uses a 35-pixel stride, not the 47 used everywhere else.
-						CardMarkTex.ChangePosition(i * 35 + 10 + y_plus, 4 + x_plus);
+						CardMarkTex.ChangePosition(i * 35 + 10 + x_plus, 4 + y_plus);
 						CardMarkTex.Draw();
 						CardMarkTex.ChangeAlpha(255);
 					}
 
 					if (d_my == DMAIN_MY.UNIT_CUSTOM)
 					{
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -654,7 +651,7 @@ namespace RendaVia
 					else if (CL8G.CurSelectedCardNum == i)
 					{
 						CardMarkWakuTex.ChangeUseVertexNum(1);
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -662,7 +659,7 @@ namespace RendaVia
 					else if (CL8G.CurCursoledCardNum == i)
 					{
 						CardMarkWakuTex.ChangeUseVertexNum(1);
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -670,7 +667,7 @@ namespace RendaVia
 					else if (GAMEDATA.S_Data[syozoku].C_Data[i].SetLevel == 0)
 					{
 						CardMarkWakuTex.ChangeUseVertexNum(2);
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -678,7 +675,7 @@ namespace RendaVia
 						&& (GAMEDATA.S_Data[syozoku].C_Data[i].Time == 100))
 					{
 						CardMarkWakuTex.ChangeUseVertexNum(3);
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -686,7 +683,7 @@ namespace RendaVia
 						&& (c_info[i].Type != ConstParam.UNIT_NO))
 					{
 						CardMarkWakuTex.ChangeUseVertexNum(7);
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.ChangeAlpha(255);
 						CardMarkWakuTex.ChangeUseVertexNum(0);
 					}
@@ -729,10 +726,10 @@ namespace RendaVia
 						TimeGage.ChangeAlpha(255);
 					}
 					// Highlights the card that produced the unit under the cursor on the board.
-					if ((CL8G.CurOnPointNum != -1) && (m_mode == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == 0)
+					if ((CL8G.CurOnPointNum != -1) && (m_mode == MAINMODE.MAIN_MY) && (CL8MC.GetCurSMode() == (int)DMAIN_MY.INIT)
 						&& (GAMEDATA.P_Data[CL8G.CurOnPointNum].Card.BaseCardListNum == i))
 					{
-						CardMarkWakuTex.ChangePosition(i * 47 + y_plus + 5, 2 + x_plus);
+						CardMarkWakuTex.ChangePosition(i * 47 + x_plus + 5, 2 + y_plus);
 						CardMarkWakuTex.ChangeUseVertexNum(1);
 						CardMarkWakuTex.Draw();
 						CardMarkWakuTex.ChangeUseVertexNum(0);

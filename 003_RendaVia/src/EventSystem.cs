@@ -74,12 +74,12 @@ namespace RendaVia
 						EventTex[i] = new Tex2D(8, "data/tex/event/" + (inittex + i).ToString() + ".png", 1024, 1024, 65, 100, 512, 256);
 						for(int j = 0;j < 8;j ++)
 						{
-							int y = 0;
-							if(j >= 4)y = 1;
-							int x = j % 4;
+							int col = 0;
+							if(j >= 4)col = 1;
+							int row = j % 4;
 							// The 8 cells form two columns of four: j 0-3 use the first 512-wide
-							// column and j 4-7 the second, with x stepping 256 per row.
-							EventTex[i].SetTexUV(j, y * 512, x * 256, 512, 256);
+							// column and j 4-7 the second, with the row stepping 256.
+							EventTex[i].SetTexUV(j, col * 512, row * 256, 512, 256);
 						}
 					}
 					// With a nonzero start image, the extra slot holds sheet 0, which holds the
@@ -89,10 +89,10 @@ namespace RendaVia
 						EventTex[CloseTexNum] = new Tex2D(8, "data/tex/event/0.png", 1024, 1024, 65, 100, 512, 256);
 						for(int j = 0;j < 8;j ++)
 						{
-							int y = 0;
-							if(j >= 4)y = 1;
-							int x = j % 4;
-							EventTex[CloseTexNum].SetTexUV(j, y * 512, x * 256, 512, 256);
+							int col = 0;
+							if(j >= 4)col = 1;
+							int row = j % 4;
+							EventTex[CloseTexNum].SetTexUV(j, col * 512, row * 256, 512, 256);
 						}
 					}
 					IsCurEvent = 0;

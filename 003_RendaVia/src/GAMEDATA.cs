@@ -20,7 +20,7 @@ namespace RendaVia
 			for (int i = 0; i < ConstParam.POINTNUM; i++) {
 				// Element 10 of each point entry is its area index, and it must be lower than the
 				// number of AREA entries.
-				A_Data[MD.GetInt(DDT.POINT, i, 10)].PointNum.Add(i);
+				A_Data[MD.GetInt(DDT.POINT, i, (int)DPOINT.SYOZOKU_AREA)].PointNum.Add(i);
 			}
 
 			MoveData = new Point(0, 0);

@@ -13,18 +13,14 @@ namespace RendaVia {
             // Hard-mode parameters load right after the normal set, before any task is registered
             // or game state is initialised.
             MD.Load_HardModeData_cd3("data/obj/Paramh.cd3");
-            TaskFirst wTask = new TaskFirst();
-            TaskManager.Add(wTask, TaskType.GAMEPARTS, 1);
-            CL7SaveAndLoad wTask3 = new CL7SaveAndLoad();
-            TaskManager.Add(wTask3, TaskType.GAMEPARTS, 16);
-            Main wTask6 = new Main();
-            TaskManager.Add(wTask6, TaskType.GAMEPARTS, 14);
-            OpeningEndingController wTask7 = new OpeningEndingController();
-            TaskManager.Add(wTask7, TaskType.GAMEPARTS, 15);
+            TaskManager.Add(new TaskFirst(), TaskType.GAMEPARTS, 1);
+            TaskManager.Add(new CL7SaveAndLoad(), TaskType.GAMEPARTS, 16);
+            TaskManager.Add(new Main(), TaskType.GAMEPARTS, 14);
+            TaskManager.Add(new OpeningEndingController(), TaskType.GAMEPARTS, 15);
             GV.P_Graphic.LoadInterfaceFile("obj/Interface.txt");
             CL7GG.Init();
             CL8GG.Init();
-            CL8MC.SetNextMode(MAINMODE.SELECT, 2);
+            CL8MC.SetNextMode(MAINMODE.SELECT, (int)DSELECT.INIT);
             GAMEDATA.Init();
             // Last step: the init task drops itself from the task manager, so Init_0 is meant to
             // run only once at start-up.

@@ -27,7 +27,7 @@ namespace RendaVia
 
 		public static float GetFloat(DDT type, int datanum, int element)
 		{
-			return (float)AllData.GetFloatData ((int)type, datanum, element);
+			return AllData.GetFloatData ((int)type, datanum, element);
 		}
 
 		public static String GetString(DDT type, int datanum, int element)

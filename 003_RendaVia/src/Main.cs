@@ -93,7 +93,7 @@ namespace RendaVia
 					OpeningMesTimer += (float)GV.P_System.GetDeltaTime(true);
 					if(OpeningMesTimer > 1.3)
 					{
-						CL8MC.SetNextMode(MAINMODE.MAIN_MY,0);
+						CL8MC.SetNextMode(MAINMODE.MAIN_MY,(int)DMAIN_MY.INIT);
 						OpeningMesTimer = 0.0F;
 						GV.VARIABLE.MControl.SetDataAndPlay("data/sound/tampi04.mp3",true);
 					}
@@ -285,7 +285,7 @@ namespace RendaVia
 				// then set to -1 so this branch is not taken again.
 				if(CL8G.IsEnding!=2)
 				{
-					CL8MC.SetNextMode(MAINMODE.MAIN_MY,0);
+					CL8MC.SetNextMode(MAINMODE.MAIN_MY,(int)DMAIN_MY.INIT);
 				}
 				else
 				{
@@ -344,8 +344,7 @@ namespace RendaVia
 			
 			if(CL8G.CurSelectPoint==-1)
 			{
-				MAINMODE temp=CL8MC.GetNextMMode();
-				if(temp != MAINMODE.MAIN_MY)
+				if(CL8MC.GetNextMMode() != MAINMODE.MAIN_MY)
 				{
 					PointController.GetInput_ForCH_Seiryoku(GAMEMODE.CH_SEIRYOKU);
 				}
@@ -407,7 +406,7 @@ namespace RendaVia
 				MainMessegeText.Draw();
 
 				SeiryokuSetumeiText.ChangePosition(9,40);
-				SeiryokuSetumeiText.SetMessage(MD.GetString(DDT.SEIRYOKU,CL8G.PlayerSyozoku,18),false);
+				SeiryokuSetumeiText.SetMessage(MD.GetString(DDT.SEIRYOKU,CL8G.PlayerSyozoku,(int)DSEIRYOKU.TEXT),false);
 				SeiryokuSetumeiText.Draw();
 		
 	
@@ -444,10 +443,9 @@ namespace RendaVia
 				this.TextBoxText2.ChangePosition(550, 436);
 				// The technology value is truncated to one decimal place for display, for example
 				// 3.87 -> 38.7 -> 38 -> 3.8. Floor rounds negatives away from zero.
-				float temp2 =(float)(GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu*10);
+				float temp2 =GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu*10;
 				temp2=(int)Math.Floor(temp2);
-				float temp3 =(float)temp2/10;
-				TextBoxText2.SetMessage("技術:"+temp3.ToString(),false);
+				TextBoxText2.SetMessage("技術:"+(temp2/10).ToString(),false);
 				TextBoxText2.Draw();
 			}
 			DMAIN_MY s_m_mode=(DMAIN_MY)CL8MC.GetCurSMode();
@@ -830,8 +828,7 @@ namespace RendaVia
 						CardInfo card = GAMEDATA.P_Data[orders[n].BasePoint].Card;
 						if(card.Type != ConstParam.UNIT_NO && !card.IsTurnEnd)
 						{
-							int listNum = card.BaseCardListNum;
-							GAMEDATA.S_Data[s_num].C_Data[listNum].CurNumUnitSetted--;
+							GAMEDATA.S_Data[s_num].C_Data[card.BaseCardListNum].CurNumUnitSetted--;
 							card.ToNoUnit();
 							card.Status = CardInfo.UnitStatus.NORMAL;
 							CL7G.MojiController.DeleteMoji(orders[n].BasePoint);

@@ -179,7 +179,7 @@ namespace RendaVia
                         if (GAMEDATA.P_Data[i].Syozoku != CL8G.PlayerSyozoku &&
                             GAMEDATA.P_Data[i].Syozoku != ConstParam.DOKURITU_SEIRYOKU &&
                             CL8MC.GetCurMMode() == MAINMODE.MAIN_MY && 
-                            CL8MC.GetCurSMode() == 0 && 
+                            CL8MC.GetCurSMode() == (int)DMAIN_MY.INIT && 
                             ypos >= 84)
                         {
                             CL8G.EnemyCardDraw = GAMEDATA.P_Data[i].Syozoku;
@@ -200,7 +200,7 @@ namespace RendaVia
                 //右クリック
                 if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
                 {
-                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
                     CL8G.CurSelectedCardNum = -1;
                     return;
                 }
@@ -245,7 +245,7 @@ namespace RendaVia
 
                             // Sub-mode 5 runs the placement fade in Draw. That step commits the
                             // card once CurSettingAlpha reaches 255.
-                            CL8MC.SetNextMode(MAINMODE.MAIN_MY, 5);
+                            CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.UNIT_SETTING);
                             CurSettingAlpha = 0;
                            
                             CurSettingPointNum = i;
@@ -264,7 +264,7 @@ namespace RendaVia
                 if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
                 {
                     CL8G.CurSelectPoint = -1;
-                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 
                     return;
                 }
@@ -299,7 +299,7 @@ namespace RendaVia
                         CL7M.UnitResetSound.Play();
 
                         CL8G.CurSelectPoint = -1;
-                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
                         return;
                     }
                     else
@@ -339,7 +339,7 @@ namespace RendaVia
 
                
                                     //移動開始
-                                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, 9);
+                                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.POINTUNIT_MOVE);
                                     CL7G.MojiController.DeleteMoji(CL8G.CurSelectPoint);
                                     CL8G.CurMoveToPoint = next;
                                     return;
@@ -355,7 +355,7 @@ namespace RendaVia
                                         }
                                     }
 
-                                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, 10);
+                                    CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.POINTUNIT_ATTACK);
 
                                     CL8G.CurAttackToPoint = next;
 
@@ -414,7 +414,7 @@ namespace RendaVia
                                      return;
                                  }
 
-                                 CL8MC.SetNextMode(MAINMODE.MAIN_MY, 8);
+                                 CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.POINTUNIT_SELECT);
                                  CL8G.CurSelectPoint = i;
                              }
  
@@ -628,7 +628,7 @@ namespace RendaVia
 
                 // Sub-mode 9 is the move animation. mode2 marks the source (0) and the destination
                 // (1).
-                if (CL8MC.GetCurSMode() == 9)
+                if (CL8MC.GetCurSMode() == (int)DMAIN_MY.POINTUNIT_MOVE)
                 {
                     if (CL8G.CurSelectPoint == i)
                     {
@@ -859,7 +859,7 @@ namespace RendaVia
                         GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[CL8G.CurSelectedCardNum].IsTurnEnd = true;
                         GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[CL8G.CurSelectedCardNum].CurNumUnitSetted++;
                         GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[CL8G.CurSelectedCardNum].Time = 0;
-                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 
                         // SetData must come before the HP changes, because it loads the full HP
                         // that they reduce.
@@ -937,7 +937,7 @@ namespace RendaVia
                     if (CurMoveAlpha <= -255)
                     {
                         CurMoveAlpha = 255;
-                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                        CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
                         CL8Func.MoveSet(CL8G.CurSelectPoint, CL8G.CurMoveToPoint);
 
                         if (GAMEDATA.P_Data[i].Card.Status == CardInfo.UnitStatus.KYOUKOU)
@@ -1136,7 +1136,7 @@ namespace RendaVia
                 CurBattleTimer2 = 0;
                 CL8G.CurSelectPoint = -1;
                 CL8G.CurAttackToPoint = -1;
-                CL8MC.SetNextMode(MAINMODE.MAIN_MY, 0);
+                CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
             }
         }
     }

@@ -97,19 +97,19 @@ namespace RendaVia
             PointNum = num;
 
             //現状
-            X = MD.GetInt(DDT.POINT, num, 0);
-            Y = MD.GetInt(DDT.POINT, num, 1);
+            X = MD.GetInt(DDT.POINT, num, (int)DPOINT.X);
+            Y = MD.GetInt(DDT.POINT, num, (int)DPOINT.Y);
             Name = MD.GetName(DDT.POINT, num);
-            Hatten_Max = MD.GetInt(DDT.POINT, num, 7);
-            Diffence_Max = MD.GetInt(DDT.POINT, num, 9);
+            Hatten_Max = MD.GetInt(DDT.POINT, num, (int)DPOINT.HATTEN_MAX);
+            Diffence_Max = MD.GetInt(DDT.POINT, num, (int)DPOINT.DIFFENCE);
 
             Tikei = new int[3];
-            Tikei[0] = MD.GetInt(DDT.POINT, num,17);
-            Tikei[1] = MD.GetInt(DDT.POINT, num,18);
-            Tikei[2] = MD.GetInt(DDT.POINT, num,19);
+            Tikei[0] = MD.GetInt(DDT.POINT, num,(int)DPOINT.TIKEI1);
+            Tikei[1] = MD.GetInt(DDT.POINT, num,(int)DPOINT.TIKEI2);
+            Tikei[2] = MD.GetInt(DDT.POINT, num,(int)DPOINT.TIKEI3);
 
 
-            AreaSyozoku = MD.GetInt(DDT.POINT, num, 10);
+            AreaSyozoku = MD.GetInt(DDT.POINT, num, (int)DPOINT.SYOZOKU_AREA);
 
             Gijyutu_Max = 100;
             // The later assignment wins, so Gijyutu_Max is 250.

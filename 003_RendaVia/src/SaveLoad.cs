@@ -123,11 +123,11 @@ namespace RendaVia
 				num = 1;
 
 				//資産初期設定
-				int Sisan = MD.GetInt(DDT.SEIRYOKU,loop,16);
+				int Sisan = MD.GetInt(DDT.SEIRYOKU,loop,(int)DSEIRYOKU.SISAN);
 				SW.WriteLine(Sisan.ToString());
 
 				//技術初期設定
-				int Gijyutu = MD.GetInt(DDT.SEIRYOKU,loop,17);
+				int Gijyutu = MD.GetInt(DDT.SEIRYOKU,loop,(int)DSEIRYOKU.GIJYUTU);
 				SW.WriteLine(Gijyutu.ToString());
 
 				//資産増加加算量
@@ -273,11 +273,11 @@ namespace RendaVia
 
 					int rank = int.Parse(CardInfoList[num]);
 
-					int HansenPar = 100;
-					// A rank of 0 sets HansenPar to 0; any other rank gives 100.
+					int time = 100;
+					// A rank of 0 sets time to 0; any other rank gives 100.
 					if ( rank == 0 )
 					{
-						HansenPar = 0;
+						time = 0;
 					}
 
 					int HP = MD.GetInt(DDT.UNIT,Type,(int)DUNIT.HP);
@@ -293,8 +293,8 @@ namespace RendaVia
 					int Break = MD.GetInt(DDT.UNIT,Type,(int)DUNIT.BREAK);
 					int Cost = MD.GetInt(DDT.UNIT,Type,(int)DUNIT.COST);
 
-					int Time = 1;
-					int CurUnitSettedNum = 0;
+					int level = 1;
+					int exp = 0;
 
 		               	// The argument order here must match CardInfo.SetData as LoadData calls
 		               	// it: 3 fills the Aggressive slot, and the 0 and CardCnt values go to the
@@ -302,7 +302,7 @@ namespace RendaVia
 		               	CardData[0,CardCnt].SetData(Type,
          		                               HP,oldHP,Atk,Def,Heal,Kaitaku,
           	                          		Bougai,Kyousyuu,Break,3,
-							Cost,Time,CurUnitSettedNum,HansenPar,
+							Cost,level,exp,time,
 							0,CardCnt,rank,int.Parse(CardInfoList[num+1]));
 
 					num+=2;
@@ -370,13 +370,13 @@ namespace RendaVia
 				SW.WriteLine(pointSyozoku[loop].ToString());
 
 				//発展値
-				SW.WriteLine(MD.GetInt(DDT.POINT,loop,6) );
+				SW.WriteLine(MD.GetInt(DDT.POINT,loop,(int)DPOINT.HATTEN_INIT) );
 
 				//発展値経験値
 				SW.WriteLine("0");
 
 				//防衛値
-				SW.WriteLine(MD.GetInt(DDT.POINT,loop,9) );
+				SW.WriteLine(MD.GetInt(DDT.POINT,loop,(int)DPOINT.DIFFENCE) );
 
 				//防衛値経験値
 				SW.WriteLine("0");

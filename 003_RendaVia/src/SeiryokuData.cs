@@ -23,11 +23,11 @@ namespace RendaVia
 			}
 			// The unit arrays are indexed by unit number and include the player's unit, so they
 			// are one entry longer than UNIT_NO.
-			int knang = MD.GetDataNum(DDT.UNIT);
-			this.UnitGetPoint = new int[knang];
-			this.UnitLevel = new int[knang];
-			this.UnitExp = new int[knang];
-			for (int i = 0; i < knang; i++) {
+			int maxunitnum = MD.GetDataNum(DDT.UNIT);
+			this.UnitGetPoint = new int[maxunitnum];
+			this.UnitLevel = new int[maxunitnum];
+			this.UnitExp = new int[maxunitnum];
+			for (int i = 0; i < maxunitnum; i++) {
 				this.UnitGetPoint [i] = 0;
 				this.UnitLevel [i] = 0;
 				this.UnitExp [i] = 0;
