@@ -35,8 +35,7 @@ namespace CEdit
 
         public void AddMainData(string name)
         {
-            MainData md = new MainData(name);
-            Main_Data.Add(md);             
+            Main_Data.Add(new MainData(name));
         }
 
         public void RemoveMainData(int num) 
@@ -232,7 +231,7 @@ namespace CEdit
         /// Only OUT fields store a set index, in LinkNum. The if/else if makes each link change at
         /// most once, so the swap does not undo itself.
         /// </summary>
-        private void LinkRepairMainData(int sub_data1, int sub_data2)
+        private void LinkRepairMainData(int main_data1, int main_data2)
         {
             for ( int main = 0 ; main < Main_Data.Count; main++ )
             {
@@ -240,10 +239,10 @@ namespace CEdit
                 {
                     if (Main_Data[main].SubDataSet[sub].Format == DATAFORMAT.DATALINKTEXTBOX_OUT)
                     {
-                        if (Main_Data[main].SubDataSet[sub].LinkNum == sub_data1)
-                            Main_Data[main].SubDataSet[sub].LinkNum = sub_data2;
-                        else if(Main_Data[main].SubDataSet[sub].LinkNum == sub_data2)
-                            Main_Data[main].SubDataSet[sub].LinkNum = sub_data1;
+                        if (Main_Data[main].SubDataSet[sub].LinkNum == main_data1)
+                            Main_Data[main].SubDataSet[sub].LinkNum = main_data2;
+                        else if(Main_Data[main].SubDataSet[sub].LinkNum == main_data2)
+                            Main_Data[main].SubDataSet[sub].LinkNum = main_data1;
                     }
                 }
             }
@@ -459,18 +458,15 @@ namespace CEdit
             // Shift-JIS is used for both reading and writing, so the Japanese names survive a
             // round trip.
             CD3DataGlobal.SR = new StreamReader(path, System.Text.Encoding.GetEncoding("shift_jis")); 
-            string str;
 
             // File layout: set count, one name per line, "--1", then each set's block as written
             // by MainData.Save.
-            str = CD3DataGlobal.SR.ReadLine();
-            int num = int.Parse(str);
+            int num = int.Parse(CD3DataGlobal.SR.ReadLine());
 
             Main_Data = new List<MainData>();
             for( int i = 0 ; i < num; i++) 
             {
-                 MainData mdata = new MainData(CD3DataGlobal.SR.ReadLine());
-                 Main_Data.Add(mdata);
+                 Main_Data.Add(new MainData(CD3DataGlobal.SR.ReadLine()));
             }
             // This skips the "--1" separator without checking it.
             CD3DataGlobal.SR.ReadLine();
@@ -602,8 +598,7 @@ namespace CEdit
                 SubDataSet = new List<SubData>();
                 for (int i = 0; i < num; i++)
                 {
-                    SubData sd = new SubData("");
-                    SubDataSet.Add(sd);
+                    SubDataSet.Add(new SubData(""));
                     SubDataSet[i].Load();
                 }
                 // This skips "--2".
@@ -613,8 +608,7 @@ namespace CEdit
                 MDataSet = new List<MainDataSet>(num2);
                 for (int i = 0; i < num2; i++)
                 {
-                    MainDataSet mds = new MainDataSet("");
-                    MDataSet.Add(mds);
+                    MDataSet.Add(new MainDataSet(""));
                     MDataSet[i].Load();
                 }
             }
@@ -675,13 +669,11 @@ namespace CEdit
             {
                 if (isnumber)
                 {
-                    int num = -1;
-                    Data.Add(num.ToString());
+                    Data.Add((-1).ToString());
                 }
                 else
                 {
-                    string str = "";
-                    Data.Add(str);
+                    Data.Add("");
                 }
             }
 

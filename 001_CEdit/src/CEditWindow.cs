@@ -36,8 +36,7 @@ namespace CEdit
             gridview.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.AllCells;
             this.Controls.Add(gridview);
 
-            DataGridViewRow createrow = new DataGridViewRow();
-            createrow.CreateCells(gridview);
+            new DataGridViewRow().CreateCells(gridview);
 
             gridview.ColumnCount = numcolumn;
             for (int i = 0; i < gridview.ColumnCount; i++)
@@ -88,8 +87,7 @@ namespace CEdit
             gridview.GridView.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.AllCells;
             this.Controls.Add(gridview.GridView);
 
-            DataGridViewRow createrow = new DataGridViewRow();
-            createrow.CreateCells(gridview.GridView);
+            new DataGridViewRow().CreateCells(gridview.GridView);
 
             gridview.GridView.ColumnCount = numcolumn;
             for (int i = 0; i < gridview.GridView.ColumnCount; i++)
@@ -120,7 +118,7 @@ namespace CEdit
 
             // The handler is optional here, unlike AddButton.
             if( clickhandler != null )
-                listbox.Click += new System.EventHandler(clickhandler.Invoke);
+                listbox.Click += clickhandler;
             this.Controls.Add(listbox);
 
             return this.Controls.Count - 1;

@@ -41,7 +41,7 @@ namespace EditorForPRIBEVO
         {
             // Order matters: the edits for the previously selected record are saved before the
             // controls are reloaded with the newly clicked one.
-            SetDataToDataSet((DDT)listnum, GD.CurSelectedMainData[listnum]);
+            SetDataToDataSet((DDT)listnum, GD.CurSelectedSubData[listnum]);
             SetDataToForm(listnum, datanum);
         }
 

@@ -23,7 +23,7 @@ namespace EditorForPRIBEVO
             AddMenuItems(0, new MenuItem("ファイル", new MenuItem[] { new MenuItem("保存", SaveClick) }));
 
             int setnum = GD.AllData.GetMainDataNum();
-            GD.CurSelectedMainData = new int[setnum];
+            GD.CurSelectedSubData = new int[setnum];
             Lists = new ListBox[setnum];
             for (int i = 0; i < setnum; i++)
             {
@@ -89,20 +89,20 @@ namespace EditorForPRIBEVO
             int listnum = Array.IndexOf(Lists, sender);
             int rec = Lists[listnum].SelectedIndex;
             if (rec == -1) return;
-            int old = GD.CurSelectedMainData[listnum];
+            int old = GD.CurSelectedSubData[listnum];
             // 前のデータに書き戻してから新しいデータを表示し、その後で選択番号を変える
             foreach (DataLinker l in Linkers)
                 l.ListClickFunc(listnum, rec);
-            GD.CurSelectedMainData[listnum] = rec;
+            GD.CurSelectedSubData[listnum] = rec;
             Lists[listnum].Items[old] = GD.GetName((DDT)listnum, old);
         }
 
         void SaveClick(object sender, EventArgs e)
         {
             foreach (DataLinker l in Linkers)
-                l.SetDataToDataSet(l.MainNum, GD.CurSelectedMainData[(int)l.MainNum]);
+                l.SetDataToDataSet(l.MainNum, GD.CurSelectedSubData[(int)l.MainNum]);
             for (int i = 0; i < Lists.Length; i++)
-                Lists[i].Items[GD.CurSelectedMainData[i]] = GD.GetName((DDT)i, GD.CurSelectedMainData[i]);
+                Lists[i].Items[GD.CurSelectedSubData[i]] = GD.GetName((DDT)i, GD.CurSelectedSubData[i]);
             GD.AllData.Save(DataPath);
         }
     }

@@ -8,7 +8,7 @@ namespace EditorForPRIBEVO
     public class GD : MD
     {
         // リストごとの選択中のデータ番号 (int)DDTが添字
-        public static int[] CurSelectedMainData = null;
+        public static int[] CurSelectedSubData = null;
 
         public static void SetName(DDT type, int datanum, string name)
         {
