@@ -87,7 +87,7 @@ namespace Tests
         static Func<bool>[] FirstTurn(int level, Action setup)
         {
             return NewGame(level).Concat(S(AtPoint(0), () => Sub == (int)DGAMESTART.ISOK,
-                At(135, 195), () => Mode == MAINMODE.MAIN_MY && Sub == 0, Do(setup ?? (() => { })))).ToArray();
+                At(135, 195), () => Mode == MAINMODE.MAIN_MY && Sub == (int)DMAIN_MY.INIT, Do(setup ?? (() => { })))).ToArray();
         }
         static void Play(Action setup, int timeout, params Func<bool>[] steps)
         {
@@ -166,7 +166,7 @@ namespace Tests
                 AtPoint(0), () => Sub == (int)DGAMESTART.ISOK,
                 At(135, 195), () => Mode == MAINMODE.MAIN_MY,                           // ゲーム開始
                 Check(() => Assert.Equal((int)DMAIN_MY.GAMESTART_MES, Sub)),
-                () => Sub == 0,
+                () => Sub == (int)DMAIN_MY.INIT,
                 Check(() =>
                 {
                     Assert.Equal(0, CL8G.PlayerSyozoku);
@@ -198,14 +198,14 @@ namespace Tests
             string fresh = File.ReadAllText(Path.Combine(RepoRoot, "003_RendaVia/save/0.sav"));
             RunGame(null, 30, FirstTurn(0, () => Pt(0).Hatten = 4).Concat(S(
                 Option, () => Mode == MAINMODE.SELECT && Sub == (int)DSELECT.INIT,
-                Right(), () => Mode == MAINMODE.MAIN_MY && Sub == 0,                   // back to the game
+                Right(), () => Mode == MAINMODE.MAIN_MY && Sub == (int)DMAIN_MY.INIT,                   // back to the game
                 Option, () => Mode == MAINMODE.SELECT,
                 At(580, 64), () => Sub == (int)DSELECT.SAVE,
                 At(540, 84), () => Sub == (int)DSELECT.INIT,                          // slot 2
                 Check(() => Assert.EndsWith("(易)", SaveLoad.GetSaveDataList()[2])),
                 Do(() => { Pt(0).Hatten = 1; CL8G.GameLevel = 1; Own(2, 0); }),
                 At(580, 44), () => Sub == (int)DSELECT.LOAD,
-                At(540, 84), () => Mode == MAINMODE.MAIN_MY && Sub == 0,
+                At(540, 84), () => Mode == MAINMODE.MAIN_MY && Sub == (int)DMAIN_MY.INIT,
                 Check(() =>
                 {
                     Assert.Equal(0, CL8G.GameLevel);
@@ -233,14 +233,14 @@ namespace Tests
         {
             Play(() => { Own(0, 2); Own(1, 2); Own(3, 2); }, 60, S(
                 TurnEnd, () => CL8G.E_Data.CurEnemyFuncNum == ENEMY_TURN.GIJYUTU_RESULT_11,
-                At(320, 240), () => Mode == MAINMODE.MAIN_ENEMY && Sub == 1,           // the "lost every base" message
+                At(320, 240), () => Mode == MAINMODE.MAIN_ENEMY && Sub == (int)DMAIN_ENEMY.GAMEOVER,           // the "lost every base" message
                 () => Mode == MAINMODE.SELECT,
                 Menu,
                 At(580, 64), Wait(0.2), () => Sub == (int)DSELECT.INIT)               // back to the title: save locked
                 // A new game after it: its first round hands the turn back to the player.
                 .Concat(FirstTurn(1, null)).Concat(S(
                 TurnEnd, () => CL8G.E_Data.CurEnemyFuncNum == ENEMY_TURN.GIJYUTU_RESULT_11,
-                At(320, 240), () => Mode == MAINMODE.MAIN_MY && Sub == 0,
+                At(320, 240), () => Mode == MAINMODE.MAIN_MY && Sub == (int)DMAIN_MY.INIT,
                 Check(() => Assert.Equal(1, GAMEDATA.Turn)))).ToArray());
         }
 
@@ -263,14 +263,14 @@ namespace Tests
         {
             Play(() => { Pt(3).Hatten = 1; Pt(1).Hatten = 0; }, 30,
                 AtCard(2), () => Sub == (int)DMAIN_MY.UNIT_SET,
-                Right(), () => Sub == 0,                                               // right-click cancels
+                Right(), () => Sub == (int)DMAIN_MY.INIT,                                               // right-click cancels
                 AtCard(0), () => Sub == (int)DMAIN_MY.UNIT_SET && CL8G.CurSelectedCardNum == 0,
                 AtPoint(2), Wait(0.2), () => Sub == (int)DMAIN_MY.UNIT_SET,            // not an own base
                 AtPoint(0), () => Sub == (int)DMAIN_MY.UNIT_SETTING,
-                () => Sub == 0,
-                AtCard(0), Wait(0.2), () => Sub == 0,                                  // used: not ready now
-                AtCard(1), () => Sub == (int)DMAIN_MY.UNIT_SET, AtPoint(3), () => Sub == 0 && Pt(3).Card.Type == 0,
-                AtCard(2), () => Sub == (int)DMAIN_MY.UNIT_SET, AtPoint(1), () => Sub == 0 && Pt(1).Card.Type == 1,
+                () => Sub == (int)DMAIN_MY.INIT,
+                AtCard(0), Wait(0.2), () => Sub == (int)DMAIN_MY.INIT,                                  // used: not ready now
+                AtCard(1), () => Sub == (int)DMAIN_MY.UNIT_SET, AtPoint(3), () => Sub == (int)DMAIN_MY.INIT && Pt(3).Card.Type == 0,
+                AtCard(2), () => Sub == (int)DMAIN_MY.UNIT_SET, AtPoint(1), () => Sub == (int)DMAIN_MY.INIT && Pt(1).Card.Type == 1,
                 Check(() =>
                 {
                     Assert.Equal(new[] { 30, 1 }, new[] { Pt(0).Card.HP, Pt(0).Hatten });    // cost 2 from 3
@@ -286,17 +286,17 @@ namespace Tests
         {
             Play(() => { Unit(0, 0); Unit(1, 1); Unit(3, 2); }, 30,
                 AtPoint(3), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,
-                Right(), () => Sub == 0,
+                Right(), () => Sub == (int)DMAIN_MY.INIT,
                 AtPoint(3), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,
-                AtPoint(3), () => Sub == 0 && Pt(3).Card.Type == ConstParam.UNIT_NO,     // withdraw
+                AtPoint(3), () => Sub == (int)DMAIN_MY.INIT && Pt(3).Card.Type == ConstParam.UNIT_NO,     // withdraw
                 Check(() => Assert.Equal(0, Card(2).CurNumUnitSetted)),
                 AtPoint(0), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,
                 AtPoint(3), () => Sub == (int)DMAIN_MY.POINTUNIT_MOVE,
-                () => Sub == 0 && Pt(3).Card.Type == 0,
+                () => Sub == (int)DMAIN_MY.INIT && Pt(3).Card.Type == 0,
                 Check(() => Assert.True(Pt(0).Card.Type == ConstParam.UNIT_NO && Pt(3).Card.IsTurnEnd)),
                 AtPoint(1), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,
                 AtPoint(2), () => Sub == (int)DMAIN_MY.POINTUNIT_ATTACK,
-                () => Sub == 0,
+                () => Sub == (int)DMAIN_MY.INIT,
                 Check(() =>
                 {
                     Assert.Equal(0, Pt(2).Syozoku);                                         // captured
@@ -313,16 +313,16 @@ namespace Tests
             Play(null, 30,
                 AtCard(0), () => Sub == (int)DMAIN_MY.UNIT_SET,
                 AtCard(1), Wait(0.2), Check(() => Assert.Equal(1, Card(1).SetLevel)),  // a click on another card does not upgrade it
-                AtCard(0), () => Sub == 0,
+                AtCard(0), () => Sub == (int)DMAIN_MY.INIT,
                 Custom, () => Sub == (int)DMAIN_MY.UNIT_CUSTOM,
-                AtCard(6), () => Sub == 0,                                             // 魔術師: 12
+                AtCard(6), () => Sub == (int)DMAIN_MY.INIT,                                             // 魔術師: 12
                 Check(() => Assert.Equal(new[] { 1, 100, 18 }, new[] { Card(6).SetLevel, Card(6).Time, (int)Fac(0).Gijyutu })),
                 Custom, () => Sub == (int)DMAIN_MY.UNIT_CUSTOM,
-                AtCard(0), () => Sub == 0,                                             // 歩兵 level 1 → 2: 15
+                AtCard(0), () => Sub == (int)DMAIN_MY.INIT,                                             // 歩兵 level 1 → 2: 15
                 Check(() => Assert.Equal(new[] { 2, 36, 20, 3 }, new[] { Card(0).SetLevel, Card(0).HP_Max, Card(0).Gijyutu, (int)Fac(0).Gijyutu })),
                 Custom, () => Sub == (int)DMAIN_MY.UNIT_CUSTOM,
                 AtCard(1), Wait(0.2), () => Sub == (int)DMAIN_MY.UNIT_CUSTOM,         // 15 > 3
-                Right(), () => Sub == 0,
+                Right(), () => Sub == (int)DMAIN_MY.INIT,
                 Check(() => Assert.Equal(1, Card(1).SetLevel)));
         }
 
@@ -331,13 +331,13 @@ namespace Tests
         {
             Play(() => Unit(1, 0), 30,
                 AtCard(4), () => Sub == (int)DMAIN_MY.UNIT_SET,
-                AtPoint(3), () => Sub == 0 && Pt(3).Card.Type == 23,                   // 同盟 next to faction 2's base 4
+                AtPoint(3), () => Sub == (int)DMAIN_MY.INIT && Pt(3).Card.Type == 23,                   // 同盟 next to faction 2's base 4
                 () => CL8G.E_Data.DoumeiSeiryokuList.Contains(2),
                 AtPoint(1), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,
                 AtPoint(2), Wait(0.3), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,    // an ally's base: no attack
                 Check(() => Assert.Equal(2, Pt(2).Syozoku)),
                 AtPoint(3), Wait(0.3), () => Sub == (int)DMAIN_MY.POINTUNIT_SELECT,    // not a neighbour of base 1
-                Right(), () => Sub == 0);
+                Right(), () => Sub == (int)DMAIN_MY.INIT);
         }
 
         [Fact]
@@ -375,7 +375,7 @@ namespace Tests
                 () => CL8G.E_Data.CurEnemyFuncNum == ENEMY_TURN.GIJYUTU_RESULT_11,
                 Wait(0.5), () => CL8G.E_Data.CurEnemyFuncNum == ENEMY_TURN.GIJYUTU_RESULT_11,
                 Check(() => Assert.Contains("現在の技術：", CL7G.G_Interface.ResultText.GetMessage())),
-                At(320, 240), () => Mode == MAINMODE.MAIN_MY && Sub == 0,
+                At(320, 240), () => Mode == MAINMODE.MAIN_MY && Sub == (int)DMAIN_MY.INIT,
                 Check(() =>
                 {
                     Assert.Equal(Enumerable.Range(0, 12).Concat(new[] { 0 }), order);

@@ -83,7 +83,7 @@ namespace Tests
             {
                 Pick(w, DDT.POINT, 2);
                 Pick(w, DDT.SEIRYOKU, 1);
-                Assert.Equal(new[] { 2, 1, 0, 0 }, GD.CurSelectedMainData);
+                Assert.Equal(new[] { 2, 1, 0, 0 }, GD.CurSelectedSubData);
                 Assert.Equal("地点2", F(w, DDT.POINT, -1).Text);
                 Assert.Equal(102, ((HScrollBar)F(w, DDT.POINT, (int)DPOINT.X)).Value);
                 Assert.Equal("地点0", ((ComboBox)F(w, DDT.POINT, (int)DPOINT.LINK_1)).SelectedItem);
@@ -106,7 +106,7 @@ namespace Tests
                 Assert.False(((CheckBox)F(w, DDT.UNIT, (int)DUNIT.ISKIHON)).Checked);
                 Assert.Equal("本陣", w.Lists[0].Items[0]);
                 AssertEdited();
-                Assert.Equal(101, GD.GetInt(DDT.POINT, 1, 0));
+                Assert.Equal(101, GD.GetInt(DDT.POINT, 1, (int)DPOINT.X));
                 Pick(w, DDT.POINT, 0);
                 Pick(w, DDT.SEIRYOKU, 0);
                 Pick(w, DDT.UNIT, 0);

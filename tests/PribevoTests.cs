@@ -142,7 +142,7 @@ namespace Tests
                     Assert.Equal(-1, GAMEDATA.PlayerSyozoku);
                     Assert.Equal(new[] { 0, 1 }, Fac(0).PointNum);
                     Assert.Equal(new[] { 15, 16 }, Fac(3).PointNum);
-                    Assert.Equal(75 - 32, Fac(16).PointNum.Count);
+                    Assert.Equal(ConstParam.POINTNUM - 32, Fac(16).PointNum.Count);
                     Assert.Equal(100, Fac(0).Sisan);
                     Assert.Equal(Pt(0).Diffence_Max, Pt(0).Diffence);
                     Assert.Equal(MD.GetInt(DDT.POINT, 0, (int)DPOINT.HATTEN_INIT), Pt(0).Hatten);
@@ -381,7 +381,7 @@ namespace Tests
                     List<int> seen = order.Where(s => s >= 0).ToList();
                     Assert.Equal(0, seen.Last());
                     Assert.Equal(seen.Take(seen.Count - 1).OrderBy(s => s), seen.Take(seen.Count - 1));
-                    for (int s = 1; s < 17; s++) Assert.Equal(14, Fac(s).C_Data[14].cardnum);
+                    for (int s = 1; s < ConstParam.SEIRYOKUNUM; s++) Assert.Equal(14, Fac(s).C_Data[14].cardnum);
                     Assert.Equal(-1, Fac(0).C_Data[14].cardnum);
                     Assert.True(skip);
                     Assert.Single(new[] { 5, 6 }.Where(p => Pt(p).Card.Type == CARDTYPE.HOHEI)); // faction 1 placed a card
@@ -450,13 +450,13 @@ namespace Tests
         {
             Play(() =>
                 {
-                    for (int p = 0; p < 75; p++) if (p != 2) Own(p, 0);
+                    for (int p = 0; p < ConstParam.POINTNUM; p++) if (p != 2) Own(p, 0);
                     Unit(1, CARDTYPE.HOHEI);
                     Fast(6);
                 }, 40,
                 AtPoint(1), () => GAMEDATA.CurSelectPoint == 1, Wait(0.1),
                 AtPoint(2), () => Mode == GAMEMODE.ML_NOTMYTURN_M,
-                Tap(320, 240, () => Mode == GAMEMODE.ML_MAIN && Fac(0).PointNum.Count == 75),
+                Tap(320, 240, () => Mode == GAMEMODE.ML_MAIN && Fac(0).PointNum.Count == ConstParam.POINTNUM),
                 At(45, 416), () => ET.CurEndingSyoriNum == ENEMYTURNSET.Ending_MES.MES_1 && Mode == GAMEMODE.ML_NOTMYTURN_M,
                 Next(), () => ET.CurEndingSyoriNum == ENEMYTURNSET.Ending_MES.MES_2,
                 Next(), () => Mode == GAMEMODE.ED_LAST,
