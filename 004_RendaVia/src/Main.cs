@@ -1536,7 +1536,7 @@ namespace RendaVia
             GAMEDATA.E_TurnData.IsLoop = false;
             ENEMYTURNSET.AttackData atdata = GAMEDATA.E_TurnData.A_Data;
             // Message states that do not involve the player show on ML_NOTMYTURN_M. The automatic
-            // states listed at 1419 switch back to ML_NOTMYTURN so that no text box stays open.
+            // states listed below switch back to ML_NOTMYTURN so that no text box stays open.
             if (GAMEDATA.E_TurnData.CurMessageSyoriNum != ENEMYTURNSET.E_MES.ATTACK_NOTPLAYER_1
                 && GAMEDATA.E_TurnData.CurMessageSyoriNum != ENEMYTURNSET.E_MES.ATTACK_NOTPLAYER_1_1
                 && GAMEDATA.E_TurnData.CurMessageSyoriNum != ENEMYTURNSET.E_MES.POINT_CONBAT_NOTPLAYER_5_1

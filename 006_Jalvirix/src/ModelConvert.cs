@@ -292,7 +292,7 @@ namespace Jalvirix
             }
             CG.CloseFile();
             // The frame-skip pass already produced temp2, so this chain runs temp2 to temp6. The
-            // pass at 310 reads temp6.
+            // frame pass below reads temp6.
             Henkan(convertFilePath + "temp", 2, " ");//ファイル変換を行う
             Henkan(convertFilePath + "temp", 3, ";");//ファイル変換を行う
             Henkan(convertFilePath + "temp", 4, ",");//ファイル変換を行う
@@ -445,7 +445,7 @@ namespace Jalvirix
                 // The animation list is written in shift_jis and read back through
                 // OpenFileForAnimation.
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(convertFilePath + "temp1.tcm", false, System.Text.Encoding.GetEncoding("shift_jis"));
-                // The first line holds the animation count. It is parsed back as KeyNum at 397.
+                // The first line holds the animation count. It is parsed back as KeyNum below.
                 sw.WriteLine(CG.AnimationName.Count.ToString());
                 for (int i = 0; i < animmatch_Debug.Count; i++) sw.WriteLine(animmatch_Debug[i]);
                 sw.WriteLine("AnimationNumber");//ここでアニメーションに該当するボーンであるかの数字テーブルを設定
