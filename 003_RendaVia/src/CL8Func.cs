@@ -154,7 +154,7 @@ namespace RendaVia
 			{
 				isUnitBattle = true;
 			}
-			else if (MD.GetInt(DDT.UNIT, baseCard.Type, 11) >= 6)
+			else if (MD.GetInt(DDT.UNIT, baseCard.Type, (int)DUNIT.BREAK) >= 6)
 			{
 				kouka = true;
 			}
@@ -262,7 +262,7 @@ namespace RendaVia
 				}
 				// An attacker whose column 6 is 1 takes no counter damage except from type 10;
 				// baseHP then keeps its starting value.
-				if (MD.GetInt(DDT.UNIT, baseCard.Type, 6) == 1 && toCard.Type != 10)
+				if (MD.GetInt(DDT.UNIT, baseCard.Type, (int)DUNIT.KANSETU) == 1 && toCard.Type != 10)
 				{
 					if (toCard.Type != 10)
 					{
@@ -282,7 +282,7 @@ namespace RendaVia
 				// the point's defence, using the same siege rule.
 				if (toHP == 0 && baseHP != 0)
 				{
-					if (MD.GetInt(DDT.UNIT, baseCard.Type, 11) >= 6)
+					if (MD.GetInt(DDT.UNIT, baseCard.Type, (int)DUNIT.BREAK) >= 6)
 					{
 						kouka = true;
 					}
@@ -515,7 +515,7 @@ namespace RendaVia
 					{
 						cards[i].Time += 5;
 					}
-					else if (MD.GetInt(DDT.UNIT, cards[i].Type, 16) != -1)
+					else if (MD.GetInt(DDT.UNIT, cards[i].Type, (int)DUNIT.NAISEI_TYPE) != -1)
 					{
 						cards[i].Time += 30;
 					}
@@ -542,14 +542,14 @@ namespace RendaVia
 			float total = 0f;
 			float totalgijyutu = 0f;
 			PointData po = GAMEDATA.P_Data[po_num];
-			int range = MD.GetInt(DDT.UNIT, po.Card.Type, 15);
+			int range = MD.GetInt(DDT.UNIT, po.Card.Type, (int)DUNIT.NAISEI_HANI);
 			int neighbor = -1;
 			if (po.Card.Type != ConstParam.UNIT_NO)
 			{
 				// Level scales the gains: level 0 gives 0.75 and level 1 gives 1.10, so base 4
 				// becomes (int)4.4 = 4.
 				float rate = 1f * (0.75f + 0.35f * (float)po.Card.SetLevel);
-				switch (MD.GetInt(DDT.UNIT, po.Card.Type, 16))
+				switch (MD.GetInt(DDT.UNIT, po.Card.Type, (int)DUNIT.NAISEI_TYPE))
 				{
 					case 1:
 					{
@@ -609,10 +609,10 @@ namespace RendaVia
 								GAMEDATA.P_Data[neighbor].Diffence_ForExpCalc += 2;
 								k++;
 							}
-							MD.GetInt(DDT.POINT, po_num, 10);
+							MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA);
 							for (int i = 0; i < ConstParam.POINTNUM; i++)
 							{
-								if ((float)GAMEDATA.P_Data[i].Syozoku != s_num || MD.GetInt(DDT.POINT, i, 10) != MD.GetInt(DDT.POINT, po_num, 10))
+								if ((float)GAMEDATA.P_Data[i].Syozoku != s_num || MD.GetInt(DDT.POINT, i, (int)DPOINT.SYOZOKU_AREA) != MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA))
 								{
 									continue;
 								}
@@ -672,10 +672,10 @@ namespace RendaVia
 									GAMEDATA.P_Data[neighbor].Diffence_ForExpCalc += 3;
 								}
 							}
-							MD.GetInt(DDT.POINT, po_num, 10);
+							MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA);
 							for (int l = 0; l < ConstParam.POINTNUM; l++)
 							{
-								if ((float)GAMEDATA.P_Data[l].Syozoku != s_num || MD.GetInt(DDT.POINT, l, 10) != MD.GetInt(DDT.POINT, po_num, 10))
+								if ((float)GAMEDATA.P_Data[l].Syozoku != s_num || MD.GetInt(DDT.POINT, l, (int)DPOINT.SYOZOKU_AREA) != MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA))
 								{
 									continue;
 								}
@@ -737,10 +737,10 @@ namespace RendaVia
 									GAMEDATA.P_Data[po_num].Diffence_ForExpCalc += 1;
 								}
 							}
-							MD.GetInt(DDT.POINT, po_num, 10);
+							MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA);
 							for (int l = 0; l < ConstParam.POINTNUM; l++)
 							{
-								if ((float)GAMEDATA.P_Data[l].Syozoku != s_num || MD.GetInt(DDT.POINT, l, 10) != MD.GetInt(DDT.POINT, po_num, 10))
+								if ((float)GAMEDATA.P_Data[l].Syozoku != s_num || MD.GetInt(DDT.POINT, l, (int)DPOINT.SYOZOKU_AREA) != MD.GetInt(DDT.POINT, po_num, (int)DPOINT.SYOZOKU_AREA))
 								{
 									continue;
 								}
@@ -869,9 +869,9 @@ namespace RendaVia
 			List<int> units = new List<int>();
 			for (int i = 0; i < ConstParam.UNIT_NO; i++)
 			{
-				if (MD.GetInt(DDT.UNIT, i, 2) <= GAMEDATA.S_Data[s_num].Gijyutu)
+				if (MD.GetInt(DDT.UNIT, i, (int)DUNIT.GIJYUTU) <= GAMEDATA.S_Data[s_num].Gijyutu)
 				{
-					int naiseiType = MD.GetInt(DDT.UNIT, i, 16);
+					int naiseiType = MD.GetInt(DDT.UNIT, i, (int)DUNIT.NAISEI_TYPE);
 					if (naiseiType == -1)
 					{
 						if (isbattle)
@@ -936,7 +936,7 @@ namespace RendaVia
 					for (int i = 0; i < card.Count; i++)
 					{
 						unit = card[i];
-						if (MD.GetInt(DDT.UNIT, unit, 1) == 1)
+						if (MD.GetInt(DDT.UNIT, unit, (int)DUNIT.ISKIHON) == 1)
 						{
 							candidates.Add(unit);
 						}
@@ -947,7 +947,7 @@ namespace RendaVia
 					for (int i = 0; i < card.Count; i++)
 					{
 						unit = card[i];
-						if (MD.GetInt(DDT.UNIT, unit, 1) == 0)
+						if (MD.GetInt(DDT.UNIT, unit, (int)DUNIT.ISKIHON) == 0)
 						{
 							candidates.Add(unit);
 						}
@@ -966,7 +966,7 @@ namespace RendaVia
 					for (int i = 0; i < card.Count; i++)
 					{
 						unit = card[i];
-						if (MD.GetInt(DDT.UNIT, unit, 1) == 1)
+						if (MD.GetInt(DDT.UNIT, unit, (int)DUNIT.ISKIHON) == 1)
 						{
 							candidates.Add(unit);
 						}
@@ -977,7 +977,7 @@ namespace RendaVia
 					for (int i = 0; i < card.Count; i++)
 					{
 						unit = card[i];
-						if (MD.GetInt(DDT.UNIT, unit, 1) == 0)
+						if (MD.GetInt(DDT.UNIT, unit, (int)DUNIT.ISKIHON) == 0)
 						{
 							candidates.Add(unit);
 						}
@@ -1009,12 +1009,12 @@ namespace RendaVia
 					count++;
 					if (isbattle == 0)
 					{
-						if (MD.GetInt(DDT.UNIT, type, 1) == 1)
+						if (MD.GetInt(DDT.UNIT, type, (int)DUNIT.ISKIHON) == 1)
 						{
 							kihonCount++;
 						}
 					}
-					else if (MD.GetInt(DDT.UNIT, type, 1) == 1)
+					else if (MD.GetInt(DDT.UNIT, type, (int)DUNIT.ISKIHON) == 1)
 					{
 						kihonCount++;
 					}
@@ -1036,8 +1036,8 @@ namespace RendaVia
             Point point = Point.Empty;
             for (int j = 0; j < GAMEDATA.S_Data[s_num].PointNum.Count; j++)
             {
-                point.X += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], 0);
-                point.Y += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], 1);
+                point.X += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], (int)DPOINT.X);
+                point.Y += MD.GetInt(DDT.POINT, GAMEDATA.S_Data[s_num].PointNum[j], (int)DPOINT.Y);
             }
             if (GAMEDATA.S_Data[s_num].PointNum.Count == 0)
             {

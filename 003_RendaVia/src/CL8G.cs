@@ -233,7 +233,7 @@ namespace RendaVia
                     // Only unit cards qualify: types below 14, excluding 23 and 24.
                     if (S_Data.C_Data[i].CardType != 23 && S_Data.C_Data[i].CardType != 24 && S_Data.C_Data[i].CardType < 14)
                     {
-                        int bunya_kata = MD.GetInt(DDT.UNIT, S_Data.C_Data[i].CardNum, 16);
+                        int bunya_kata = MD.GetInt(DDT.UNIT, S_Data.C_Data[i].CardNum, (int)DUNIT.NAISEI_TYPE);
                         if (carddata.Count == 0)
                         {
                             if (bunya_kata == -1)
@@ -451,7 +451,7 @@ namespace RendaVia
                     int bunya = -1;
                     // Field 15 of the unit data is passed on as the range: 0 means the point
                     // alone; other values widen the score to neighbours and the area.
-                    int HaniValue = MD.GetInt(DDT.UNIT, carddata[naiseicardnumlist[i]].Type, 15);
+                    int HaniValue = MD.GetInt(DDT.UNIT, carddata[naiseicardnumlist[i]].Type, (int)DUNIT.NAISEI_HANI);
                     List<int> ruleetlist = new List<int>();
 
                     int bestvalue = 0;
@@ -898,7 +898,7 @@ namespace RendaVia
                         continue;
                     }
                     //アイテムカードは弾く
-                    if (MD.GetInt(DDT.UNIT, carddata[i].Type, 16) != -1)
+                    if (MD.GetInt(DDT.UNIT, carddata[i].Type, (int)DUNIT.NAISEI_TYPE) != -1)
                     {
                         continue;
                     }
@@ -1313,7 +1313,7 @@ namespace RendaVia
                         // Field 16 of the unit data picks the behaviour. Types 1 and 2 only move
                         // once the point's Hatten is full. Type 3 always looks for a destination
                         // and also accepts neighbours whose Hatten is already full.
-                        switch (MD.GetInt(DDT.UNIT, pdata.Card.Type, 16))
+                        switch (MD.GetInt(DDT.UNIT, pdata.Card.Type, (int)DUNIT.NAISEI_TYPE))
                         {
                             case 1://採掘
                                 if (pdata.Hatten != pdata.Hatten_Max)
@@ -1751,7 +1751,7 @@ namespace RendaVia
                     // The new cost is the base cost from field 2 times (1 + 0.5 × level). Example:
                     // base 30 at level 2 gives 30 × 2.0 = 60, and at level 3 gives 75.
                     float levelrate = (float)1 + (float)GAMEDATA.S_Data[seiryoku].C_Data[goal].SetLevel * (float)0.5;
-                    GAMEDATA.S_Data[seiryoku].C_Data[goal].Gijyutu = (int)((float)MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[goal].Type, 2) * levelrate);
+                    GAMEDATA.S_Data[seiryoku].C_Data[goal].Gijyutu = (int)((float)MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[seiryoku].C_Data[goal].Type, (int)DUNIT.GIJYUTU) * levelrate);
                     //再リストアップをしていく（大きく変わる可能性があるので）
                     bunyaLevel0.Clear();
 

@@ -161,7 +161,7 @@ namespace RendaVia
             this.Kyouka = kyouka_hosei;
             // Gijyutu scales the unit table's column 2 by half a step per level. For example, a
             // base of 10 at SetLevel 2 gives (int)(10 * 2.0) = 20.
-            this.Gijyutu = (int)(MD.GetInt(DDT.UNIT, this.Type, 2) * (1+this.SetLevel*0.5f));
+            this.Gijyutu = (int)(MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.GIJYUTU) * (1+this.SetLevel*0.5f));
         }
         /// <summary>
         /// Builds a fresh unit at full HP with a chosen status. Gijyutu here grows a full step per
@@ -184,7 +184,7 @@ namespace RendaVia
             this.SetLevel = level;
             this.Exp = exp;
             this.Status = status;
-            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, 2) * (1 + this.SetLevel);
+            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.GIJYUTU) * (1 + this.SetLevel);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace RendaVia
             this.IsTurnEnd = ci.IsTurnEnd;
             // Gijyutu is recomputed from the table rather than copied, using the full-step
             // formula.
-            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, 2) * (1 + this.SetLevel);
+            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.GIJYUTU) * (1 + this.SetLevel);
         }
 
         /// <summary>
@@ -225,22 +225,22 @@ namespace RendaVia
         public void SetData(int type)
         {
             this.Type = type;
-            this.HP = MD.GetInt(DDT.UNIT, type, 3);
-            this.HP_Max = MD.GetInt(DDT.UNIT, type, 3);
-            this.Attack = MD.GetInt(DDT.UNIT, type, 4);
-            this.Deffence = MD.GetInt(DDT.UNIT, type, 5);
+            this.HP = MD.GetInt(DDT.UNIT, type, (int)DUNIT.HP);
+            this.HP_Max = MD.GetInt(DDT.UNIT, type, (int)DUNIT.HP);
+            this.Attack = MD.GetInt(DDT.UNIT, type, (int)DUNIT.ATTACK);
+            this.Deffence = MD.GetInt(DDT.UNIT, type, (int)DUNIT.DEFFENCE);
             // Heal is a percentage of max HP. For example, 20 with HP_Max 50 gives 10. Integer
             // division truncates.
-            this.Heal = MD.GetInt(DDT.UNIT, Type, 7) * this.HP_Max / 100;
-            this.Kaitaku = MD.GetInt(DDT.UNIT, type, 8);
-            this.Bougai = MD.GetInt(DDT.UNIT, type, 9);
-            this.Kyousyuu = MD.GetInt(DDT.UNIT, type, 10);
-            this.Break = MD.GetInt(DDT.UNIT, type, 11);
-            this.Cost = MD.GetInt(DDT.UNIT, type, 0);
+            this.Heal = MD.GetInt(DDT.UNIT, Type, (int)DUNIT.HEAL) * this.HP_Max / 100;
+            this.Kaitaku = MD.GetInt(DDT.UNIT, type, (int)DUNIT.KAITAKU);
+            this.Bougai = MD.GetInt(DDT.UNIT, type, (int)DUNIT.BOUGAI);
+            this.Kyousyuu = MD.GetInt(DDT.UNIT, type, (int)DUNIT.KYOUSYUU);
+            this.Break = MD.GetInt(DDT.UNIT, type, (int)DUNIT.BREAK);
+            this.Cost = MD.GetInt(DDT.UNIT, type, (int)DUNIT.COST);
             this.Status = UnitStatus.NORMAL;
             this.Support = 0;
 
-            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, 2) * (1 + this.SetLevel);
+            this.Gijyutu = MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.GIJYUTU) * (1 + this.SetLevel);
         }
 
         /// <summary>
@@ -254,14 +254,14 @@ namespace RendaVia
             SetLevel = level;
             if (level != 0)
             {
-                this.HP_Max = (int)(MD.GetInt(DDT.UNIT, this.Type, 3) * rate);
-                this.Heal = MD.GetInt(DDT.UNIT, Type, 7) * this.HP_Max / 100;
+                this.HP_Max = (int)(MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.HP) * rate);
+                this.Heal = MD.GetInt(DDT.UNIT, Type, (int)DUNIT.HEAL) * this.HP_Max / 100;
                 this.HP = this.HP_Max;
             }
             else
             {
                 // Heal is not recomputed on this branch and keeps its previous value.
-                this.HP_Max = MD.GetInt(DDT.UNIT, this.Type, 3);
+                this.HP_Max = MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.HP);
                 this.HP = this.HP_Max;
             }
         }
@@ -273,7 +273,7 @@ namespace RendaVia
         public int AddAttack(bool isattack)
         {
             int ret = 0;
-            float hp_rate = (float)(this.HP - MD.GetInt(DDT.UNIT, this.Type, 3)) / (float)MD.GetInt(DDT.UNIT, this.Type, 3);
+            float hp_rate = (float)(this.HP - MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.HP)) / (float)MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.HP);
             if (isattack)
             {
                 ret = (int)((float)this.Attack * hp_rate)/2;                    
@@ -319,7 +319,7 @@ namespace RendaVia
 
             // Column 10 decides whether the KYOUKOU roll or the ISSEN/TEPPEKI roll applies, and
             // only the listed types roll.
-            if (0 != MD.GetInt(DDT.UNIT, this.Type, 10))
+            if (0 != MD.GetInt(DDT.UNIT, this.Type, (int)DUNIT.KYOUSYUU))
             {
                 if (this.Type == 11)
                 {

@@ -314,7 +314,7 @@ namespace RendaVia
 										// data column 2; at level 2 with base 40 that is 2.0 * 40
 										// = 80, and the cast to int truncates fractions.
 										float level_t = (1.0f + (float)(GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].SetLevel) * 0.5f);
-										GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Gijyutu = (int)(level_t * MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type, 2));
+										GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Gijyutu = (int)(level_t * MD.GetInt(DDT.UNIT, GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Type, (int)DUNIT.GIJYUTU));
 										// Upgrading also makes the card ready at once.
 										GAMEDATA.S_Data[CL8G.PlayerSyozoku].C_Data[i].Time = 100;
 										CL7M.UnitSetSound.Play();
@@ -629,7 +629,7 @@ namespace RendaVia
 							CardMarkTex.ChangeAlpha(255);
 							CL8MC.SetNextMode(MAINMODE.MAIN_MY, (int)DMAIN_MY.INIT);
 
-							GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu -= MD.GetInt(DDT.UNIT, CL8G.HensyuuUnit, 2);
+							GAMEDATA.S_Data[CL8G.PlayerSyozoku].Gijyutu -= MD.GetInt(DDT.UNIT, CL8G.HensyuuUnit, (int)DUNIT.GIJYUTU);
 						}
 						else
 						{

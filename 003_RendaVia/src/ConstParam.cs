@@ -16,7 +16,7 @@ namespace RendaVia
 			// 浪人ユニット番号抽出
 			for (int i = 0; i < UNIT_NO; i++) {
 				// -1 無
-				if (MD.GetInt (DDT.UNIT, i, 16) != -1) {
+				if (MD.GetInt (DDT.UNIT, i, (int)DUNIT.NAISEI_TYPE) != -1) {
 					NAISEI_UNIT_INITNUM = i;
 					break;
 				}

@@ -476,7 +476,7 @@ namespace RendaVia
 
             for (int i = 0; i < ConstParam.POINTNUM; i++)
             {
-                GAMEDATA.P_Data[i].Effect.Draw(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X+9, MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y-9, MapStatusTex);
+                GAMEDATA.P_Data[i].Effect.Draw(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X+9, MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y-9, MapStatusTex);
             }
         }
 
@@ -800,11 +800,11 @@ namespace RendaVia
 
                 // The HP number sits 2 px right of and 21 px below the base box's top-left, near
                 // its lower edge.
-                int xpos = MD.GetInt(DDT.POINT,i,0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X+2;
-                int ypos = MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y + 21;
+                int xpos = MD.GetInt(DDT.POINT,i,(int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X+2;
+                int ypos = MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y + 21;
       
-                CardMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                         MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                CardMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                         MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
 
                 // While WaitTimer runs, the previous card type is drawn over an empty mark. Once
                 // it reaches zero, the area-clear sound plays unless the current type is 25.
@@ -998,8 +998,8 @@ namespace RendaVia
                 // selection overlay.
                 if (m_mode == MAINMODE.GAMESTART && CL8G.CurSelectPoint != -1 && pa.Syozoku == GAMEDATA.P_Data[CL8G.CurSelectPoint].Syozoku)
                 {
-                    MapTileForSeiryokuChoise.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                                            MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                    MapTileForSeiryokuChoise.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                                            MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
                     MapTileForSeiryokuChoise.Draw();
                 }
 
@@ -1041,8 +1041,8 @@ namespace RendaVia
                 {
                     MapPointTex.ChangeUseVertexNum(13);
                     MapPointTex.ChangeAlpha(150);
-                    MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                               MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                    MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                               MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
                     MapPointTex.Draw();
                     MapPointTex.ChangeAlpha(255);
                 }
@@ -1054,16 +1054,16 @@ namespace RendaVia
                     if (CL8G.E_Data.DoumeiSeiryokuList[ian] == GAMEDATA.P_Data[i].Syozoku
                         && CL8G.E_Data.CurSeiryoku == CL8G.PlayerSyozoku)
                     {
-                        DoumeiMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X + 4,
-                                                 MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y + 4);
+                        DoumeiMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X + 4,
+                                                 MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y + 4);
                         DoumeiMarkTex.Draw();
                         break;
                     }
                 }
 
                 MapPointTex.ChangeUseVertexNum(uv);
-                MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                           MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                           MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
                 MapPointTex.Draw();
 
                 if (CL8G.CurAttackToPoint == i)
@@ -1078,8 +1078,8 @@ namespace RendaVia
                 if (P_StatusList[i].CurStatus == 1)
                 {
                     MapStatusTex.ChangeUseVertexNum(0);
-                    MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                                MD.GetInt(DDT.POINT, i, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                    MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                                MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
                     MapStatusTex.Draw();
                 }
             }
@@ -1113,8 +1113,8 @@ namespace RendaVia
                 if (CurBattleTimer2 % 2 == 0)
                 {
                     MapStatusTex.ChangeUseVertexNum(0);
-                    MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, po, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
-                                                MD.GetInt(DDT.POINT, po, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
+                    MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, po, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X,
+                                                MD.GetInt(DDT.POINT, po, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y);
                     MapStatusTex.Draw();
                 }
             }

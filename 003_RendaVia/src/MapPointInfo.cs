@@ -66,8 +66,8 @@ namespace RendaVia
 		{
 			// The +2 here is taken back off for the frame, so the frame sits 2 pixels left of the
 			// name label and markers.
-			int num = MD.GetInt(DDT.POINT, p_num, 0) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X + 2;
-			int num2 = MD.GetInt(DDT.POINT, p_num, 1) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y - 32;
+			int num = MD.GetInt(DDT.POINT, p_num, (int)DPOINT.X) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.X + 2;
+			int num2 = MD.GetInt(DDT.POINT, p_num, (int)DPOINT.Y) - ConstParam.POINT_HOSEI + GAMEDATA.MoveData.Y - 32;
 			InfoWakuTex.ChangeUseVertexNum(seiryoku);
 			InfoWakuTex.ChangePosition((float)(num - 2), (float)num2);
 			InfoWakuTex.Draw();

@@ -60,8 +60,8 @@ namespace RendaVia
 			public Moji(int type, int po_num)
 			{
 				PointNum = po_num;
-				X = MD.GetInt(DDT.POINT, po_num, 0);
-				Y = MD.GetInt(DDT.POINT, po_num, 1);
+				X = MD.GetInt(DDT.POINT, po_num, (int)DPOINT.X);
+				Y = MD.GetInt(DDT.POINT, po_num, (int)DPOINT.Y);
 				Type = type;
 			}
 

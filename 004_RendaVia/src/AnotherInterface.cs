@@ -74,7 +74,7 @@ namespace RendaVia
                                 int i = GAMEDATA.P_Data[GAMEDATA.CurSelectPoint].Syozoku;
                                 // Fields 7 and 8 hold "-1" when unused; two, one or no used fields
                                 // pick how far down the lower strip is drawn.
-                                if (MD.GetString(DDT.SEIRYOKU, i, 7) != "-1" && MD.GetString(DDT.SEIRYOKU, i, 8) != "-1")
+                                if (MD.GetString(DDT.SEIRYOKU, i, (int)DSEIRYOKU.NOURYOKU_COMMENT1) != "-1" && MD.GetString(DDT.SEIRYOKU, i, (int)DSEIRYOKU.NOURYOKU_COMMENT2) != "-1")
                                 {
                                         // One texture is moved and re-slotted between Draws, so
                                         // each Draw must follow its own ChangePosition and
@@ -91,7 +91,7 @@ namespace RendaVia
                                         this.SeiryokuInfoBackTex2.ChangeUseVertexNum(1);
                                         this.SeiryokuInfoBackTex2.Draw(); 
                                 }
-                                else if (MD.GetString(DDT.SEIRYOKU, i, 7) != "-1" || MD.GetString(DDT.SEIRYOKU, i, 8) != "-1")
+                                else if (MD.GetString(DDT.SEIRYOKU, i, (int)DSEIRYOKU.NOURYOKU_COMMENT1) != "-1" || MD.GetString(DDT.SEIRYOKU, i, (int)DSEIRYOKU.NOURYOKU_COMMENT2) != "-1")
                                 {
                                         this.SeiryokuInfoBackTex2.ChangePosition(5.0f, 68.0f);
                                         this.SeiryokuInfoBackTex2.ChangeUseVertexNum(0);
@@ -114,14 +114,14 @@ namespace RendaVia
                         {
                                 // The player case uses the single tall texture when both fields
                                 // are used, instead of stacking strips.
-                                if (MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, 7) != "-1" && MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, 8) != "-1")
+                                if (MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, (int)DSEIRYOKU.NOURYOKU_COMMENT1) != "-1" && MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, (int)DSEIRYOKU.NOURYOKU_COMMENT2) != "-1")
                                 {
                                         // The position is left as the constructor set it at (5,
                                         // 68), since this branch never moves this texture.
                                         this.SeiryokuInfoBackTex.ChangeUseVertexNum(1);
                                         this.SeiryokuInfoBackTex.Draw();
                                 }
-                                else if (MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, 7) != "-1" || MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, 8) != "-1")
+                                else if (MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, (int)DSEIRYOKU.NOURYOKU_COMMENT1) != "-1" || MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, (int)DSEIRYOKU.NOURYOKU_COMMENT2) != "-1")
                                 {
                                         this.SeiryokuInfoBackTex2.ChangePosition(5.0f, 68.0f);
                                         this.SeiryokuInfoBackTex2.ChangeUseVertexNum(2);

@@ -394,10 +394,10 @@ namespace RendaVia {
                     CardInfo after = new CardInfo();
                     before.Type = unittype2; after.Type = unittype2;
 
-                    before.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 2) * (terms - 0.1f)); after.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 2) * (terms));
-                    before.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 3) * (terms - 0.1f)); after.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 3) * (terms));
-                    before.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 4) * (terms - 0.1f)); after.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 4) * (terms));
-                    before.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 5) * (terms - 0.1f)); after.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, 5) * (terms));
+                    before.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.HP) * (terms - 0.1f)); after.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.HP) * (terms));
+                    before.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.ATTACK) * (terms - 0.1f)); after.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.ATTACK) * (terms));
+                    before.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.DEFFENCE) * (terms - 0.1f)); after.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.DEFFENCE) * (terms));
+                    before.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.HEAL) * (terms - 0.1f)); after.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)unittype2, (int)DUNIT.HEAL) * (terms));
 
                     //レベルアップ時の背景変化を考慮して次からは効果値をそのまま入れていく
                     before.SeiryokuBonumCalc(seiryoku);
@@ -488,10 +488,10 @@ namespace RendaVia {
                     CardInfo after = new CardInfo();
                     before.Type = tmp1; after.Type = tmp1;
 
-                    before.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 2) * (terms - 0.1f)); after.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 2) * (terms));
-                    before.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 3) * (terms - 0.1f)); after.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 3) * (terms));
-                    before.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 4) * (terms - 0.1f)); after.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 4) * (terms));
-                    before.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 5) * (terms - 0.1f)); after.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, 5) * (terms));
+                    before.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.HP) * (terms - 0.1f)); after.HP = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.HP) * (terms));
+                    before.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.ATTACK) * (terms - 0.1f)); after.Attack = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.ATTACK) * (terms));
+                    before.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.DEFFENCE) * (terms - 0.1f)); after.Deffence = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.DEFFENCE) * (terms));
+                    before.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.HEAL) * (terms - 0.1f)); after.Heal = (int)((float)MD.GetInt(DDT.UNIT, (int)tmp1, (int)DUNIT.HEAL) * (terms));
 
                     before.SeiryokuBonumCalc(seiryoku);
                     after.SeiryokuBonumCalc(seiryoku);

@@ -102,8 +102,8 @@ namespace RendaVia
                 {
                         // Centres the view on the midpoint of two points; for example points at x
                         // 100 and 300 give -(200)+300 = 100, clamped to 0.
-                        int s1 = -((MD.GetInt(DDT.POINT, po1, 0) + MD.GetInt(DDT.POINT, po2, 0)) / 2) + 300;
-                        int s2 = -((MD.GetInt(DDT.POINT, po1, 1) + MD.GetInt(DDT.POINT, po2, 1)) / 2) + 200;
+                        int s1 = -((MD.GetInt(DDT.POINT, po1, (int)DPOINT.X) + MD.GetInt(DDT.POINT, po2, (int)DPOINT.X)) / 2) + 300;
+                        int s2 = -((MD.GetInt(DDT.POINT, po1, (int)DPOINT.Y) + MD.GetInt(DDT.POINT, po2, (int)DPOINT.Y)) / 2) + 200;
 
                         // Offsets are clamped to 0 .. -384 on x and 0 .. -544 on y, so the view
                         // stays inside the map.
@@ -304,7 +304,7 @@ namespace RendaVia
                                 {
                                         // UNIT field 11 set to 1 marks a ranged attacker: it deals
                                         // its full attack and takes no counter damage.
-                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, 11) == 1)
+                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, (int)DUNIT.KANSETU) == 1)
                                         {
                                                     this.To_Damage = (p_frompoint_card.Attack + p_frompoint_card.AttackPlus);
                                                     this.From_Damage = 0;
@@ -357,11 +357,11 @@ namespace RendaVia
                                 {
                                         // With no unit at the point, the attacker takes set
                                         // damage: 8 if ranged, 0 if field 9 is set, otherwise 4.
-                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, 11) == 1)
+                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, (int)DUNIT.KANSETU) == 1)
                                         {
                                                 this.From_Damage = 8;
                                         }
-                                        else if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, 9) == 1)
+                                        else if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, (int)DUNIT.BREAK) == 1)
                                         {
                                                 this.From_Damage = 0;
                                         }
@@ -372,7 +372,7 @@ namespace RendaVia
 
                                         // A field-9 unit wears down the point's defence by 3 per
                                         // attack, other units by 1.
-                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, 9) == 1)
+                                        if (MD.GetInt(DDT.UNIT, (int)p_frompoint_card.Type, (int)DUNIT.BREAK) == 1)
                                         {
                                                 this.To_PointDamage = 3;
                                         }

@@ -191,8 +191,8 @@ namespace RendaVia
                     if (!GAMEDATA.IsEventEnd[0])
                     {
                         GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.EV_MAIN;
-                        GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, 0, 0);
-                        GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, 0, 1);
+                        GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, 0, (int)DEVENT.START_TEX);
+                        GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, 0, (int)DEVENT.GRA_NUM);
                         CL7G.SetGameMode(GAMEDATA.E_TurnData.NextGameMode);
 
                         // The main select buttons are reset so that none stays in the clicked
@@ -330,7 +330,7 @@ namespace RendaVia
                 this.MainMessegeText.SetMessage(str, false);
                 this.MainMessegeText.Draw();
                 this.SeiryokuSetumeiText.ChangePosition(72, 138);
-                this.SeiryokuSetumeiText.SetMessage(MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, 6), false);
+                this.SeiryokuSetumeiText.SetMessage(MD.GetString(DDT.SEIRYOKU, GAMEDATA.PlayerSyozoku, (int)DSEIRYOKU.TEXT), false);
                 this.SeiryokuSetumeiText.Draw();
                 this.MainMessegeText.ChangePosition(213, 354);
                 this.MainMessegeText.SetMessage("ゲーム開始", false);
@@ -582,7 +582,7 @@ namespace RendaVia
                         + " AT：" + po_data.Card.Attack.ToString() + att_plus
                         + " DF：" + po_data.Card.Deffence + def_plus;
 
-            un_message += "\n特徴：" + MD.GetString(DDT.UNIT, (int)po_data.Card.Type, 12);
+            un_message += "\n特徴：" + MD.GetString(DDT.UNIT, (int)po_data.Card.Type, (int)DUNIT.COMMENT);
             return un_message;
         }
 
@@ -608,7 +608,7 @@ namespace RendaVia
                         + " AT：" + card.Attack.ToString() + att_plus
                         + " DF：" + card.Deffence + def_plus;
 
-            un_message += "\n特徴：" + MD.GetString(DDT.UNIT, (int)card.Type, 12);
+            un_message += "\n特徴：" + MD.GetString(DDT.UNIT, (int)card.Type, (int)DUNIT.COMMENT);
             return un_message;
         }
 
@@ -869,7 +869,7 @@ namespace RendaVia
                 {
                     // Unit table column 1 splits types into two groups. One group merges only
                     // while HP is at most HP_Max, the other while HP is at most nine times HP_Max.
-                    if (MD.GetInt(DDT.UNIT, (int)buf.Card.Type, 1) == 1)
+                    if (MD.GetInt(DDT.UNIT, (int)buf.Card.Type, (int)DUNIT.ISKIHON) == 1)
                     {
                         if (buf.Card.HP > buf.Card.HP_Max) continue;
                     }
@@ -912,7 +912,7 @@ namespace RendaVia
 
                 if (!GAMEDATA.P_Data[point[i].PointNum].IsSetYotei && point[i].CardPower != -1)
                 {
-                    if (MD.GetInt(DDT.UNIT, (int)buf.Card.Type, 1) == 1)
+                    if (MD.GetInt(DDT.UNIT, (int)buf.Card.Type, (int)DUNIT.ISKIHON) == 1)
                     {
                         if (buf.Card.HP > buf.Card.HP_Max) continue;
                     }
@@ -1300,8 +1300,8 @@ namespace RendaVia
                 // whenever this runs, so the division is by a non-zero count.
                 for (int k = 0; k < GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum.Count; k++)
                 {
-                    point_x += -MD.GetInt(DDT.POINT, GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum[k], 0);
-                    point_y += -MD.GetInt(DDT.POINT, GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum[k], 1);
+                    point_x += -MD.GetInt(DDT.POINT, GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum[k], (int)DPOINT.X);
+                    point_y += -MD.GetInt(DDT.POINT, GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum[k], (int)DPOINT.Y);
                 }
                 point_x /= GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum.Count;
                 point_y /= GAMEDATA.S_Data[ConstParam.DOKURITU_SEIRYOKU_NUM].PointNum.Count;
@@ -1313,8 +1313,8 @@ namespace RendaVia
                 GAMEDATA.E_TurnData.IsLoop = false;
                 // The camera is centred on the first queued point. The +300 and +200 offsets put
                 // it near the middle of the screen.
-                point_x = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], 0) + 300;
-                point_y = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], 1) + 200;
+                point_x = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], (int)DPOINT.X) + 300;
+                point_y = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], (int)DPOINT.Y) + 200;
             }
             // Map offsets are zero or negative. The clamp keeps the view between the top-left edge
             // and MAP_SIZE_CONSTWH minus the screen size, so no area outside the map is shown.
@@ -1346,8 +1346,8 @@ namespace RendaVia
             else
             {
                 GAMEDATA.E_TurnData.IsLoop = false;
-                point_x = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], 0) + 300;
-                point_y = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], 1) + 200;
+                point_x = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], (int)DPOINT.X) + 300;
+                point_y = -MD.GetInt(DDT.POINT, GAMEDATA.E_TurnData.DoubleSetCardPointNum[0], (int)DPOINT.Y) + 200;
             }
             if (point_x >= 0) point_x = 0;
             if (point_y >= 0) point_y = 0;
@@ -2201,7 +2201,7 @@ namespace RendaVia
                 {
                     // A unit type with flag 1 in unit column 10 regains SYUNSOKU each round while
                     // it is NORMAL.
-                    if (MD.GetInt(DDT.UNIT, (int)GAMEDATA.P_Data[i].Card.Type, 10) == 1)
+                    if (MD.GetInt(DDT.UNIT, (int)GAMEDATA.P_Data[i].Card.Type, (int)DUNIT.SYUNSOKU) == 1)
                         if (GAMEDATA.P_Data[i].Card.Status == CardInfo.UnitStatus.NORMAL)
                         {
                             GAMEDATA.P_Data[i].Card.Status = CardInfo.UnitStatus.SYUNSOKU;
@@ -2325,8 +2325,8 @@ namespace RendaVia
             {
                 GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.EV_MAIN;
                 GV.VARIABLE.MControl.SetDataAndPlay("data/sound/game_maoudamashii_8_orgel03.mp3",true);
-                GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 0);
-                GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 1);
+                GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.START_TEX);
+                GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.GRA_NUM);
                 GAMEDATA.IsEventEnd[GAMEDATA.E_TurnData.SetEventNum] = true;
                 GAMEDATA.E_TurnData.SetEventNum = -1;
                 CL7G.SetGameMode(GAMEDATA.E_TurnData.NextGameMode);
@@ -2366,7 +2366,7 @@ namespace RendaVia
                         {
                             // The message names the first point whose first unit column matches
                             // the new unit type.
-                            if (MD.GetInt(DDT.POINT, i, 12) == unit_for_mes)
+                            if (MD.GetInt(DDT.POINT, i, (int)DPOINT.UNIT_1) == unit_for_mes)
                             {
                                 pointNum = i;
                                 break;
@@ -2457,8 +2457,8 @@ namespace RendaVia
                                     GV.VARIABLE.MControl.SetDataAndPlay("data/sound/game_maoudamashii_8_orgel03.mp3",true);
                                     GAMEDATA.E_TurnData.CurLastMessageSyoriNum = ENEMYTURNSET.L_MES.EVENT_2;
                                     GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.EV_MAIN;
-                                    GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 0);
-                                    GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 1);
+                                    GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.START_TEX);
+                                    GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.GRA_NUM);
                                     GAMEDATA.IsEventEnd[GAMEDATA.E_TurnData.SetEventNum] = true;
                                     GAMEDATA.E_TurnData.SetEventNum = -1;
                                 }
@@ -2484,8 +2484,8 @@ namespace RendaVia
                                 GV.VARIABLE.MControl.SetDataAndPlay("data/sound/game_maoudamashii_8_orgel03.mp3",true);
                                 GAMEDATA.E_TurnData.CurLastMessageSyoriNum = ENEMYTURNSET.L_MES.EVENT_2;
                                 GAMEDATA.E_TurnData.NextGameMode = GAMEMODE.EV_MAIN;
-                                GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 0);
-                                GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, 1);
+                                GAMEDATA.E_TurnData.EventTex_Init = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.START_TEX);
+                                GAMEDATA.E_TurnData.NumEventGraph = MD.GetInt(DDT.EVENT, GAMEDATA.E_TurnData.SetEventNum, (int)DEVENT.GRA_NUM);
                                 GAMEDATA.IsEventEnd[GAMEDATA.E_TurnData.SetEventNum] = true;
                                 GAMEDATA.E_TurnData.SetEventNum = -1;
                             }
@@ -2882,7 +2882,7 @@ namespace RendaVia
                                     GAMEDATA.E_TurnData.DoubleSetCardNum[0].Type = CARDTYPE.NO;
                                 else
                                 {
-                                    doublecardsave.Cost = (int)(MD.GetInt(DDT.UNIT, (int)doublecardsave.Type, 0) * 0.3334f);
+                                    doublecardsave.Cost = (int)(MD.GetInt(DDT.UNIT, (int)doublecardsave.Type, (int)DUNIT.COST) * 0.3334f);
                                     GAMEDATA.E_TurnData.DoubleSetCardNum[0].SetData(doublecardsave);
                                 }
                             }
@@ -2892,7 +2892,7 @@ namespace RendaVia
                                 // at twice HP_Max, so two 100-HP units merge to at most 200.
                                 GAMEDATA.P_Data[GAMEDATA.E_TurnData.DoubleSetCardPointNum[0]].Card.HP += GAMEDATA.E_TurnData.DoubleSetCardNum[0].HP;
                                 int maxhp = GAMEDATA.P_Data[GAMEDATA.E_TurnData.DoubleSetCardPointNum[0]].Card.HP_Max * 2;
-                                if (MD.GetInt(DDT.UNIT, (int)GAMEDATA.P_Data[GAMEDATA.E_TurnData.DoubleSetCardPointNum[0]].Card.Type, 1) == 0)
+                                if (MD.GetInt(DDT.UNIT, (int)GAMEDATA.P_Data[GAMEDATA.E_TurnData.DoubleSetCardPointNum[0]].Card.Type, (int)DUNIT.ISKIHON) == 0)
                                     maxhp *= GAMEDATA.P_Data[GAMEDATA.E_TurnData.DoubleSetCardPointNum[0]].Card.HP_Max * 10;
 
 
@@ -2964,8 +2964,8 @@ namespace RendaVia
             Point ret = Point.Empty;
             // The camera goes to the midpoint of the attacker and the second point, using the same
             // negate-and-offset rule and the same clamps as the other pans.
-            ret.X = -(MD.GetInt(DDT.POINT, tar1, 0) + MD.GetInt(DDT.POINT, tar2, 0)) / 2 + 300;
-            ret.Y = -(MD.GetInt(DDT.POINT, tar1, 1) + MD.GetInt(DDT.POINT, tar2, 1)) / 2 + 200;
+            ret.X = -(MD.GetInt(DDT.POINT, tar1, (int)DPOINT.X) + MD.GetInt(DDT.POINT, tar2, (int)DPOINT.X)) / 2 + 300;
+            ret.Y = -(MD.GetInt(DDT.POINT, tar1, (int)DPOINT.Y) + MD.GetInt(DDT.POINT, tar2, (int)DPOINT.Y)) / 2 + 200;
 
             if (ret.X >= 0) ret.X = 0;
             if (ret.Y >= 0) ret.Y = 0;
@@ -2982,9 +2982,9 @@ namespace RendaVia
             SeiryokuData s_data = GAMEDATA.S_Data[seiryoku];
 
             if (s_data.MaxPointNum < s_data.PointNum.Count) s_data.MaxPointNum = s_data.PointNum.Count;
-            if (MD.GetInt(DDT.SEIRYOKU, seiryoku, 11) == 2)
+            if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE1) == 2)
             {
-                if (MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, 9), 1) == 1)
+                if (MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT1), (int)DUNIT.ISKIHON) == 1)
                 {
                     // Factions whose skill column points to a unit type with flag 1 earn 72 card
                     // points per turn instead of 60. Both also add 1.5 per owned point, e.g. 20
@@ -2992,8 +2992,8 @@ namespace RendaVia
                     s_data.GetPointPerTurn = 72 + (int)(s_data.PointNum.Count * 1.5f);
                 }
             }
-            else if (MD.GetInt(DDT.SEIRYOKU, seiryoku, 13) == 2
-                && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, 10), 1) == 1)
+            else if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE2) == 2
+                && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT2), (int)DUNIT.ISKIHON) == 1)
             {
                 s_data.GetPointPerTurn = 72 + (int)(s_data.PointNum.Count * 1.5f);
             }
@@ -3067,7 +3067,7 @@ namespace RendaVia
                 // Unit types whose flag is not 1 build up UnitGetPoint by 10 per turn once
                 // unlocked. There is a chance of +1 that grows with territory: bonus_chance out of 5,
                 // e.g. 25 points gives 2 in 5.
-                if (MD.GetInt(DDT.UNIT, i, 1) != 1)
+                if (MD.GetInt(DDT.UNIT, i, (int)DUNIT.ISKIHON) != 1)
                 {
                     int rate = 0;
                     if (GAMEDATA.S_Data[seiryoku].UnitLevel[i] >= 1)
@@ -3083,13 +3083,13 @@ namespace RendaVia
                     GAMEDATA.S_Data[seiryoku].UnitGetPoint[i] += rate;
                     int maxUnitGetPoint = 13;
                     bool bunruiFlag = false;
-                    if (MD.GetInt(DDT.SEIRYOKU, seiryoku, 11) == 2
-                        && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, 9), 1) == 0)
+                    if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE1) == 2
+                        && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT1), (int)DUNIT.ISKIHON) == 0)
                     {
                         bunruiFlag = true;
                     }
-                    if (MD.GetInt(DDT.SEIRYOKU, seiryoku, 13) == 2
-                         && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, 10), 1) == 0)
+                    if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE2) == 2
+                         && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT2), (int)DUNIT.ISKIHON) == 0)
                     {
                         bunruiFlag = true;
                     }

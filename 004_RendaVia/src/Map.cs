@@ -824,10 +824,10 @@ namespace RendaVia
 
                 #region 点についているシンボルとカードを描画
                 //影的な奴の座標
-                int DrawX = MD.GetInt(DDT.POINT, i, 0) - 12 + GAMEDATA.MoveData.X + 2;
+                int DrawX = MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - 12 + GAMEDATA.MoveData.X + 2;
                 // The coordinates used for the numbers and the faction mark sit 2 pixels right of
                 // and 21 pixels below the point's top-left corner.
-                int DrawY = MD.GetInt(DDT.POINT, i, 1) - 12 + GAMEDATA.MoveData.Y + 21;
+                int DrawY = MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - 12 + GAMEDATA.MoveData.Y + 21;
                 if (GAMEDATA.P_Data[i].Syozoku != ConstParam.DOKURITU_SEIRYOKU_NUM)
                 {
                     SeiryokuMarkTex.ChangeUseVertexNum(GAMEDATA.P_Data[i].Syozoku);
@@ -835,7 +835,7 @@ namespace RendaVia
                     SeiryokuMarkTex.Draw();
                 }
 
-                CardMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, 1) - 12 + GAMEDATA.MoveData.Y);
+                CardMarkTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - 12 + GAMEDATA.MoveData.Y);
                 // Frame 0, the white mark, is always drawn as the base. The card frame is drawn
                 // over it, and its index is the card type plus 1.
                 CardMarkTex.ChangeUseVertexNum(0);
@@ -863,7 +863,7 @@ namespace RendaVia
 
                 MapPointTex.ChangeUseVertexNum(state);
 
-                MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, 1) - 12 + GAMEDATA.MoveData.Y);
+                MapPointTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - 12 + GAMEDATA.MoveData.Y);
                 MapPointTex.Draw();
 
                 //出来事
@@ -872,7 +872,7 @@ namespace RendaVia
                 if (this.P_StatusList[i].CurStatus == 1)
                 {
                     this.MapStatusTex.ChangeUseVertexNum(0);
-                    this.MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, i, 0) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, 1) - 12 + GAMEDATA.MoveData.Y);
+                    this.MapStatusTex.ChangePosition(MD.GetInt(DDT.POINT, i, (int)DPOINT.X) - 12 + GAMEDATA.MoveData.X, MD.GetInt(DDT.POINT, i, (int)DPOINT.Y) - 12 + GAMEDATA.MoveData.Y);
                     this.MapStatusTex.Draw();
                 }
 
