@@ -353,39 +353,39 @@ namespace Jalvirix
         public void SaveData()
         {
             //////メインフォルダ保存//////
-            StreamWriter tmpfile = new StreamWriter(Path + "/main.dat", false, System.Text.Encoding.GetEncoding("shift_jis"));
-            tmpfile.WriteLine(EffectTex.Length);
-            tmpfile.WriteLine(EffectData.Count);
+            StreamWriter sw = new StreamWriter(Path + "/main.dat", false, System.Text.Encoding.GetEncoding("shift_jis"));
+            sw.WriteLine(EffectTex.Length);
+            sw.WriteLine(EffectData.Count);
             // The loader only checks for "dest"; any other line means false.
-            if (IsDest == true) tmpfile.WriteLine("dest");
-            else tmpfile.WriteLine("not dest");
+            if (IsDest == true) sw.WriteLine("dest");
+            else sw.WriteLine("not dest");
 
             for (int i = 0; i < EffectData.Count; i++)
             {
-                tmpfile.WriteLine(EffectData[i].EffectName);
-                tmpfile.WriteLine((int)EffectData[i].EffectType);
-                tmpfile.WriteLine(EffectData[i].NumFrame);
+                sw.WriteLine(EffectData[i].EffectName);
+                sw.WriteLine((int)EffectData[i].EffectType);
+                sw.WriteLine(EffectData[i].NumFrame);
                 for (int j = 0; j < EffectData[i].NumFrame; j++)
                 {
                     //テクスチャの番号をセット
-                    tmpfile.WriteLine(EffectData[i].UseTexNum[j].ToString());
+                    sw.WriteLine(EffectData[i].UseTexNum[j].ToString());
                     //テクスチャの使う頂点番号をセット
-                    tmpfile.WriteLine(EffectData[i].UseVertNum[j].ToString());
+                    sw.WriteLine(EffectData[i].UseVertNum[j].ToString());
                     //フレームの時間をセット
-                    tmpfile.WriteLine(EffectData[i].UseFrameTime[j].ToString());
+                    sw.WriteLine(EffectData[i].UseFrameTime[j].ToString());
                     //テクスチャの透過度をセット
-                    tmpfile.WriteLine(EffectData[i].UseAlpha[j].ToString());
+                    sw.WriteLine(EffectData[i].UseAlpha[j].ToString());
                     //テクスチャの大きさをセット
-                    tmpfile.WriteLine(EffectData[i].UseScale[j].ToString());
+                    sw.WriteLine(EffectData[i].UseScale[j].ToString());
                     //テクスチャの次にあってテクスチャの番号セット
-                    tmpfile.WriteLine(EffectData[i].UseNextEffectNum[j].ToString());
+                    sw.WriteLine(EffectData[i].UseNextEffectNum[j].ToString());
 
                     //実際の位置をセット
-                    tmpfile.WriteLine(EffectData[i].UsePosition[j].X.ToString() + " " + EffectData[i].UsePosition[j].Y.ToString() + " " + EffectData[i].UsePosition[j].Z.ToString());
+                    sw.WriteLine(EffectData[i].UsePosition[j].X.ToString() + " " + EffectData[i].UsePosition[j].Y.ToString() + " " + EffectData[i].UsePosition[j].Z.ToString());
                 }
             }
-            tmpfile.Close();
-            tmpfile.Dispose();
+            sw.Close();
+            sw.Dispose();
         }
 
         //スクリーン外にエフェクトがあるかを判定する(未)

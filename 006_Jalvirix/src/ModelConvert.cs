@@ -356,7 +356,7 @@ namespace Jalvirix
             CG.OpenFile(convertFilePath + "temp6.tct", convertFilePath + "temp7.tct");
             CG.FRAMEDATA data = new CG.FRAMEDATA();
             CG.GetNextLineCharSet(" ");
-            System.Collections.Generic.List<string> animmatch_Debug = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> animsetlines = new System.Collections.Generic.List<string>();
             System.Collections.Generic.List<string> animmatch_Debug2 = new System.Collections.Generic.List<string>();
             if (CG.CharSet[0] == "Frame")//メッシュのFrameの抽出(アニメーションの為に追加)
             {
@@ -367,7 +367,7 @@ namespace Jalvirix
             // frame names after "{" are collected.
             if (CG.CharSet[0] == "AnimationSet")
             {
-                animmatch_Debug.Add(CG.tempString);//AnimationSetの数を登録
+                animsetlines.Add(CG.tempString);//AnimationSetの数を登録
                 while (true)
                 {
                     CG.GetNextLineCharSet(" ");
@@ -376,7 +376,7 @@ namespace Jalvirix
                     {
                         animmatch_Debug2.Add(CG.CharSet[1]);
                     }
-                    animmatch_Debug.Add(CG.tempString);
+                    animsetlines.Add(CG.tempString);
                 }
             }
             // Animation numbers are set only when the data is both animated and skinned.
@@ -447,7 +447,7 @@ namespace Jalvirix
                 System.IO.StreamWriter sw = new System.IO.StreamWriter(convertFilePath + "temp1.tcm", false, System.Text.Encoding.GetEncoding("shift_jis"));
                 // The first line holds the animation count. It is parsed back as KeyNum below.
                 sw.WriteLine(CG.AnimationName.Count.ToString());
-                for (int i = 0; i < animmatch_Debug.Count; i++) sw.WriteLine(animmatch_Debug[i]);
+                for (int i = 0; i < animsetlines.Count; i++) sw.WriteLine(animsetlines[i]);
                 sw.WriteLine("AnimationNumber");//ここでアニメーションに該当するボーンであるかの数字テーブルを設定
                 for (int i = 0; i < CG.AnimationName.Count; i++)
                 {
