@@ -507,6 +507,23 @@ namespace Tests
             Assert.Equal(new[] { 20, 10, 5 }, hp);
         }
 
+        [Fact]
+        public void CardIncomeFollowsTheSecondSkillWhenTheFirstNamesAUnitOfTheOtherKind()
+        {
+            int income = -1;
+            Play(null, 20, Check(() =>
+            {
+                List<object> row = MD.AllData.Main_Data[(int)DDT.SEIRYOKU].MDataSet[1].Data;
+                Func<int, string> unitOfKind = k => Enumerable.Range(0, MD.GetDataNum(DDT.UNIT)).First(u => MD.GetInt(DDT.UNIT, u, (int)DUNIT.ISKIHON) == k).ToString();
+                row[(int)DSEIRYOKU.KYOUKA_TYPE1] = "2"; row[(int)DSEIRYOKU.KYOUKA_TAR_UNIT1] = unitOfKind(0);
+                row[(int)DSEIRYOKU.KYOUKA_TYPE2] = "2"; row[(int)DSEIRYOKU.KYOUKA_TAR_UNIT2] = unitOfKind(1);
+                Fac(1).GetPointPerTurn = 0;
+                MainTask().CardGet_ForCARDGET_7(1);
+                income = Fac(1).GetPointPerTurn;
+            }));
+            Assert.Equal(72 + 3, income);                                        // two points: 72 + 2 * 1.5
+        }
+
         // ---------------- rules without the window
 
         [Fact]

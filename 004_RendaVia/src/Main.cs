@@ -2982,15 +2982,13 @@ namespace RendaVia
             SeiryokuData s_data = GAMEDATA.S_Data[seiryoku];
 
             if (s_data.MaxPointNum < s_data.PointNum.Count) s_data.MaxPointNum = s_data.PointNum.Count;
-            if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE1) == 2)
+            if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE1) == 2
+                && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT1), (int)DUNIT.ISKIHON) == 1)
             {
-                if (MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT1), (int)DUNIT.ISKIHON) == 1)
-                {
-                    // Factions whose skill column points to a unit type with flag 1 earn 72 card
-                    // points per turn instead of 60. Both also add 1.5 per owned point, e.g. 20
-                    // points gives 60 + 30 = 90.
-                    s_data.GetPointPerTurn = 72 + (int)(s_data.PointNum.Count * 1.5f);
-                }
+                // Factions whose skill column points to a unit type with flag 1 earn 72 card
+                // points per turn instead of 60. Both also add 1.5 per owned point, e.g. 20
+                // points gives 60 + 30 = 90.
+                s_data.GetPointPerTurn = 72 + (int)(s_data.PointNum.Count * 1.5f);
             }
             else if (MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TYPE2) == 2
                 && MD.GetInt(DDT.UNIT, MD.GetInt(DDT.SEIRYOKU, seiryoku, (int)DSEIRYOKU.KYOUKA_TAR_UNIT2), (int)DUNIT.ISKIHON) == 1)
