@@ -51,7 +51,7 @@ namespace Tests
             Run(true, null, () => { if (loaded) GV.P_Event.Draw(); }, 15,
                 GameRunner.Do(() =>
                 {
-                    File.WriteAllText("ev.txt", "TexPath data/tex/sys0.png\nGraph 0,0,0,64,64\nText こんにちは\n\nChange 1,0,100,50\nText bye\n", Sjis);
+                    File.WriteAllText("ev.txt", "TexPath data/tex/sys0.png\nGraph 0,0,0,64,64\nText こんにちは\n\nChange 1,0,100,50\nText good bye\n", Sjis);
                     GV.P_Event.Load("ev.txt");
                     tex = GV.Script_V.Tex;
                     Assert.Single(tex);
@@ -68,11 +68,11 @@ namespace Tests
                     GV.P_Event.Next();
                 }),
                 // The second text replaces the first once the first has faded out.
-                () => GV.VARIABLE.EventText.GetMessage() == "bye",
+                () => GV.VARIABLE.EventText.GetMessage() == "good bye",
                 GameRunner.Do(() =>
                 {
                     GV.P_Event.Next();
-                    Assert.Equal("bye", GV.VARIABLE.EventText.GetMessage());
+                    Assert.Equal("good bye", GV.VARIABLE.EventText.GetMessage());
                     loaded = false;
                     GV.P_Event.End();
                     Assert.Empty(tex);

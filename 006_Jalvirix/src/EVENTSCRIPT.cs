@@ -142,9 +142,8 @@ namespace Jalvirix
                         case "Text":
                             EventScriptData esdt = new EventScriptData();
                             esdt.IsText = true;
-                            // Text keeps only the part up to the second space. Any words after
-                            // that are lost.
-                            esdt.Text = data[1];
+                            // Text keeps the whole rest of the line after "Text ".
+                            esdt.Text = tempstring.Substring(data[0].Length + 1);
                             ScriptData.Add(esdt);
                             tempstring = SR.ReadLine();
                             break;
