@@ -530,7 +530,7 @@ namespace Jalvirix
 
         public bool IsCursolOnCursol(DirectX.Vector3 target, float range, ref DirectX.Vector3 point)
         {
-            DirectX.Vector3 ray = GetCursolVector3D();
+            DirectX.Vector3 ray = GetCursolVector3D() - GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION);
             DirectX.Vector3 eyevec = target - GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION);
             if (DirectX.Direct3D.Geometry.SphereBoundProbe(target, range, GV.P_Graphic.GetCameraParam(CAMERADATA.POSITION), ray)) return true;
             return false;

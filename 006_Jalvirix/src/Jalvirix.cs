@@ -377,6 +377,7 @@ public class BillBoardFix :IDisposable{
     }
     public void ChangePosition(Vector3 v){
         Position=v;
+        MatTrans.Translate(Position);
     }
 
     public void ChangePositionPlus(float dx,float dy,float dz){

@@ -222,7 +222,7 @@ namespace Jalvirix
 
 			///指定のキー番号に一番近い上限キー番号を取得
 			//キー番号の入力データを終わりまで探して一番近い番号を取得
-			for (int i = intset.Low; i < NumFlame; i++)
+			for (int i = intset.Low + 1; i < NumFlame; i++)
 			{
 				//キー番号のデータが入っていなければ無視
 				if (phead[i, (int)vec].isenable == false)
