@@ -36,7 +36,7 @@ namespace Microsoft.DirectX.Direct3D
     {
         Position = 0x002,
         Transformed = 0x004,
-        PositionBlend5 = 0x00E,
+        PositionBlend4 = 0x00C,
         Normal = 0x010,
         Diffuse = 0x040,
         Texture1 = 0x100,

@@ -121,7 +121,7 @@ namespace Jalvirix
                 EG.GetNextLineCharSet(" ");
                 // Bone indices are packed per vertex and written in hexadecimal, e.g. "0201"
                 // parses to 513.
-                V[i].index = Convert.ToInt64(EG.CharSet[0], 16);
+                V[i].index = Convert.ToInt32(EG.CharSet[0], 16);
             }
 
             // Each blend weight comes as its own block of nVert lines, in the order blend1,

@@ -49,16 +49,16 @@ namespace Jalvirix
         public float blend1;
         public float blend2;
         public float blend3;
-        public long index;
+        public int index;
         public Int32 col;
         public Vector2 tex1;	//あくまでもダミー
         /// <summary>
-        /// Position plus blend weights come first under PositionBlend5, with the last beta read as
-        /// four bytes of matrix indices; tex1 only fills the Texture1 slot.
+        /// Position plus three blend weights come first under PositionBlend4, with the last beta
+        /// read as four bytes of matrix indices; tex1 only fills the Texture1 slot.
         /// </summary>
         static public readonly VertexFormats Format =
 			VertexFormats.LastBetaUByte4 |
-			VertexFormats.PositionBlend5 |
+			VertexFormats.PositionBlend4 |
 			VertexFormats.Diffuse |
 			VertexFormats.Texture1;
     }
