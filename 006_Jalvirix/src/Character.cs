@@ -470,14 +470,13 @@ namespace Jalvirix
             if (CharaTex != null)
                 for (int i = 0; i < CharaTex.Length; i++)
                     CharaTex[i].End();
-            // Array.Initialize does nothing for a reference-type array. Also, this line runs even
-            // when CharaTex is null.
-            CharaTex.Initialize();
+            // Array.Initialize does nothing for a reference-type array.
+            CharaTex?.Initialize();
 
             if (AnimData != null)
                 for (int i = 0; i < AnimData.Length; i++)
                     AnimData[i].End();
-            AnimData.Initialize();
+            AnimData?.Initialize();
 
             Dispose();
         }

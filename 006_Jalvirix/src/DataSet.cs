@@ -30,9 +30,8 @@ namespace Jalvirix
             if (isupdate)GV.VARIABLE.DSet.Add(this);
             IsMessageUse = message_use;
             IsSignalUse = signal_use;
-            // listnum is only an initial capacity; the list starts empty, so SetListData throws
-            // until items are added.
-            ListData = new List<Object>(listnum);
+            // The list starts with listnum empty slots for SetListData to fill.
+            ListData = new List<Object>(new Object[listnum]);
 
         }
         /// <summary>
